@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public delegate void msButtonProEvent(syvelinIGui3dBaseController sender, syvelin.Eden.SceneGraph.Base node);

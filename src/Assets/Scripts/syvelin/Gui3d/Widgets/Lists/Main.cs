@@ -1,0 +1,24 @@
+using UnityEngine;
+using syvelin.Core;
+
+/**
+ * syvelinGui3dEveRowListPro
+ *
+ *  MonoBehaviour class
+ */
+public class syvelinGui3dEveRowListPro : MonoBehaviour
+{
+    private syvelinGui3dEveRowListProController _controller = new syvelinGui3dEveRowListProController();
+    public syvelinIGui3dEveRowListProController syvelinController { get { return _controller; } }
+
+    void Awake()
+    {
+        useGUILayout = false;
+        _controller.onAwake(this);
+    }
+
+    void OnDestroy()
+    {
+        _controller.onDestroy();
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public interface syvelinIGui3dTimerWeekCollectionController : syvelinIGui3dBaseController {
+
+    void SetModel(syvelinTimerWeekCollection oModel);
+}

@@ -1,0 +1,9 @@
+public class syvelinGui3dTextPro : UnityEngine.MonoBehaviour {
+    private syvelinGui3dTextProController _controller = new syvelinGui3dTextProController();
+
+    public syvelinIGui3dTextProController syvelinController { get { return _controller; } }
+
+    void Awake() { useGUILayout = false; _controller.onAwake(this); }
+
+    void OnDestroy() { _controller.onDestroy(); }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public delegate void    syvelinOnAnimationClipCallback      (syvelinIAnimationClip sender, float easeDelta);
+public delegate void    syvelinOnAnimatorStart              (syvelinIAnimatorBase sender);
+public delegate void    syvelinOnAnimatorUpdate             (syvelinIAnimatorBase sender);
+public delegate void    syvelinOnAnimatorEnd                (syvelinIAnimatorBase sender);

@@ -1,0 +1,5 @@
+using UnityEngine;
+ 
+public delegate void    syvelinImageSnapshotOnStartCallback();
+public delegate void    syvelinImageSnapshotOnStopCallback();
+public delegate void    syvelinImageSnapshotOnFirstFrameCallback(float progress);

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public delegate void    syvelinKeyboardManagerEvent(syvelinIKeyboardManagerController sender, syvelinKeyboardManagerController.EKeybordAction eAction, syvelinIGui3dTextProController textController);

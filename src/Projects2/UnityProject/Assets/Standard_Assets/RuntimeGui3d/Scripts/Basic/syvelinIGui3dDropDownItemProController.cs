@@ -1,0 +1,5 @@
+public interface syvelinIGui3dDropDownItemProController : syvelinIGui3dBaseController
+{
+	syvelinIGui3dButtonProController icon { get; }
+	bool line { get; set; }
+}

@@ -1,0 +1,14 @@
+public interface syvelinIGui3dEveChronothermostatRowProController : syvelinIGui3dBaseController
+{
+    syvelinGui3dEveRowProController baseItemRow { get; }
+
+    syvelinGui3dEveChronothermostatRowProEvent onValueChangeCallback { get; set; }
+
+    bool isFeedbackBarVisible { get; set; }
+    bool isArrowSubMenuVisible { get; set; }
+
+    void setValue(bool value);
+    bool getValue();
+
+    syvelinGui3dEveChronothermostatRowProEvent onChronothermostatPopUpClick { get; set; }
+}

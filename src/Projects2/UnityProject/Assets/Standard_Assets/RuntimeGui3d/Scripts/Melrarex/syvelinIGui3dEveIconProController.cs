@@ -1,0 +1,10 @@
+public interface syvelinIGui3dEveIconProController : syvelinIGui3dBaseController
+{
+	IconTexture icons { get; set; }
+	syvelinIGui3dButtonProController content { get; }
+	int iconID { get; set; }
+
+	void setIconState(bool isActive);
+
+	bool isSelectable { get; set; }
+}

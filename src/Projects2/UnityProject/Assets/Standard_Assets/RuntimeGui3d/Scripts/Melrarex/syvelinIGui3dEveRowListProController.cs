@@ -1,0 +1,19 @@
+public interface syvelinIGui3dEveRowListProController : syvelinIGui3dBaseController
+{
+    syvelinIGui3dListProController list { get; set; }
+
+    syvelinGui3dMesh icon { get; set; }
+
+    string titleList {get;set;}
+
+    float barHeight { get; }
+
+    void AddItem(syvelinIGui3dBaseController item);
+    void RemoveAllItems(bool destroy = true);
+    void Animate(bool show);
+    void Hide();
+
+    syvelinGui3dEveBackBarProEvent onBackCallback { get; set; }
+    syvelinGui3dEveRowListEndAnimationProEvent onEndAnimation { get; set; }
+    syvelinGui3dEveRowListEndAnimationProEvent onEndHide {get;set;}
+}

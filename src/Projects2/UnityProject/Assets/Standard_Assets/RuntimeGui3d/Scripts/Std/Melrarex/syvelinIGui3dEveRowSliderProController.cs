@@ -1,0 +1,11 @@
+public interface syvelinIGui3dEveRowSliderProController : syvelinIGui3dBaseController
+{
+    bool isFeedbackBarVisible { get; set; }
+    bool isArrowSubMenuVisible { get; set; }
+
+    syvelinGui3dEveRowSliderProEvent onValueChangeCallback { get; set; }
+
+
+    syvelinIGui3dSliderProController slider { get; }
+    syvelinGui3dEveRowProController baseItemRow { get; }
+}

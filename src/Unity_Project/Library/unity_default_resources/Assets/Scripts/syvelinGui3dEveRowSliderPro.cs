@@ -1,0 +1,24 @@
+using UnityEngine;
+using syvelin.Unity;
+
+public class syvelinGui3dEveRowSliderPro : MonoBehaviour
+{
+	private syvelinGui3dEveRowSliderProController	_controller	= new syvelinGui3dEveRowSliderProController();
+	
+	public syvelinIGui3dEveRowSliderProController	syvelinController
+	{
+		get	{ return ( _controller ); }
+	}
+	
+	private void Awake()
+	{
+		useGUILayout = false;
+		
+		_controller.onAwake( this );
+	}
+	
+	private void OnDestroy()
+	{
+		_controller.onDestroy();
+	}
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+
+
+public class syvelinGui3dClima : MonoBehaviour {
+    private syvelinGui3dClimaController _controller = new syvelinGui3dClimaController();
+
+    public syvelinIGui3dClimaController syvelinController
+    {
+        get
+        {
+            return _controller;
+        }
+    }
+	
+	/// called when gameObject is instantiated or enabled
+	private void Awake() {		
+		useGUILayout = false;
+        _controller.onAwake(this);
+    }
+
+    public void OnDestroy()
+    {
+        _controller.onDestroy();
+    }
+
+    // init values for the gameObject (called after Awake of all instatiated objects)
+    private void Start () {
+		
+	}
+
+    // game logic
+    private void Update ()
+    {
+    }
+	
+	/// In "OnEnable()", you can do something when the object is actived.
+	private void OnEnable() {
+	}
+ 
+	/// In "OnDisable()", you can do something when the object is inactived.
+	private void OnDisable() {
+    }
+}
