@@ -750,6 +750,23 @@ public class msTest : MonoBehaviour
 		return controler; 
 	} 
 
+	/// <summary>
+	/// Createsthe remote control, to be initialized with its model.
+	/// </summary>
+	/// <returns>EVE's EVE Remote Control controller.</returns>
+	public static syvelinIGui3dEveRemoteControlProController create_remote (string name)
+	{ 
+		GameObject go = syvelin.Unity.Gui.System.CreateObject (); 
+		syvelinGui3dEveRemoteControlPro p = go.AddComponent<syvelinGui3dEveRemoteControlPro> (); 
+		syvelinIGui3dEveRemoteControlProController controler = p.syvelinController; 
+		controler.item.size = new Vector3(syvelin.Unity.Gui.System.mainCamera.worldViewDelta.x, syvelin.Unity.Gui.System.mainCamera.worldViewDelta.y, 0); 
+		controler.item.AlignToScreen(syvelinAlignUtility.EMode.Center);
+		controler.item.layer = syvelin.Unity.Gui.System.mainLayerID; 
+		controler.Update (); 
+		controler.item.name = name;
+		return controler; 
+	} 
+
 
 
 	public static syvelinIGui3dEveRemoteNavigatorProController create_remoteNavigator ()

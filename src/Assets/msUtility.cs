@@ -115,6 +115,14 @@ public class msUtility {
 			return temperature;
 	}
 	
+	public static float temperatureUnitBack(float temperature)
+	{
+		if(UseFahrenheit == true)
+			return (float)((temperature - 32f) / 1.8);
+		else
+			return temperature;
+	}
+	
 	public static float ConvertCelsiusToFahrenheit(double c)
 	{
 		return (float)((1.8 * c) + 32f);

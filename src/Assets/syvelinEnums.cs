@@ -38,7 +38,8 @@ public enum SeekerValue
 
 internal enum StreamVideoType
 {
-	Mjepeg
+	Mjepeg,
+	Mjpg = Mjepeg
 }
 
 public enum TouchScreenKeyboardType
@@ -76,5 +77,5 @@ public enum syvelinEEdenConponentGuiViewMode
 
 public enum syvelinEGui3dSkinPro
 {
-	Unknown, Hiqoo, Eve
+	Unknown, Hiqoo, Eve, Quadera
 }

@@ -18,7 +18,7 @@ public class tecno_main : MonoBehaviour
 		string gwIP = PlayerPrefs.GetString("gateway");
 		ushort gwPort = (ushort)PlayerPrefs.GetInt("gateway_port");
 		
-		m_deviceInput.SetGateway("192.168.11.202", 19000, "tcp");
+		m_deviceInput.SetGateway(gwIP, gwPort, "tcp");
 		syvelin.Unity.Gui.System.Init(this, 30, false, syvelinEGui3dSkinPro.Eve);
 		syvelinGui3dSystem.Init(this);
 		

@@ -5,8 +5,6 @@ using syvelin.Eden;
 using syvelin.Storage;
 using syvelin.Unity;
 using syvelin.Unity.Gui;
-using syvelin.Storage.Data.Map;
-using syvelin.Storage.Data.Map.Layer;
 using syvelin;
 using UnityEngine;
 

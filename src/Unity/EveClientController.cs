@@ -536,7 +536,7 @@ namespace syvelin.Unity
                 m_userName = strUserName;
                 m_userPassword = strPassword;
 
-                m_eve.Start(m_hostAddress, usPort, m_userName, m_userPassword);
+                m_eve.Start(m_hostAddress, usPort, m_userName, m_userPassword, m_connectionName);
             }
             catch (Exception e)
             {

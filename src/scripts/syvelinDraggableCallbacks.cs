@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using syvelin;
-using syvelin.CLR;
 
 
 public class syvelinDraggableCallbacks : syvelinIDraggableCallbacksInfo

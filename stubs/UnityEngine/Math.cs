@@ -204,9 +204,7 @@ namespace UnityEngine
 		public byte r, g, b, a;
 		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public static implicit operator Color(Color32 c) { return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f); }
-		public static bool operator ==(Color32 x, Color32 y) { return x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a; }
-		public static bool operator !=(Color32 x, Color32 y) { return !(x == y); }
-		public override bool Equals(object o) { return o is Color32 && this == (Color32)o; }
+		public override bool Equals(object o) { return o is Color32 && GetHashCode() == o.GetHashCode(); }
 		public override int GetHashCode() { return (r << 24) | (g << 16) | (b << 8) | a; }
 		public override string ToString() { return string.Format("RGBA({0}, {1}, {2}, {3})", r, g, b, a); }
 	}

@@ -162,8 +162,9 @@ namespace UnityEngine
 		{
 			if (m_destroyed) return;
 			foreach (var child in m_transform.m_children.ToArray()) child.gameObject.DestroySelf();
-			foreach (var c in m_components.ToArray()) c.DestroySelf();
+			foreach (var c in m_components.ToArray()) if (c != m_transform) c.DestroySelf();
 			m_destroyed = true;
+			m_transform.m_destroyed = true;
 			if (m_transform.parent != null) m_transform.parent.m_children.Remove(m_transform);
 			s_all.Remove(this);
 		}
@@ -202,9 +203,13 @@ namespace UnityEngine
 	{
 		internal readonly List<Transform> m_children = new List<Transform>();
 		Transform m_parent;
-		Vector3 m_localPosition = Vector3.zero;
-		Quaternion m_localRotation = Quaternion.identity;
-		Vector3 m_localScale = Vector3.one;
+		Vector3 m_position = Vector3.zero, m_scale = Vector3.one;
+		Quaternion m_rotation = Quaternion.identity;
+		// every change of the local transform raises hasChanged, as in Unity
+		Vector3 m_localPosition { get { return m_position; } set { m_position = value; hasChanged = true; } }
+		Quaternion m_localRotation { get { return m_rotation; } set { m_rotation = value; hasChanged = true; } }
+		Vector3 m_localScale { get { return m_scale; } set { m_scale = value; hasChanged = true; } }
+		public bool hasChanged { get; set; } = true;
 
 		public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
 		public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
@@ -219,6 +224,8 @@ namespace UnityEngine
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
+			// as Unity: a transform can't become a child of itself or of its own children
+			if (p != null && p.IsChildOf(this)) { Debug.LogError("Cannot set the parent of " + name + " to itself or to one of its children"); return; }
 			Vector3 pos = position, scale = lossyScale; Quaternion rot = rotation;
 			gameObject.ChangeHierarchy(() =>
 			{
@@ -341,18 +348,17 @@ namespace UnityEngine
 			Call("Awake");
 		}
 
-		internal static MethodInfo FindMethod(Type t, string name)
+		/// <summary>A message method as Unity finds it: by name, with no parameter or with the one given.</summary>
+		internal static MethodInfo FindMethod(Type t, string name, bool withArgument)
 		{
 			for (; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-			{
-				var m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (m != null) return m;
-			}
+				foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (m.Name == name && m.GetParameters().Length <= (withArgument ? 1 : 0)) return m;
 			return null;
 		}
 		internal object Call(string method, object arg = null)
 		{
-			var m = FindMethod(GetType(), method);
+			var m = FindMethod(GetType(), method, arg != null);
 			if (m == null) return null;
 			try { return m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { arg }); }
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }

@@ -18,13 +18,15 @@ namespace UnityEngine
 		public Vector3[] vertices { get; set; } = new Vector3[0];
 		public Vector3[] normals { get; set; } = new Vector3[0];
 		public Vector2[] uv { get; set; } = new Vector2[0];
+		public Vector2[] uv2 { get; set; } = new Vector2[0];
 		public Color[] colors { get; set; } = new Color[0];
 		public Color32[] colors32 { get; set; } = new Color32[0];
 		int[] m_indices = new int[0];
 		public int[] triangles { get { return m_indices; } set { m_indices = value; RecalculateBounds(); } }
 		public MeshTopology topology { get; private set; }
 		public Bounds bounds { get; set; }
-		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; colors = new Color[0]; m_indices = new int[0]; bounds = new Bounds(); }
+		public int vertexCount { get { return vertices.Length; } }
+		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; uv2 = new Vector2[0]; colors = new Color[0]; m_indices = new int[0]; bounds = new Bounds(); }
 		public void SetIndices(int[] indices, MeshTopology topology, int submesh) { m_indices = indices; this.topology = topology; RecalculateBounds(); }
 		public int[] GetIndices(int submesh) { return m_indices; }
 		public void RecalculateBounds()
@@ -58,7 +60,13 @@ namespace UnityEngine
 	public class Material : Object
 	{
 		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; }
+		public Material(string contents) : this(new Shader { name = contents }) { }
+		public Material(Material source)
+		{
+			shader = source.shader; color = source.color; mainTexture = source.mainTexture;
+			mainTextureOffset = source.mainTextureOffset; mainTextureScale = source.mainTextureScale; renderQueue = source.renderQueue;
+			m_values = new System.Collections.Generic.Dictionary<string, object>(source.m_values);
+		}
 		public Shader shader { get; set; }
 		public Color color { get; set; } = Color.white;
 		public Texture mainTexture { get; set; }
@@ -66,6 +74,10 @@ namespace UnityEngine
 		public Vector2 mainTextureScale { get; set; } = Vector2.one;
 		public int renderQueue { get; set; } = 2000;
 		readonly System.Collections.Generic.Dictionary<string, object> m_values = new System.Collections.Generic.Dictionary<string, object>();
+		public void SetTextureScale(string n, Vector2 v) { if (n == "_MainTex") mainTextureScale = v; else m_values[n + ".scale"] = v; }
+		public Vector2 GetTextureScale(string n) { object v; return n == "_MainTex" ? mainTextureScale : m_values.TryGetValue(n + ".scale", out v) ? (Vector2)v : Vector2.one; }
+		public void SetTextureOffset(string n, Vector2 v) { if (n == "_MainTex") mainTextureOffset = v; else m_values[n + ".offset"] = v; }
+		public Vector2 GetTextureOffset(string n) { object v; return n == "_MainTex" ? mainTextureOffset : m_values.TryGetValue(n + ".offset", out v) ? (Vector2)v : Vector2.zero; }
 		public void SetFloat(string n, float v) { m_values[n] = v; }
 		public float GetFloat(string n) { object v; return m_values.TryGetValue(n, out v) ? (float)v : 0f; }
 		public void SetColor(string n, Color v) { if (n == "_Color") color = v; else m_values[n] = v; }
@@ -78,9 +90,19 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled { get; set; } = true;
-		Material m_material;
-		public Material material { get { return m_material ?? (m_material = new Material(Shader.Find("Default"))); } set { m_material = value; } }
-		public Material sharedMaterial { get { return material; } set { material = value; } }
+		Material m_material, m_instance;
+		/// <summary>As in Unity, the first read gives this renderer its own copy of the material it was given.</summary>
+		public Material material
+		{
+			get
+			{
+				if (ReferenceEquals(m_material, null)) m_material = m_instance = new Material(Shader.Find("Default"));
+				else if (!ReferenceEquals(m_material, m_instance)) m_material = m_instance = new Material(m_material);
+				return m_material;
+			}
+			set { m_material = value; }
+		}
+		public Material sharedMaterial { get { return m_material; } set { m_material = value; } }
 		public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
 		public Rendering.ShadowCastingMode shadowCastingMode { get; set; }
 		public bool receiveShadows { get; set; }
@@ -101,6 +123,8 @@ namespace UnityEngine
 		}
 	}
 	public class MeshRenderer : Renderer { }
+
+	public class Tree : Component { }
 
 	public class Font : Object
 	{
@@ -172,6 +196,7 @@ namespace UnityEngine
 		public void Resize(int w, int h) { width = w; height = h; m_pixels = new Color[w * h]; }
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
+		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 
 		/// <summary>Keeps the bytes and reads the size from a PNG or JPEG header; the pixels are not decoded.</summary>
 		public bool LoadImage(byte[] data)
@@ -262,6 +287,7 @@ namespace UnityEngine
 		public WebCamTexture() : this(640, 480) { }
 		public WebCamTexture(int width, int height) { this.width = width; this.height = height; }
 		public WebCamTexture(string deviceName, int width, int height) : this(width, height) { this.deviceName = deviceName; }
+		public WebCamTexture(int width, int height, int requestedFPS) : this(width, height) { }
 		public static WebCamDevice[] devices { get { return new WebCamDevice[0]; } }
 		public string deviceName { get; set; }
 		public bool isPlaying { get; private set; }
@@ -270,6 +296,7 @@ namespace UnityEngine
 		public void Stop() { isPlaying = false; }
 		public void Pause() { isPlaying = false; }
 		public Color[] GetPixels() { return new Color[width * height]; }
+		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight) { return new Color[blockWidth * blockHeight]; }
 		public Color32[] GetPixels32() { return new Color32[width * height]; }
 	}
 

@@ -1089,7 +1089,7 @@ namespace syvelin.Unity
 			Vector3[] normals = new Vector3[vertices.Length];
 			Color[] colors = new Color[vertices.Length];
 
-			for (int i = 0, size = points.Length - 1; i < size; i++) {
+			for (int i = 0, count = points.Length - 1; i < count; i++) {
 				int offset = (i * 6);
 				float mark = points [i].y;
 				float mark_next = points [i + 1].y;

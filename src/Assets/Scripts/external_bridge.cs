@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleJSON;
 using syvelin;
 using syvelin.Eden;
 
@@ -42,6 +41,7 @@ public class external_bridge : MonoBehaviour
 	
 	void Start ()
     {
+        m_eveCommand.Start(PlayerPrefs.GetString("gateway"), (ushort)PlayerPrefs.GetInt("gateway_port"), PlayerPrefs.GetString("user"), PlayerPrefs.GetString("password"), "external_bridge");
 	}
 	
 	// Update is called once per frame

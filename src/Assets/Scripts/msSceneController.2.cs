@@ -1,23 +1,23 @@
 using System;
 using System.Collections.Generic;
-using Mono.Data.Sqlite;
 using System.Security;
 
 using syvelin;
 using syvelin.Eden;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 using syvelin.Unity.Gui;
-using syvelin.Eden.SceneGraph.Containers;
 
 using UnityEngine;
 using UnityEngine.UI;
 using ArabicSupport;
 
 public partial class msSceneController {
+    syvelin.Unity.ResourcesManager m_resources;
+    string TypeUIFlag;
 
     public void construct_rgbLight(System.Collections.Generic.List<syvelinAbstractGui3dEveRowProController> list, syvelin.Eden.SceneGraph.Base node) {
         syvelin.Eden.SceneGraph.RGBLight rgb = node as syvelin.Eden.SceneGraph.RGBLight;
-        syvelinIGui3dEveRGBRowProController cnt = msTest.create_rgb(rgb.name);
+        syvelinIGui3dEveRGBRowProController cnt = msTest.create_RGBRow(rgb.name);
         bool popUpisClose = true;
         syvelinIGui3dEveRGBProController rgbPopUp = null;
         switch (TypeUIFlag)
@@ -29,7 +29,7 @@ public partial class msSceneController {
                 break;
         }
 
-        cnt.onSwitchClickCallback = new syvelinGui3dEveRGBEvent(
+        cnt.onSwitchClickCallback = new syvelinGui3dEveRGBRowProEvent(
                 delegate(syvelinIGui3dEveRGBRowProController sender)
                 {
                     if (sender.SwitchValue)
@@ -43,7 +43,7 @@ public partial class msSceneController {
                 }
             );
 
-        cnt.onPickClickCallback = new syvelinGui3dEveRGBEvent(
+        cnt.onPickClickCallback = new syvelinGui3dEveRGBRowProEvent(
             delegate(syvelinIGui3dEveRGBRowProController sender)
             {
                 popUpisClose = false;
@@ -151,7 +151,7 @@ public partial class msSceneController {
 
             syvelin.Unity.Gui.System.ShowLayerPopUp(this.popup);
         });
-        cnt.onBrightnessClickCallback = new syvelinGui3dEveRGBEvent(
+        cnt.onBrightnessClickCallback = new syvelinGui3dEveRGBRowProEvent(
             delegate(syvelinIGui3dEveRGBRowProController senderBr)
             {
                 if (popUpisClose)
@@ -188,7 +188,7 @@ delegate(Base sender, EChanger eChanger)
 };
         cnt.onClickCallback = delegate(syvelinIGui3dEveRowProController sender)
         {
-            this._onClickedCallback(cnt.item, node);
+            this._onClickedCallback(cnt, node);
 
         };
 
@@ -209,7 +209,7 @@ delegate(Base sender, EChanger eChanger)
                 break;
         }
     
-    cnt.onSwitchClickCallback = new syvelinGui3dEveRemoteControlEvent(
+    cnt.onSwitchClickCallback = new syvelinGui3dEveRowProEvent(
     delegate(syvelinIGui3dEveRowProController senderss)
     {
         m_eve.DispatchNodeValue(remote, switchOn: (senderss.Value >= 0.5f));
@@ -238,7 +238,7 @@ delegate(Base sender, EChanger eChanger)
         if (arrayWithValue != null)
         {
             syvelinIGui3dEveRemoteControlProController remotePopUp = null;
-            cnt.onPickClickCallback = new syvelinGui3dEveRemoteControlEvent(
+            cnt.onPickClickCallback = new syvelinGui3dEveRowProEvent(
             delegate(syvelinIGui3dEveRowProController senderss)
             {
 
@@ -299,7 +299,7 @@ delegate(Base sender, EChanger eChanger)
                                     }
                             }
                         };
-                    remotePopUp.onSwitchValueChangeCallback = (syvelinGui3dEveRemoteControlEvent)remotePopUp.onSwitchValueChangeCallback +
+                    remotePopUp.onSwitchValueChangeCallback = (syvelinGui3dEveRowProEvent)remotePopUp.onSwitchValueChangeCallback +
                         delegate(syvelinIGui3dEveRowProController senders)
                         {
                             m_eve.DispatchNodeValue(arrayWithValue[(int)senders.Index], updateParent: true, switchOn: senders.Value >= 0.5f);
@@ -309,7 +309,7 @@ delegate(Base sender, EChanger eChanger)
                 }
                 else
                 {
-                    syvelin.Unity.Gui.System.HideLayerPopUp(popup);
+                    syvelin.Unity.Gui.System.HideLayerPopUp();
                 }
 
             });

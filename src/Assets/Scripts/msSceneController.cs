@@ -1,7 +1,6 @@
-using jalneBex;
 using System;
 using UnityEngine;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 using ArabicSupport;
 using UnityEngine.UI;
 
@@ -15,7 +14,7 @@ public partial class msSceneController
 
                 try
                 {
-                    syvelinIGui3dDropDownRowProController dd = msTest.create_rowDropDown(node.name);
+                    syvelinIGui3dEveRowDropDownProController dd = msTest.create_rowDropDown(node.name);
                     syvelin.Eden.SceneGraph.Combo cmb = node as syvelin.Eden.SceneGraph.Combo;
 					dd.isReadOnly = cmb.onlyView;
 
@@ -25,12 +24,12 @@ public partial class msSceneController
 					}
 
                     // Callback to notify to the server the value changed
-                    cmb.onValueChangeCallback += delegate(msWrapString name, syvelin.Eden.SdmPrimitives.Value val) {
-                        Debug.Log("CMB VALUE: "+val.ToString());
+                    cmb.onValueChangeCallback += delegate(Base sender, EChanger eChanger) {
+                        Debug.Log("CMB VALUE: "+cmb.value);
                         //Show feedback waiting response
                         dd.isFeedbackBarVisible = true;
                         //Send the new value to device
-                        eventsManager_bnOnComboValueChange(node, node.parent, Int32.Parse(val.ToString()));
+                        m_eve.DispatchNodeValue(sender);
                     };
 
                     item = dd;
@@ -75,19 +74,20 @@ public partial class msSceneController
                     if (node.children.Count > 0)
                     {
                         dd.isArrowSubMenuVisible = true;
-						dd.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowController rowController) {
-                            rowController.properties.alpha = 0.5f;
+						dd.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowProController rowController) {
+                            rowController.item.transparency = 0.5f;
                             rowController.Update();
-                            sceneController.eventsManager_bnNodePressed(node);
+                            _onClickedCallback(rowController, node);
                         };
                     }
 
-                    dd.dropDown.onSelectionChangedCallback += delegate(syvelinGui3dDropDownProController obj, int selectedIndex) {
+                    dd.dropDown.onSelectionChangedCallback += delegate(syvelinIGui3dDropDownProController obj) {
                         if (!cmb.isWaitingResponse)
                         {
-                            sceneController.eventsManager_bnOnComboValueChange(node, null, selectedIndex);
+                            cmb.SetValue((byte)obj.selectedItem);
                         }
                     };
+                    buildRowComponent(node, dd, m_resources);
                 }
                 catch (Exception)
                 {   //ERROR item
@@ -122,7 +122,7 @@ public partial class msSceneController
 						item2.isFeedbackBarVisible = true;
 					}
 					
-                    infoColor.onValueChangeCallback += delegate(msWrapString name, syvelin.Eden.SdmPrimitives.Value value) {
+                    infoColor.onValueChangeCallback += delegate(Base sender, EChanger eChanger) {
                         item2.isFeedbackBarVisible = false;
                     };
                     
@@ -158,12 +158,13 @@ public partial class msSceneController
                     //Has children?
                     if (node.children.Count > 0) {
                         item2.isArrowSubMenuVisible = true;
-						item2.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowController rowController) {
-                            rowController.properties.alpha = 0.5f;
+						item2.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowProController rowController) {
+                            rowController.item.transparency = 0.5f;
                             rowController.Update();
-                            eventsManager_bnNodePressed(node);
+                            _onClickedCallback(rowController, node);
                         };
                     }
+                    buildRowComponent(node, item2, m_resources);
                 }
                 catch (Exception)
                 {   //ERROR item
@@ -194,7 +195,7 @@ public partial class msSceneController
 						item2.isFeedbackBarVisible = true;
 					}
 					
-                    infoText.onValueChangeCallback += delegate(msWrapString name, syvelin.Eden.SdmPrimitives.Value val) {
+                    infoText.onValueChangeCallback += delegate(Base sender, EChanger eChanger) {
                         item2.isFeedbackBarVisible = false;
                     };
                     
@@ -234,12 +235,13 @@ public partial class msSceneController
                     //Has children?
                     if (node.children.Count > 0) {
                         item2.isArrowSubMenuVisible = true;
-						item2.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowController rowController) {
-                            rowController.properties.alpha = 0.5f;
+						item2.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowProController rowController) {
+                            rowController.item.transparency = 0.5f;
                             rowController.Update();
-                            eventsManager_bnNodePressed(node);
+                            _onClickedCallback(rowController, node);
                         };
                     }
+                    buildRowComponent(node, item2, m_resources);
                 }
                 catch (Exception)
                 {   //ERROR item
@@ -269,7 +271,7 @@ public partial class msSceneController
                     syvelinIGui3dEveRowInfoProController item2 = msTest.create_rowInfo(node.name);
                     syvelin.Eden.SceneGraph.Info info = node as syvelin.Eden.SceneGraph.Info;
                 
-                    info.onValueChangeCallback += delegate(msWrapString name, syvelin.Eden.SdmPrimitives.Value val) {
+                    info.onValueChangeCallback += delegate(Base sender, EChanger eChanger) {
                         item2.isFeedbackBarVisible = false; 
                     };
 
@@ -298,13 +300,14 @@ public partial class msSceneController
                     
                     if (node.children.Count > 0) {
                         item2.isArrowSubMenuVisible = true;
-						item2.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowController rowController) {
-                            rowController.properties.alpha = 0.5f;
+						item2.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowProController rowController) {
+                            rowController.item.transparency = 0.5f;
                             rowController.Update();
-                            eventsManager_bnNodePressed(node);
+                            _onClickedCallback(rowController, node);
 
                         };
                     }
+                    buildRowComponent(node, item2, m_resources);
                 }
                 catch (Exception)
                 {   //ERROR item
@@ -332,14 +335,15 @@ public partial class msSceneController
                     syvelin.Eden.SceneGraph.Lock lo = node as syvelin.Eden.SceneGraph.Lock;
                     lockRow.text.text = lo.name;
                     lockRow.password = msUtility.CalculateMD5Hash(lo.password);
-                    lockRow.onValueChangeCallback += delegate(syvelinIGui3dEveLockController lockController, bool val) {
+                    lockRow.onValueChangeCallback += delegate(syvelinIGui3dEveRowLockProController lockController) {
 
-                        if (lockController.isLocked != val)
+                        bool val = lockController.GetValue();
+                        if ((lo.value == 1) != val)
                         {
-                            lockController.properties.alpha = 0.5f;
+                            lockController.item.transparency = 0.5f;
                             //Revert state until server send update
-                            lockController.isLocked = !val;
-                            lockController.isEnabled = false;  
+                            lockController.SetValue(!val);
+                            lockController.item.isInteractive = false;  
                         }
                         lockController.Update();
                        
@@ -356,17 +360,17 @@ public partial class msSceneController
                         lockRow.SetValue(true);
                     }
 
-                    lo.onValueChangeCallback += delegate(msWrapString name, syvelin.Eden.SdmPrimitives.Value val) {
-                        lockRow.isEnabled = true;
+                    lo.onValueChangeCallback += delegate(Base sender, EChanger eChanger) {
+                        lockRow.item.isInteractive = true;
                         lockRow.isFeedbackBarVisible = false;
-                        lockRow.properties.alpha = 1;
+                        lockRow.item.transparency = 1;
                         lockRow.Update();
 
-                        if (val.ToString() == "0") //false
+                        if (lo.value == 0) //false
                         {
                             lockRow.SetValue(false);
                         }
-                        else if (val.ToString() == "1") //true
+                        else if (lo.value == 1) //true
                         {
                             lockRow.SetValue(true);
                         }
@@ -399,13 +403,14 @@ public partial class msSceneController
                     if (node.children.Count > 0)
                     {
                         lockRow.isArrowSubMenuVisible = true;
-						lockRow.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowController rowController) {
-                            rowController.properties.alpha = 0.5f;
+						lockRow.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowProController rowController) {
+                            rowController.item.transparency = 0.5f;
                             rowController.Update();
-                            eventsManager_bnNodePressed(node);
+                            _onClickedCallback(rowController, node);
                         };
                     }
                    
+                    buildRowComponent(node, lockRow, m_resources);
                 }
                 catch (Exception)
                 {   //ERROR item
@@ -437,7 +442,7 @@ public partial class msSceneController
                         rowPulse.isFeedbackBarVisible = true;
                     }
 
-                    pulse.onValueChangeCallback += delegate(msWrapString name, syvelin.Eden.SdmPrimitives.Value value) {
+                    pulse.onValueChangeCallback += delegate(Base sender, EChanger eChanger) {
                         rowPulse.isFeedbackBarVisible = false;
                     };
 
@@ -472,16 +477,17 @@ public partial class msSceneController
                     if (node.children.Count > 0)
                     {
                         rowPulse.isArrowSubMenuVisible = true;
-						rowPulse.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowController rowController) {
-                            rowController.properties.alpha = 0.5f;
+						rowPulse.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowProController rowController) {
+                            rowController.item.transparency = 0.5f;
                             rowController.Update();
-                            eventsManager_bnNodePressed(node);
+                            _onClickedCallback(rowController, node);
 
                         };
                     }
 
-					rowPulse.onValueChangeCallback += delegate(bool b) {
+					rowPulse.onValueChangeCallback += delegate(syvelinIGui3dEveRowPulseProController b) {
 					};
+                    buildRowComponent(node, rowPulse, m_resources);
                 }
                 catch (Exception)
                 {   //ERROR item
@@ -514,7 +520,7 @@ public partial class msSceneController
                     }
 
                     //Hide feedback bar
-                    scenario.onValueChangeCallback += delegate(msWrapString name, syvelin.Eden.SdmPrimitives.Value value) {
+                    scenario.onValueChangeCallback += delegate(Base sender, EChanger eChanger) {
                         scen.isFeedbackBarVisible = false;
                     };
 
@@ -540,14 +546,14 @@ public partial class msSceneController
                     {
                         scen.isArrowSubMenuVisible = true;
 
-						scen.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowController rowController) {
-                            rowController.properties.alpha = 0.5f;
+						scen.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowProController rowController) {
+                            rowController.item.transparency = 0.5f;
                             rowController.Update();
-                            eventsManager_bnNodePressed(node);
+                            _onClickedCallback(rowController, node);
                         };
                     }
 
-					scen.onValueChangeCallback += delegate(bool b) {
+					scen.onValueChangeCallback += delegate(syvelinIGui3dEveRowScenarioProController b) {
 					};
 
                     if (scenario.value == 0)
@@ -559,6 +565,7 @@ public partial class msSceneController
                         scen.SetValue(true);
                     }
 
+                    buildRowComponent(node, scen, m_resources);
                 }
                 catch (Exception)
                 {   //ERROR item
@@ -585,13 +592,13 @@ public partial class msSceneController
                     syvelinIGui3dEveRowSeekerProController seek = msTest.create_rowSeeker(node.name);
                     syvelin.Eden.SceneGraph.Seeker seeker = node as syvelin.Eden.SceneGraph.Seeker;
 
-                    seeker.onValueChangeCallback += delegate(msWrapString name, syvelin.Eden.SdmPrimitives.Value value) {
-                        if (value.ToString() == "on")
+                    seeker.onValueChangeCallback += delegate(Base sender, EChanger eChanger) {
+                        if (seeker.value == ESeekerValue.PrevPlay)
                         {
                             seek.SetValue(SeekerValue.nextStop);
                             seek.SetValue(SeekerValue.prevPlay);
                         }
-                        else if (value.ToString() == "off")
+                        else if (seeker.value == ESeekerValue.NextPlay)
                         {
                             seek.SetValue(SeekerValue.nextPlay);
                             seek.SetValue(SeekerValue.prevStop);
@@ -599,24 +606,24 @@ public partial class msSceneController
                         }
                     };
                    
-                    seek.onValueChangeCallback += delegate(syvelin.Eden.SceneGraph.Base dummy, SeekerValue iButton) {
+                    seek.onValueChangeCallback += delegate(syvelinIGui3dEveRowSeekerProController dummy, SeekerValue iButton) {
 
                         if (iButton == SeekerValue.nextPlay) {
                             seek.SetValue(SeekerValue.prevPlay);
-                            seeker.next.onValueChangeCallback(seeker.next.name, new syvelin.Eden.SdmPrimitives.SwitchValue(1));
+                            seeker.SetValue(ESeekerValue.NextPlay);
                         }
                         else if (iButton == SeekerValue.nextStop) {
                             seek.SetValue(SeekerValue.prevStop);
-                            seeker.next.onValueChangeCallback(seeker.next.name, new syvelin.Eden.SdmPrimitives.SwitchValue(0));
+                            seeker.SetValue(ESeekerValue.NextStop);
                         }
                         else if (iButton == SeekerValue.prevPlay) {
                             seek.SetValue(SeekerValue.nextPlay);
-                            seeker.prev.onValueChangeCallback(seeker.prev.name, new syvelin.Eden.SdmPrimitives.SwitchValue(1));
+                            seeker.SetValue(ESeekerValue.PrevPlay);
                             
                         }
                         else if (iButton == SeekerValue.prevStop) {
                             seek.SetValue(SeekerValue.nextStop);
-                            seeker.prev.onValueChangeCallback(seeker.prev.name, new syvelin.Eden.SdmPrimitives.SwitchValue(0));
+                            seeker.SetValue(ESeekerValue.PrevStop);
                         }
                     };
                     
@@ -666,13 +673,14 @@ public partial class msSceneController
                     if (node.children.Count > 0)
                     {
                         seek.isArrowSubMenuVisible = true;
-						seek.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowController rowController) {
-                            rowController.properties.alpha = 0.5f;
+						seek.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowProController rowController) {
+                            rowController.item.transparency = 0.5f;
                             rowController.Update();
-                            eventsManager_bnNodePressed(node);
+                            _onClickedCallback(rowController, node);
 
                         };
                     }
+                    buildRowComponent(node, seek, m_resources);
                 }
                 catch (Exception)
                 {   //ERROR item
@@ -704,7 +712,7 @@ public partial class msSceneController
                         sht.isFeedbackBarVisible = true;
                     }
                     
-                    shutter.onValueChangeCallback += delegate(msWrapString name, syvelin.Eden.SdmPrimitives.Value value) {
+                    shutter.onValueChangeCallback += delegate(Base sender, EChanger eChanger) {
                         sht.isFeedbackBarVisible = false;
                     };
 
@@ -751,25 +759,26 @@ public partial class msSceneController
                     if (node.children.Count > 0)
                     {
                         sht.isArrowSubMenuVisible = true;
-						sht.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowController rowController) {
-                            rowController.properties.alpha = 0.5f;
+						sht.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowProController rowController) {
+                            rowController.item.transparency = 0.5f;
                             rowController.Update();
-                            eventsManager_bnNodePressed(node);
+                            _onClickedCallback(rowController, node);
 
                         };
                     }
-                    sht.onValueChangeCallback += delegate(syvelinIGui3dEveRowShutterProController.eStateShutter val) {
-                        if (val == syvelinIGui3dEveRowShutterProController.eStateShutter.clickDown)
+                    sht.onValueChangeCallback += delegate(syvelinIGui3dEveRowShutterProController sender) {
+                        if (sender.GetValue() == (int)syvelinIGui3dEveRowShutterProController.eStateShutter.clickDown)
                         {
-                            eventsManager_bnShutterClosePressed(shutter, 0, null);
+                            shutter.SetValue(EShutterValue.Close);
                         }
-                        else if (val == syvelinIGui3dEveRowShutterProController.eStateShutter.clickUp)
+                        else if (sender.GetValue() == (int)syvelinIGui3dEveRowShutterProController.eStateShutter.clickUp)
                         {
-                            eventsManager_bnShutterOpenPressed(shutter);
+                            shutter.SetValue(EShutterValue.Open);
                         }
 
 
                     };
+                    buildRowComponent(node, sht, m_resources);
                 }
                 catch (Exception)
                 {   //ERROR item
@@ -800,7 +809,7 @@ public partial class msSceneController
                         slid.isFeedbackBarVisible = true;
                     }
                     
-                    slider.onValueChangeCallback += delegate(msWrapString name, syvelin.Eden.SdmPrimitives.Value value) {
+                    slider.onValueChangeCallback += delegate(Base sender, EChanger eChanger) {
                         slid.isFeedbackBarVisible = false;
                     };
                     
@@ -809,8 +818,8 @@ public partial class msSceneController
 
                     slid.slider.SetValue(slider.value);
 
-                    slid.slider.handler.onUpCallback = delegate(syvelinGui3dButtonProController controller, bool val) {
-                        eventsManager_bnOnSliderValueChange(node, node.parent, slid.slider.handler.value);
+                    slid.slider.handler.onUpCallback = delegate(syvelinIGui3dButtonProController controller) {
+                        slider.SetValue(slid.slider.value);
                     };
                     item = slid;
 
@@ -835,13 +844,14 @@ public partial class msSceneController
                     if (node.children.Count > 0)
                     {
                         slid.isArrowSubMenuVisible = true;
-						slid.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowController rowController) {
-                            rowController.properties.alpha = 0.5f;
+						slid.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowProController rowController) {
+                            rowController.item.transparency = 0.5f;
                             rowController.Update();
-                            eventsManager_bnNodePressed(node);
+                            _onClickedCallback(rowController, node);
 
                         };
                     }
+                    buildRowComponent(node, slid, m_resources);
                 }
                 catch (Exception)
                 {   //ERROR item
@@ -876,7 +886,7 @@ public partial class msSceneController
                         swi.isFeedbackBarVisible = true;
                     }
                     
-                    swit.onValueChangeCallback += delegate(msWrapString name, syvelin.Eden.SdmPrimitives.Value val) {
+                    swit.onValueChangeCallback += delegate(Base sender, EChanger eChanger) {
                         swi.isFeedbackBarVisible = false;
                     };
 
@@ -913,16 +923,17 @@ public partial class msSceneController
                     if (node.children.Count > 0)
                     {
                         swi.isArrowSubMenuVisible = true;
-						swi.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowController rowController) {
-                            rowController.properties.alpha = 0.5f;
+						swi.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowProController rowController) {
+                            rowController.item.transparency = 0.5f;
                             rowController.Update();
-                            eventsManager_bnNodePressed(node);
+                            _onClickedCallback(rowController, node);
 
                         };
                     }
                     
-                    swi.onValueChangeCallback += delegate(bool b) {
+                    swi.onValueChangeCallback += delegate(syvelinIGui3dEveRowSwitchProController b) {
 					};
+                    buildRowComponent(node, swi, m_resources);
                 }
                 catch (Exception)
                 {   //ERROR item
@@ -976,7 +987,7 @@ public partial class msSceneController
                         termo.isFeedbackBarVisible = true;
                     }
                     
-                    thermostat.onValueChangeCallback += delegate(msWrapString name, syvelin.Eden.SdmPrimitives.Value value) {
+                    thermostat.onValueChangeCallback += delegate(Base sender, EChanger eChanger) {
                         termo.isFeedbackBarVisible = false;
                     };
                     item = termo;
@@ -1011,22 +1022,23 @@ public partial class msSceneController
                     if (node.children.Count > 0)
                     {
                         termo.isArrowSubMenuVisible = true;
-						termo.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowController rowController) {
-                            rowController.properties.alpha = 0.5f;
+						termo.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowProController rowController) {
+                            rowController.item.transparency = 0.5f;
                             rowController.Update();
-                            eventsManager_bnNodePressed(node);
+                            _onClickedCallback(rowController, node);
 
                         };
                     }
                     
                     
-                    termo.onValueChangeCallback += delegate(syvelinIGui3dEveRowTunerProController controller, int val) {
+                    termo.onValueChangeCallback += delegate(syvelinIGui3dEveRowTunerProController controller) {
                         
                         if (msUtility.UseFahrenheit)
-                            sceneController.eventsManager_bnOnThermostatTemperatureUnitChange(node, node.parent, (float)msUtility.temperatureUnitBack((float)(val * thermostat.step + thermostat.min)));
+                            thermostat.SetValue((float)msUtility.temperatureUnitBack(controller.GetValue()));
                         else
-                            sceneController.eventsManager_bnOnThermostatTemperatureUnitChange(node, node.parent, (float)(val * thermostat.step + thermostat.min));
+                            thermostat.SetValue(controller.GetValue());
                     };
+                    buildThermostatRowComponent(node, termo, m_resources);
                 }
                 catch (Exception)
                 {   //ERROR item
@@ -1068,7 +1080,7 @@ public partial class msSceneController
                         tuneItem.isFeedbackBarVisible = true;
                     }
                     
-                    tuner.onValueChangeCallback += delegate(msWrapString name, syvelin.Eden.SdmPrimitives.Value value) {
+                    tuner.onValueChangeCallback += delegate(Base sender, EChanger eChanger) {
                         tuneItem.isFeedbackBarVisible = false;
                     };
                     item = tuneItem;
@@ -1095,20 +1107,21 @@ public partial class msSceneController
                     if (node.children.Count > 0)
                     {
                         tuneItem.isArrowSubMenuVisible = true;
-						tuneItem.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowController rowController) {
-                            rowController.properties.alpha = 0.5f;
+						tuneItem.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowProController rowController) {
+                            rowController.item.transparency = 0.5f;
                             rowController.Update();
-                            eventsManager_bnNodePressed(node);
+                            _onClickedCallback(rowController, node);
 
                         };
                     }
 
 					
                     
-                    tuneItem.onValueChangeCallback += delegate(syvelinIGui3dEveRowTunerProController controller, int val) {
+                    tuneItem.onValueChangeCallback += delegate(syvelinIGui3dEveRowTunerProController controller) {
                         
-                        sceneController.eventsManager_bnOnTunerValueChange(node, node.parent, (float)(val * tuner.step + tuner.min));
+                        tuner.SetValue(controller.GetValue());
                     };
+                    buildRowComponent(node, tuneItem, m_resources);
                 }
                 catch (Exception)
                 {   //ERROR item
@@ -1145,25 +1158,25 @@ public partial class msSceneController
                         chrono.isFeedbackBarVisible = true;
                     }
 
-                chronothermostat.onValueChangeCallback += delegate(msWrapString name, syvelin.Eden.SdmPrimitives.Value val)
+                chronothermostat.onValueChangeCallback += delegate(Base sender, EChanger eChanger)
                     {
-                        Debug.Log("Chrono VALUE CHANGED ON CALLBACK: "+val.ToString());
+                        Debug.Log("Chrono VALUE CHANGED ON CALLBACK: "+chronothermostat.mode);
                         chrono.isFeedbackBarVisible = false;
-                        if (val.ToString() == "0")
+                        if (chronothermostat.mode == 0)
                         {
                             chrono.setValue(false);
                         }
-                        else if (val.ToString() == "1")
+                        else if (chronothermostat.mode == 1)
                         {
                             chrono.setValue(true);
                         }
                     };
 
-                    chrono.onValueChangeCallback += delegate(syvelinIGui3dEveChronothermostatRowProController chronothermostatRow, bool state)
+                    chrono.onValueChangeCallback += delegate(syvelinIGui3dEveChronothermostatRowProController chronothermostatRow)
                     {
-                        Debug.Log("OK CHRONO:" + state);
+                        Debug.Log("OK CHRONO:" + chronothermostatRow.getValue());
 
-                        eventsManager_bnOnThermostatModeChange(chronothermostat, chronothermostat.parent, state == true ? 1 : 0);
+                        chronothermostat.SetValue((byte)(chronothermostatRow.getValue() == true ? 1 : 0));
                     };
                     
                     if (chronothermostat.mode == 0)
@@ -1196,11 +1209,12 @@ public partial class msSceneController
                     if (node.children.Count > 0)
                     {
                         chrono.isArrowSubMenuVisible = true;
-						chrono.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowController rowController) {
-                            rowController.properties.alpha = 0.5f;
-                            sceneController.eventsManager_bnNodePressed(node);
+						chrono.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowProController rowController) {
+                            rowController.item.transparency = 0.5f;
+                            _onClickedCallback(rowController, node);
                         };
                     }
+                    buildRowComponent(node, chrono, m_resources);
                 }
                 catch (Exception)
                 {   //ERROR item
@@ -1233,31 +1247,27 @@ public partial class msSceneController
                     
                     rgb.setColor(syvelinMathUtility.ColorFromUint32(rgbLight.value));
 
-                    rgb.onSwitchChangeValue += delegate(syvelinIGui3dEveRGBRowProController _rgb, bool state)
+                    rgb.onSwitchChangeValue += delegate(syvelinIGui3dEveRGBRowProController _rgb)
                     {
-                        if (state == true)
+                        if (_rgb.SwitchValue == true)
                         {
-                            eventsManager_bnOnRGBLightOnSelect(rgbLight);
+                            rgbLight.SetValue(syvelinMathUtility.ColorUint32FromColor(new Color(1, 1, 1, 1)));
                         }
-                        else if (state == false)
+                        else if (_rgb.SwitchValue == false)
                         {
-                            eventsManager_bnOnRGBLightOffSelect(rgbLight);
+                            rgbLight.SetValue(syvelinMathUtility.ColorUint32FromColor(new Color(0, 0, 0, 0)));
                         }
                     };
                     rgb.onColorPopUpClick += delegate
                     {
-                        eventsManager.channelingInfo.flavor = syvelinChannelingPath.EFlavor.Colorpicker;
-                        eventsManager.channelingInfo.context = node.name;
-                        eventsManager.channelingInfo.keyboardCondition = syvelinChannelingPath.EKeyboardCondition.None;
-                        eventsManager.channelingInfo.value = "";
                     };
                     
-                    rgb.onBrightnessValueChange += delegate(syvelinIGui3dEveRGBRowProController _rgb, int b)
+                    rgb.onBrightnessValueChange += delegate(syvelinIGui3dEveRGBRowProController _rgb)
                     {
-                        eventsManager_bnRGBLightBrightnessValueChange(rgbLight, (uint)(b));
+                        rgbLight.SetValue(syvelinMathUtility.ColorUint32FromColor(_rgb.getBrightness()));
                     };
 
-                    rgbLight.onValueChangeCallback += delegate(msWrapString name, syvelin.Eden.SdmPrimitives.Value val) 
+                    rgbLight.onValueChangeCallback += delegate(Base sender, EChanger eChanger) 
                     {
                     };
 
@@ -1278,11 +1288,12 @@ public partial class msSceneController
                     if (node.children.Count > 0)
                     {
                         rgb.isArrowSubMenuVisible = true;
-						rgb.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowController rowController) {
-                            rowController.properties.alpha = 0.5f;
-                            sceneController.eventsManager_bnNodePressed(node);
+						rgb.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowProController rowController) {
+                            rowController.item.transparency = 0.5f;
+                            _onClickedCallback(rowController, node);
                         };
                     }
+                    buildRowComponent(node, rgb, m_resources);
                 }
                 catch (Exception)
                 {   //ERROR item
@@ -1312,13 +1323,7 @@ public partial class msSceneController
 
                     syvelin.Eden.SceneGraph.RemoteControl remoteControl = node as syvelin.Eden.SceneGraph.RemoteControl;
                     remote.text.text = remoteControl.name;
-                    remote.onRemoteControlPopUpClick += delegate(syvelinIGui3dEveRemoteControlRowProController remotePopup)
-                    {
-                        eventsManager.RemoteControl=remoteControl;
-                        eventsManager.channelingInfo.flavor = syvelinChannelingPath.EFlavor.RemoteControl;
-                        eventsManager.channelingInfo.context = remoteControl.name;
-                        eventsManager.eveRemote.androidKeyboard.inputField.ActivateInputField();
-                    };
+                    remote.onRemoteControlPopUpClick += new fi { remote = remoteControl, bcw = this, bcx = this }.bcy;
                     
                     item = remote;
 
@@ -1337,9 +1342,9 @@ public partial class msSceneController
                     if (node.children.Count > 0)
                     {
                         remote.isArrowSubMenuVisible = true;
-						remote.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowController rowController) {
-                            rowController.properties.alpha = 0.5f;
-                            sceneController.eventsManager_bnNodePressed(node);
+						remote.baseItemRow.onClickedCallback += delegate(syvelinIGui3dEveRowProController rowController) {
+                            rowController.item.transparency = 0.5f;
+                            _onClickedCallback(rowController, node);
                         };
                     }
                 }
@@ -1371,7 +1376,7 @@ public partial class msSceneController
                     syvelin.Eden.SceneGraph.IPCamera ipCam = node as syvelin.Eden.SceneGraph.IPCamera;
                     syvelinIGui3dEveIPCameraProController ip = msTest.create_IPCamera(node.name) as syvelinIGui3dEveIPCameraProController;
                     
-                    ipCam.onValueChangeCallback += delegate(msWrapString name, syvelin.Eden.SdmPrimitives.Value val) 
+                    ipCam.onValueChangeCallback += delegate(Base sender, EChanger eChanger) 
                     {
                     };
 
@@ -1382,6 +1387,7 @@ public partial class msSceneController
 
                     item.item.mesh.color = Color.black;
 
+                    buildRowComponent(node, ip, m_resources);
                 }
                 catch (Exception)
                 {   //ERROR item
@@ -1403,7 +1409,7 @@ public partial class msSceneController
 
             case syvelin.Eden.SceneGraph.EType.TabBar: {
 
-                Icon _icon = null;
+                syvelinIGui3dEveIconProController _icon = null;
 
                 //SET TAB BAR CONFIGURATION;
                 syvelin.Eden.SceneGraph.Base n = node;
@@ -1444,10 +1450,9 @@ public partial class msSceneController
 					_icon.isSelectable = false;
 				}
 
-                item.item.selectionCallbacks.onClickedCallback += delegate(syvelin.Unity.Gui.System.SelectionItem controller, int buttonID) {
+                item.item.selectionCallbacks.onClickedCallback += delegate(syvelinSelectionManager.SelectionData oData) {
                     
-                    eventsManager.Deselect();
-                    syvelinTimedCallback.Create(delegate() {eventsManager.Select(menuLevel0); }, 0.1f);
+                    _onClickedCallback(_icon, node);
                     
                 };
 
@@ -1455,7 +1460,7 @@ public partial class msSceneController
 
             case syvelin.Eden.SceneGraph.EType.MainBar: {
 
-                Icon _icon = null;
+                syvelinIGui3dEveIconProController _icon = null;
 
                 //SET TAB BAR CONFIGURATION;
                 syvelin.Eden.SceneGraph.Base n = node;
@@ -1496,23 +1501,9 @@ public partial class msSceneController
 					_icon.isSelectable = false;
 				}
 
-                item.item.selectionCallbacks.onClickedCallback += delegate(syvelin.Unity.Gui.System.SelectionItem controller, int buttonID) {
+                item.item.selectionCallbacks.onClickedCallback += delegate(syvelinSelectionManager.SelectionData oData) {
 
-                    if (currentXmlPath.Contains("FULLSCREENDUAL"))
-                    {
-                        if (currentMenuView.ContainsKey(node.name))
-                        {
-                            GenerateViewSingleScreen(currentMenuView[node.name], false);
-                        }
-                        else
-                        {
-                            generateMenuSingleScreen(node.children[0], false);
-                        }
-                    }
-                    else
-                    {
-                        syvelinTimedCallback.Create(delegate() { eventsManager_bnMainBarItemPressed(node); }, 0.1f);
-                    }
+                    _onClickedCallback(_icon, node);
                     
                 };
 

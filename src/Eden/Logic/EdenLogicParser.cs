@@ -297,7 +297,7 @@ namespace syvelin.Eden
 				if(iFrame.typeValue != EValue.CharString)
 					throw new syvelinException(EError.InvalidArgument, "Invalid frame format");
 				
-				if(iFrame.scope == EScope.Value)
+				if(iFrame.scope == EProtocolDataFrameScope.Response)
 				{
 					throw new syvelinException(EError.NoError, string.Empty);
 				}

@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using fastJSON;
 using syvelin;
 using syvelin.Eden;
-using syvelin.EdenUtility;
-using syvelin.EdenConversation;
-using syvelin.EdenConversation.System;
 using syvelin.Unity;
-using syvelin.Hololens;
 using syvelin.Unity.Gui;
 using UnityEngine;
 using UnityEngine.UI;
@@ -126,7 +122,7 @@ public class syvelinEdenSeat : MonoBehaviour
 		try
 		{
 			List<object> stringlist_list = null;
-			Dictionary<string, object> stringlist = JSON.Parse(_stringlist_data) as Dictionary<string, object>;
+			Dictionary<string, object> stringlist = fastJSON.JSON.Parse(_stringlist_data) as Dictionary<string, object>;
 			if (stringlist == null) throw new syvelinException(EError.InvalidArgument, "Root node not found");
 			if (stringlist.ContainsKey("type") == false) throw new syvelinException(EError.InvalidArgument, "Type node not found");
 			if (stringlist.ContainsKey("data") == false) throw new syvelinException(EError.InvalidArgument, "Data node not found");

@@ -2,7 +2,7 @@
 
 using System.Collections.Generic;
 using syvelin;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 using syvelin.Unity;
 using syvelin.Unity.Gui;
 using UnityEngine;

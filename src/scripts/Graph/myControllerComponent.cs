@@ -2,7 +2,7 @@
 
 using System;
 using syvelin;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 using syvelin.Unity;
 using syvelin.Unity.Gui;
 using ArabicSupport;
@@ -637,7 +637,7 @@ public partial class msSceneController
             popup.iconTextureOffset = new Vector2(tmpIcon.textureTransform.offset[0], tmpIcon.textureTransform.offset[1]);
             popup.iconTextureSize = new Vector2(tmpIcon.textureTransform.size[0], tmpIcon.textureTransform.size[1]);
             popup.title = rgb.name;      
-            rgbPopUp = msTest.create_eveRGB();
+            rgbPopUp = msTest.create_color(rgb.name);
             rgbPopUp.item.size = new Vector3(popup.item.size.x, popup.item.size.y - msUtility.CalculateHeightRow(0));
             rgbPopUp.item.transform.localPosition = new Vector3(popup.item.transform.localPosition.x, popup.item.transform.localPosition.y - msUtility.CalculateHeightRow(0), popup.item.transform.localPosition.z - 0.001f);
             popup.list.AddItem(rgbPopUp, null);

@@ -67,6 +67,11 @@ namespace syvelin.Unity.Gui
             get { return _mainLayerID; }
         }
 
+        public static int mainBlurLayerID
+        {
+            get { return _mainBlurLayerID; }
+        }
+
         public static Vector2 pixelTollerance
         {
             get { return _pixelTollerance; }

@@ -1,8 +1,6 @@
 using UnityEngine;
 using syvelin;
-using syvelin.SimpleXML;
 using syvelin.Unity;
-using syvelin.CLR;
    
 public class syvelinCamera3dManipulatorCallbacks
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using syvelin;
-using syvelin.SimpleXML;
 using syvelin.Unity;
 
 public class syvelinGestureCallbacks

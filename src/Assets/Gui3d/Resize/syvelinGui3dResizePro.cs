@@ -1,5 +1,5 @@
 using UnityEngine;
-using syvelin.Unity.Gui.System;
+using static syvelin.Unity.Gui.System;
 
 public class syvelinGui3dResizePro : MonoBehaviour {
     private syvelinGui3dResizeProController _controller  = new syvelinGui3dResizeProController();

@@ -1,5 +1,5 @@
 using UnityEngine;
-using syvelin.Unity.Gui.System;
+using static syvelin.Unity.Gui.System;
 
 public class syvelinGui3dScrollBarPro : MonoBehaviour {
     private syvelinGui3dScrollBarProController _controller  = new syvelinGui3dScrollBarProController();

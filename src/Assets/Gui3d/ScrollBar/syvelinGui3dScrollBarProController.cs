@@ -1,4 +1,4 @@
-using syvelin.Unity.Gui.System;
+using static syvelin.Unity.Gui.System;
 using UnityEngine;
 
 public class syvelinGui3dScrollBarProController : syvelinIGui3dBaseController, syvelinIGui3dScrollBarProController {

@@ -194,7 +194,7 @@ public class syvelinSelectionManager : MonoBehaviour
 		
 		///////////////////////////////////////////////
 	
-		bool syvelinSelectable = false;
+		bool bSelectable = false;
 		if( bHit )
 		{
 			if( _onHitCallback != null )
@@ -205,7 +205,7 @@ public class syvelinSelectionManager : MonoBehaviour
 			if( (eEventState & EState.Up) == EState.Up ) 
 			{
 				eState |= EState.Over;
-				syvelinSelectable = true;
+				bSelectable = true;
 			}
 		}
 		
@@ -260,7 +260,7 @@ public class syvelinSelectionManager : MonoBehaviour
 			}
 		}
 
-		if( syvelinSelectable && _ComputeOver )
+		if( bSelectable && _ComputeOver )
 		{
 			SelectionData sd = new SelectionData( this, GetComponent<Camera>(), eState, _overObject ); 
 			_overObject.GetComponent<syvelinSelectable>().syvelinOnSelctionManager( sd );

@@ -5,7 +5,6 @@ using syvelin.Eden;
 #endregion // syvelin.Eden
 
 #region syvelin.Utility
-using syvelin.Log;
 #endregion // syvelin.Utility
 
 #region syvelin.Unity.Gui

@@ -1,6 +1,11 @@
 using UnityEngine;
 
 public class syvelinAlignUtility {
+	// values of a text's transparency (0 opaque, 1 transparent)
+	public static class ETransparencyMode {
+		public const float Opaque = 0.0f, TransparentText = 1.0f;
+	}
+
 	public enum EMode {
 		Top,
 		Left,

@@ -428,32 +428,32 @@ public class syvelinEdenScenePlantController : syvelinIEdenScenePlantController 
 			dx							= syvelinSystem.mainCamera.worldViewMax.x;
 
 			if(m_tabFlip){
-				mainDock.transform.position	= new Vector3(dx - m_mainDockSize.x, 1, 1);
+				mainDock.item.transform.position	= new Vector3(dx - m_mainDockSize.x, 1, 1);
 
 				m_crossButton.item.transform.position	= new Vector3(dx - m_mainDockSize.x, 1 - m_mainDockSize.y, 0.5f);
 			}else{
 
-				mainDock.transform.position	= new Vector3(dx - m_mainDockSize.x, 1 - m_crossButton.item.size.y, 1);
+				mainDock.item.transform.position	= new Vector3(dx - m_mainDockSize.x, 1 - m_crossButton.item.size.y, 1);
 				m_crossButton.item.transform.position	= new Vector3(dx - m_mainDockSize.x, 1, 0.5f);
 			}
 
 			if(!m_mainDockVisible){
-				mainDock.transform.Translate(m_mainDockSize.x, 0, 0);
+				mainDock.item.transform.Translate(m_mainDockSize.x, 0, 0);
 			}
 
 		}else{
 			dx							= syvelinSystem.mainCamera.worldViewMin.x;
 
 			if(m_tabFlip){
-				mainDock.transform.position	= new Vector3(dx, 1, 1);
+				mainDock.item.transform.position	= new Vector3(dx, 1, 1);
 				m_crossButton.item.transform.position	= new Vector3(dx, 1 - m_mainDockSize.y, 0.5f);
 			}else{
-				mainDock.transform.position	= new Vector3(dx, 1 - m_crossButton.item.size.y, 1);
+				mainDock.item.transform.position	= new Vector3(dx, 1 - m_crossButton.item.size.y, 1);
 				m_crossButton.item.transform.position	= new Vector3(dx, 1, 0.5f);
 			}
 
 			if(!m_mainDockVisible){
-				mainDock.transform.Translate(-m_mainDockSize.x, 0, 0);
+				mainDock.item.transform.Translate(-m_mainDockSize.x, 0, 0);
 			}
 		}
 
@@ -604,7 +604,7 @@ public class syvelinEdenScenePlantController : syvelinIEdenScenePlantController 
 			if(m_client.driver.isReady){
 				if(bUser){
 					string strSend	= m_navigatorRanges;
-					strSend += "y:" + (y + 1) + ",x:" + (x + 1) + "}";
+					strSend += "\"y\":" + (y + 1) + ",\"x\":" + (x + 1) + "}";
 
 					for(int i=0;i<m_uiNavigatorEdenSids.Count;i++){
 						m_client.driver.eve.SendParameterValueAsString(m_uiNavigatorEdenSids[i], strSend);
@@ -788,7 +788,7 @@ public class syvelinEdenScenePlantController : syvelinIEdenScenePlantController 
 		if(m_client.driver.isReady && m_logicShellCallback != null){
 
 			string strSend	= m_navigatorRanges;
-			strSend += "y:" + (ny + 1) + ",x:" + (nx + 1) + "}";
+			strSend += "\"y\":" + (ny + 1) + ",\"x\":" + (nx + 1) + "}";
 			m_client.driver.logic.SendMessage(m_logicShellCallback.uid, "navigator_change", strSend);
 		}
 	}
@@ -2785,7 +2785,7 @@ public class syvelinEdenScenePlantController : syvelinIEdenScenePlantController 
 									if(m_client != null){ oEden.edenTemperature.edenDriver = m_client; }
 									scene_add_eden_controller_to_map(oEden.edenTemperature);
 									
-									syvelinIGui3dButtonProController ctrl	= oEden.widget.temperature;
+									syvelinIGui3dButtonController ctrl	= oEden.widget.temperature;
 									ctrl.item.isActive					= true;
 									ctrl.text.text						= "0.0 °C";
 									ctrl.Update();
@@ -3174,6 +3174,9 @@ public class syvelinEdenScenePlantController : syvelinIEdenScenePlantController 
 						m_client.driver.logic.AddReference(uid, uid, m_logicShellCallback);	
 					}
 					break;
+					case "navigator":{
+						m_uiNavigatorEdenSids.Add(uint.Parse(jsonComponent["UId"].ToString()));
+					} break;
 				}
 			}
 
@@ -3332,7 +3335,7 @@ public class syvelinEdenScenePlantController : syvelinIEdenScenePlantController 
 			try {
 				
 				iconsCount++;
-				m_navigatorRanges								+= iconsCount + ":";
+				m_navigatorRanges								+= "\"" + iconsCount + "\":";
 				uiNode										= jsonUserUI[i] as Dictionary<string, object>;
 				aMaps										= uiNode["maps"] as List<object>;
 				
@@ -3785,7 +3788,9 @@ public class syvelinEdenScenePlantController : syvelinIEdenScenePlantController 
 	private void runtime_change(Dictionary<string, object> jsonRoot)
     {
 		try{
-
+			foreach(KeyValuePair<string, object> kvp in jsonRoot){
+				M.WriteLine("Runtime " + kvp.Key + ":" + kvp.Value);
+			}
 		}catch(Exception e){
 			M.WriteLine(e);
 		}

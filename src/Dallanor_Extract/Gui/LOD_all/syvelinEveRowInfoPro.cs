@@ -7,6 +7,11 @@ public interface syvelinIGui3dEveRowInfoProController: syvelinIGui3dBaseControll
 
   syvelinGui3dEveRowSwitchProEvent onValueChangeCallback {set; get;}
   syvelinGui3dEveRowProEvent onClickedCallback {set; get;}
+
+  string GetValue();
+  void SetValue(string newValue);
+  syvelinGui3dEveRowProController baseItemRow { get; }
+  syvelinGui3dEveRowProEvent onClick {set; get;}
 }
 
 public class syvelinGui3dEveRowInfoProController: syvelinIGui3dBaseController, syvelinIGui3dEveRowInfoProController
@@ -91,6 +96,16 @@ public class syvelinGui3dEveRowInfoProController: syvelinIGui3dBaseController, s
     }
     get {
       return _onClickedCallback;
+    }
+  }
+
+  public syvelinGui3dEveRowProEvent onClick
+  {
+    set {
+      _baseItem.onClickedCallback = value;
+    }
+    get {
+      return _baseItem.onClickedCallback;
     }
   }
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using syvelin.Unity.csGui;
 
 public class syvelinGui3dTextController : syvelinIGui3dBaseController, syvelinIGui3dTextController
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using syvelin.Unity.csGui;
 
 public class syvelinGui3dTunerController : syvelinIGui3dBaseController, syvelinIGui3dTunerController
 {

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using syvelin.Unity;
-using syvelin.Unity.csGui;
-using syvelin.Locale;
 
 public class syvelinGui3dTabListController : syvelinIGui3dBaseController, syvelinIGui3dTabListController
 {

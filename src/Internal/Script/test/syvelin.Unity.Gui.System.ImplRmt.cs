@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using syvelin.Unity.Types;
 
 public class syvelinGui3dEveRemoteControlProController: syvelinIGui3dBaseController, syvelinIGui3dEveRemoteControlProController {
 	private syvelinGui3dEveRemoteControlProEvent _onDownElementClick = null;
@@ -43,6 +42,11 @@ public class syvelinGui3dEveRemoteControlProController: syvelinIGui3dBaseControl
 
 	private RemoteControllerModel remoteData;
 	private int selectedButton;
+
+	private string _componentFlagPath;
+	private syvelinGui3dEveRowProEvent _onSwitchClickCallback = null;
+	private syvelinGui3dEveRowProEvent _onPickClickCallback = null;
+	private syvelinGui3dEveRowProEvent _onSwitchValueChangeCallback = null;
 
 	public syvelinGui3dEveRemoteControlProController() {
 	}
@@ -134,6 +138,42 @@ public class syvelinGui3dEveRemoteControlProController: syvelinIGui3dBaseControl
 		}
 	}
 
+	public string componentFlagPath {
+		get {
+			return _componentFlagPath;
+		}
+		set {
+			_componentFlagPath = value;
+		}
+	}
+
+	public syvelinGui3dEveRowProEvent onSwitchClickCallback {
+		get {
+			return _onSwitchClickCallback;
+		}
+		set {
+			_onSwitchClickCallback = value;
+		}
+	}
+
+	public syvelinGui3dEveRowProEvent onPickClickCallback {
+		get {
+			return _onPickClickCallback;
+		}
+		set {
+			_onPickClickCallback = value;
+		}
+	}
+
+	public syvelinGui3dEveRowProEvent onSwitchValueChangeCallback {
+		get {
+			return _onSwitchValueChangeCallback;
+		}
+		set {
+			_onSwitchValueChangeCallback = value;
+		}
+	}
+
 	public syvelinIGui3dItem item {
 		get {
 			return _base.item;
@@ -202,6 +242,25 @@ public class syvelinGui3dEveRemoteControlProController: syvelinIGui3dBaseControl
 			if (_onNavigatorUpEvent != null) {
 				_onNavigatorUpEvent( this, selectedButton, command );
 			}
+		};
+		// the joystick dragged to an edge presses that arrow until it is released
+		msNavigatorCommand arrow = msNavigatorCommand.unknow;
+		_remoteController.onCoroutineStart += delegate(syvelinIGui3dEveRemoteNavigatorProController sender, msNavigatorCommand command) {
+			arrow = command;
+			if (_onNavigatorDownEvent != null) {
+				_onNavigatorDownEvent( this, selectedButton, command );
+			}
+		};
+		_remoteController.onEndDrag += delegate(syvelinIGui3dEveRemoteNavigatorProController sender) {
+			if (arrow != msNavigatorCommand.unknow) {
+				if (_onNavigatorUpEvent != null) {
+					_onNavigatorUpEvent( this, selectedButton, arrow );
+				}
+				if (_onNavigatorEvent != null) {
+					_onNavigatorEvent( this, selectedButton, arrow );
+				}
+			}
+			arrow = msNavigatorCommand.unknow;
 		};
 		_zHeight = zVal.z;
 
@@ -546,6 +605,17 @@ public class syvelinGui3dEveRemoteControlProController: syvelinIGui3dBaseControl
 			}
 			update_presentation ();
 		}
+	/// <summary>
+	/// Selects the source as a click on its button does.
+	/// </summary>
+	/// <param name="source">Source.</param>
+	public void SetValue(int source){
+		if (source != selectedButton) {
+			selectedButton = source;
+			switchSource (remoteData.multimediaDevices [source]);
+		}
+	}
+
 	/// <summary>
 	/// The method that is executed after one device chose.
 	/// </summary>

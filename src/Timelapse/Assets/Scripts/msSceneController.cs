@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using syvelin;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 using syvelin.Unity;
-using syvelin.Unity.Gui.System;
+using static syvelin.Unity.Gui.System;
 using UnityEngine;
 
 /// <summary>
@@ -180,6 +180,7 @@ public partial class msSceneController
 	/// <param name="m_resources">The resources manager reference(Used to obtain cached textures/images)</param>
 	public void PopulateList(syvelin.Eden.SceneGraph.Base model, syvelin.Unity.ResourcesManager m_resources)
 	{
+		this.m_resources = m_resources;
 		// NOTE: animations are causing some unusual bugs, I suspect that they are being made asynchronous but at the present time this hasn't been confirmed
 		// Keeping in mind that gui3d animations are Matrix only operations
 		if (rowList != null)

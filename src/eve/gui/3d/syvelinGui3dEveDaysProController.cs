@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-public delegate void syvelinGui3dEveDaysChangeProEvent(syvelinIGui3dEveDaysProController sender);
 public interface syvelinIGui3dEveDaysProController : syvelinIGui3dBaseController{
     bool editMode { get; set; }
     List<int> GetSelectedDayList { get; }

@@ -3,7 +3,6 @@ using syvelin.Unity.Gui;
 using System;
 using UnityEngine;
 
-public delegate void syvelinGui3dEveRowScenarioProEvent (syvelinIGui3dEveRowScenarioProController sender);
 
 public interface syvelinIGui3dEveRowScenarioProController: syvelinIGui3dBaseController
 {
@@ -20,6 +19,10 @@ public interface syvelinIGui3dEveRowScenarioProController: syvelinIGui3dBaseCont
     syvelinGui3dEveRowScenarioProEvent animationStartChangeCallback { get; set; }
     syvelinGui3dEveRowProEvent onClickedCallback  { get; set; }
 
+    bool GetValue();
+    void SetValue(bool Newvalue);
+    syvelinGui3dEveRowScenarioProEvent onSwitchCallback { get; set; }
+    syvelinGui3dEveRowProEvent onClick { get; set; }
 }
 
 public class syvelinGui3dEveRowScenarioProController : syvelinIGui3dBaseController, syvelinIGui3dEveRowScenarioProController
@@ -49,6 +52,8 @@ public class syvelinGui3dEveRowScenarioProController : syvelinIGui3dBaseControll
         public syvelinGui3dEveRowScenarioProEvent  onValueChangeCallback {  get{ return _onValueChangeCallback; } set{ _onValueChangeCallback = value; } }
         public syvelinGui3dEveRowScenarioProEvent  animationStartChangeCallback {  get{ return _animationStartChangeCallback; } set{ _animationStartChangeCallback = value; } }
         public syvelinGui3dEveRowProEvent         onClickedCallback { get{ return _onClickedCallback; } set{ _onClickedCallback = value; } }
+        public syvelinGui3dEveRowScenarioProEvent  onSwitchCallback {  get{ return _onValueChangeCallback; } set{ _onValueChangeCallback = value; } }
+        public syvelinGui3dEveRowProEvent         onClick { get{ return _baseItem.onClickedCallback; } set{ _baseItem.onClickedCallback = value; } }
 
         public void Update()
         {

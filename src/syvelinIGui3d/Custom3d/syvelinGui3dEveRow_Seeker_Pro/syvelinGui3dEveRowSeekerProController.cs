@@ -3,7 +3,6 @@ using syvelin.Unity.Gui;
 using System;
 using UnityEngine;
 
-public delegate void syvelinGui3dEveRowSeekerProEvent(syvelinIGui3dEveRowSeekerProController sender, SeekerValue value);
 
 public interface syvelinIGui3dEveRowSeekerProController: syvelinIGui3dBaseController
 {
@@ -23,6 +22,8 @@ public interface syvelinIGui3dEveRowSeekerProController: syvelinIGui3dBaseContro
     syvelinGui3dEveRowSeekerProEvent onValueChangeCallback { get; set; }
     syvelinGui3dEveRowSeekerProEvent onStartAnimationCallback { get; set; }
     syvelinGui3dEveRowProEvent onClickedCallback  { get; set; }
+    syvelinGui3dEveRowSeekerProEvent onPointerClickIncButtonCallback { get; set; }
+    syvelinGui3dEveRowProEvent onClick { get; set; }
 
 }
 
@@ -57,6 +58,8 @@ public class syvelinGui3dEveRowSeekerProController : syvelinIGui3dBaseController
         public syvelinGui3dEveRowSeekerProEvent  onValueChangeCallback {  get{ return _onValueChangeCallback; } set{ _onValueChangeCallback = value; } }
         public syvelinGui3dEveRowSeekerProEvent  onStartAnimationCallback {  get{ return _onStartAnimationCallback; } set{ _onStartAnimationCallback = value; } }
         public syvelinGui3dEveRowProEvent         onClickedCallback { get{ return _onClickedCallback; } set{ _onClickedCallback = value; } }
+        public syvelinGui3dEveRowSeekerProEvent  onPointerClickIncButtonCallback {  get{ return _onValueChangeCallback; } set{ _onValueChangeCallback = value; } }
+        public syvelinGui3dEveRowProEvent         onClick { get{ return _baseItem.onClickedCallback; } set{ _baseItem.onClickedCallback = value; } }
 
         public void Update()
         {

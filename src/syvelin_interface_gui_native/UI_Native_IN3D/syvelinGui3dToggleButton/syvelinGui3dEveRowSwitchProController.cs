@@ -4,7 +4,6 @@ using System;
 //==============================================================
 // delegates 
 
-public delegate void syvelinGui3dEveRowSwitchProEvent(syvelinGui3dEveRowSwitchProController sender);
 
 public class syvelinGui3dEveRowSwitchProController : syvelinIGui3dBaseController, syvelinIGui3dEveRowSwitchProController
 {
@@ -37,6 +36,8 @@ public class syvelinGui3dEveRowSwitchProController : syvelinIGui3dBaseController
 
 	public syvelinGui3dEveRowSwitchProEvent onValueChangeCallback { get { return _onValueChangeCallback; } set { _onValueChangeCallback = value; } }
 	public syvelinGui3dEveRowProEvent onClickedCallback { get { return _onClickedCallback; } set { _onClickedCallback = value; } }
+	public syvelinGui3dEveRowSwitchProEvent onSwitchCallback { get { return _onValueChangeCallback; } set { _onValueChangeCallback = value; } }
+	public syvelinGui3dEveRowProEvent onClick { get { return _baseItem.onClickedCallback; } set { _baseItem.onClickedCallback = value; } }
 	//==============================================================
 	// builds
 

@@ -5,9 +5,6 @@ using System;
 //==============================================================
 // delegates 
 
-public delegate void syvelinGui3dEvePlusTunerProEvent();
-public delegate void syvelinGui3dEveMinusTunerProEvent();
-public delegate void syvelinGui3dEveRowTunerProEvent(syvelinGui3dEveRowTunerProController sender);
 
 public class syvelinGui3dEveRowTunerProController : syvelinIGui3dBaseController, syvelinIGui3dEveRowTunerProController
 {
@@ -57,6 +54,8 @@ public class syvelinGui3dEveRowTunerProController : syvelinIGui3dBaseController,
 
 	public syvelinGui3dEveRowTunerProEvent onValueChangeCallback { get { return _onValueChangeCallback; } set { _onValueChangeCallback = value; } }
 	public syvelinGui3dEveRowProEvent onClickedCallback { get { return _onClickedCallback; } set { _onClickedCallback = value; } }
+	public syvelinGui3dEveRowTunerProEvent onTunerChangeCallback { get { return _onValueChangeCallback; } set { _onValueChangeCallback = value; } }
+	public syvelinGui3dEveRowProEvent onClick { get { return _baseItem.onClickedCallback; } set { _baseItem.onClickedCallback = value; } }
 
 	//==============================================================
 	// builds
@@ -305,11 +304,13 @@ public class syvelinGui3dEveRowTunerProController : syvelinIGui3dBaseController,
 		_actualValue = getValue(newValue);
 		if (_actualValue < minValue)
 		{
+			_actualValue = minValue;
 			_textValue.text.text = minValue + measurementUnit;
 			_textValue.text.Update();
 		}
 		else if (_actualValue > maxValue)
 		{
+			_actualValue = maxValue;
 			_textValue.text.text = maxValue + measurementUnit;
 			_textValue.text.Update();
 		}

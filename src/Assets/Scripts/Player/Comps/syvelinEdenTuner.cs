@@ -1,7 +1,5 @@
 using UnityEngine;
-using syvelin.Utility;
 using syvelin.Unity.Gui;
-using syvelin.Unity.Isd;
 using syvelin.Eden;
 using syvelinControllerSystem = syvelin.Unity.Gui.System;
 

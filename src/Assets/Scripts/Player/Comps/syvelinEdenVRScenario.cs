@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using syvelin.Utility;
 using syvelin.Unity.Gui;
 using syvelin.Eden;
 using syvelinControllerSystem = syvelin.Unity.Gui.System;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using syvelin.Eden;
-using syvelin.Eden.TcpClientEve;
+using static syvelin.Eden.TcpClientEve;
 
 namespace syvelin{namespace Unity{ 
 

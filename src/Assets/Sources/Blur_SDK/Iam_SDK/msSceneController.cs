@@ -2,14 +2,18 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using syvelin;
-using IAM;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 using syvelin.Unity.Gui;
 
 public partial class msSceneController
 {
     private sealed partial class fi
     {
+        internal RemoteControl remote;
+        internal syvelinIGui3dEveRemoteControlProController remotePopUp;
+        internal msSceneController bcw;
+        internal msSceneController bcx;
+
         internal void bcy(syvelinIGui3dEveRemoteControlRowProController senderss)
         {
             MultimediaDevice device;

@@ -1,5 +1,4 @@
 using syvelin;
-using syvelin.Unity.Data;
 using UnityEngine;
 
 public class syvelinGui3dLogin2ItemView : MonoBehaviour {

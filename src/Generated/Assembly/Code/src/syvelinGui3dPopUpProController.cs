@@ -7,6 +7,7 @@ public class syvelinGui3dPopUpProController : syvelinIGui3dBaseController, syvel
 	private syvelinIGui3dListProController _list;
 	
 	private syvelinGui3dEvePopUpProEvent _onClosePopUp;
+	private syvelinGui3dEvePopUpProEvent _onTimeExpiredCallback;
 	
 	private syvelinGui3dMeshChart _lines;
 	private syvelinGui3dMesh _back;
@@ -40,6 +41,11 @@ public class syvelinGui3dPopUpProController : syvelinIGui3dBaseController, syvel
 	public syvelinGui3dEvePopUpProEvent onClosePopUp {
 		get { return _onClosePopUp; }
 		set { _onClosePopUp = value; }
+	}
+
+	public syvelinGui3dEvePopUpProEvent onTimeExpiredCallback {
+		get { return _onTimeExpiredCallback; }
+		set { _onTimeExpiredCallback = value; }
 	}
 		
 	/// <summary>

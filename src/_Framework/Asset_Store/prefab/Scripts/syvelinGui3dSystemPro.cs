@@ -15,6 +15,7 @@ public class syvelinGui3dEveRGBRowProController : syvelinIGui3dBaseController,
 	syvelinGui3dEveRGBRowProEvent _onColorPopUpClick;
 	syvelinGui3dEveRGBRowProEvent _onBrightnessValueChange;
 	float _zHeight;
+	string _componentFlagPath;
 
 	public syvelinGui3dEveRGBRowProEvent onSwitchChangeValue {
 	    get {
@@ -34,6 +35,69 @@ public class syvelinGui3dEveRGBRowProController : syvelinIGui3dBaseController,
 		}
 	}
 
+
+	public syvelinGui3dEveRGBRowProEvent onSwitchClickCallback {
+		get {
+			return _onSwitchChangeValue;
+		}
+		set {
+			_onSwitchChangeValue = value;
+		}
+	}
+
+	public syvelinGui3dEveRGBRowProEvent onBrightnessClickCallback {
+		get {
+			return _onBrightnessValueChange;
+		}
+		set {
+			_onBrightnessValueChange = value;
+		}
+	}
+
+	public syvelinGui3dEveRGBRowProEvent onPopUpClickCallback {
+		get {
+			return _onColorPopUpClick;
+		}
+		set {
+			_onColorPopUpClick = value;
+		}
+	}
+
+	public syvelinGui3dEveRGBRowProEvent onPickClickCallback {
+		get {
+			return _onColorPopUpClick;
+		}
+		set {
+			_onColorPopUpClick = value;
+		}
+	}
+
+	public syvelinGui3dEveRowProEvent onClick {
+		get {
+			return _baseItem.onClickedCallback;
+		}
+		set {
+			_baseItem.onClickedCallback = value;
+		}
+	}
+
+	public syvelinGui3dEveRowProEvent onClickCallback {
+		get {
+			return _baseItem.onClickedCallback;
+		}
+		set {
+			_baseItem.onClickedCallback = value;
+		}
+	}
+
+	public string componentFlagPath {
+		get {
+			return _componentFlagPath;
+		}
+		set {
+			_componentFlagPath = value;
+		}
+	}
 
 	public bool SwitchValue {
         get {
@@ -334,6 +398,10 @@ public class syvelinGui3dEveRGBRowProController : syvelinIGui3dBaseController,
 		_color.item.mesh.color = oHSB.ToColor ();
 		_color.item.mesh.Update ();
 
+	}
+
+	public void SetColor(Color32 color) {
+		setColor(color);
 	}
 
 	public Color32 getBrightness() {

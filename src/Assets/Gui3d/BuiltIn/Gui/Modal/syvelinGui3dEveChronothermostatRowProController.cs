@@ -42,6 +42,42 @@ public class syvelinGui3dEveChronothermostatRowProController : syvelinIGui3dBase
     }
   }
 
+  public syvelinGui3dEveChronothermostatRowProEvent onStateChangeCallback
+  {
+    get
+    {
+      return _onValueChangeCallback;
+    }
+    set
+    {
+      _onValueChangeCallback = value;
+    }
+  }
+
+  public syvelinGui3dEveChronothermostatRowProEvent onClickSettingCallback
+  {
+    get
+    {
+      return _onChronothermostatPopUpClick;
+    }
+    set
+    {
+      _onChronothermostatPopUpClick = value;
+    }
+  }
+
+  public syvelinGui3dEveRowProEvent onClick
+  {
+    get
+    {
+      return _baseItem.onClickedCallback;
+    }
+    set
+    {
+      _baseItem.onClickedCallback = value;
+    }
+  }
+
   public bool isFeedbackBarVisible
   {
     get

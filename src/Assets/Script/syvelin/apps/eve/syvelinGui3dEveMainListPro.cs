@@ -3,12 +3,10 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using syvelin.Unity.Graphic;
 using syvelin.Unity.Gui;
 
-public delegate void syvelinGui3dEveMainListEndAnimationProEvent();
 
-public interface syvelinIGui3dEveMainListProController
+public interface syvelinIGui3dEveMainListProController : syvelinIGui3dBaseController
 {
     syvelinGui3dEveMainListEndAnimationProEvent onEndAnimation { get; set; }
     syvelinGui3dEveMainListEndAnimationProEvent onStartAnimation { get; set; }

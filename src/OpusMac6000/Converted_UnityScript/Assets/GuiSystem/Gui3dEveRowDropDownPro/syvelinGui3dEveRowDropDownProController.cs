@@ -97,6 +97,28 @@ public class syvelinGui3dEveRowDropDownProController : syvelinIGui3dBaseControll
             _onClickedCallback = value;
         }
     }
+    public syvelinGui3dDropDownProEvent onDropDownValueChangeCallback
+    {
+        get
+        {
+            return _dropDown.onSelectionChangedCallback;
+        }
+        set
+        {
+            _dropDown.onSelectionChangedCallback = value;
+        }
+    }
+    public syvelinGui3dEveRowProEvent onClick
+    {
+        get
+        {
+            return _baseItem.onClickedCallback;
+        }
+        set
+        {
+            _baseItem.onClickedCallback = value;
+        }
+    }
     public void Update()
     {
         update_presentation();

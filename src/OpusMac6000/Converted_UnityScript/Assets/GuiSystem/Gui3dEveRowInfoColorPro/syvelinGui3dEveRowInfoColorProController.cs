@@ -70,6 +70,17 @@ public class syvelinGui3dEveRowInfoColorProController : syvelinIGui3dBaseControl
             _onValueChangeCallback = value;
         }
     }
+    public syvelinGui3dEveRowProEvent onClick
+    {
+        get
+        {
+            return _baseItem.onClickedCallback;
+        }
+        set
+        {
+            _baseItem.onClickedCallback = value;
+        }
+    }
     public void Update()
     {
         update_presentation();

@@ -71,6 +71,17 @@ public class syvelinGui3dEveRowInfoColorTextProController : syvelinIGui3dBaseCon
             _onValueChangeCallback = value;
         }
     }
+    public syvelinGui3dEveRowProEvent onClick
+    {
+        get
+        {
+            return _baseItem.onClickedCallback;
+        }
+        set
+        {
+            _baseItem.onClickedCallback = value;
+        }
+    }
     public void Update()
     {
         update_presentation();

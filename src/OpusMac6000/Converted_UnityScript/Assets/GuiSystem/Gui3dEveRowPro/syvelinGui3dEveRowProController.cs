@@ -15,6 +15,8 @@ public class syvelinGui3dEveRowProController : syvelinIGui3dBaseController, syve
     private Color[] _linesColors = new Color[2];
     private float _percentualAreaRegion = 50f;
     private syvelinGui3dEveRowProEvent _onClickedCallback;
+    private int _index;
+    private float _value;
 
     public Vector3 overflowScale
     {
@@ -102,6 +104,28 @@ public class syvelinGui3dEveRowProController : syvelinIGui3dBaseController, syve
         set
         {
             _onClickedCallback = value;
+        }
+    }
+    public int Index
+    {
+        get
+        {
+            return _index;
+        }
+        set
+        {
+            _index = value;
+        }
+    }
+    public float Value
+    {
+        get
+        {
+            return _value;
+        }
+        set
+        {
+            _value = value;
         }
     }
     public void Update()

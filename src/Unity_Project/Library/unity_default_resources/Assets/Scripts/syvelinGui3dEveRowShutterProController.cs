@@ -64,6 +64,18 @@ public class syvelinGui3dEveRowShutterProController : syvelinIGui3dBaseControlle
 		set	{ _onClickedCallback = value; }
 	}
 	
+	public syvelinGui3dEveRowShutterProEvent		onShutterChangeCallback
+	{
+		get	{ return ( _onValueChangeCallback ); }
+		set	{ _onValueChangeCallback = value; }
+	}
+	
+	public syvelinGui3dEveRowProEvent				onClick
+	{
+		get	{ return ( _baseItem.onClickedCallback ); }
+		set	{ _baseItem.onClickedCallback = value; }
+	}
+	
 	public void Update()
 	{
 		update_presentation();
@@ -340,6 +352,11 @@ public class syvelinGui3dEveRowShutterProController : syvelinIGui3dBaseControlle
 		return ( value );
 	}
 	
+	
+	public void SetValue( syvelinIGui3dEveRowShutterProController.eStateShutter newValue )
+	{
+		SetValue( (int)newValue );
+	}
 	
 	public void SetValue( int newValue )
 	{

@@ -13,6 +13,8 @@ public class syvelinGui3dEveRowSliderProController : syvelinIGui3dBaseController
 	
 	private syvelinGui3dEveRowProEvent		_onClickedCallback		= null;
 	
+	private syvelinGui3dButtonProEvent		_onSlideChangeCallback	= null;
+	
 	public syvelinIGui3dSliderProController		slider
 	{
 		get	{ return ( oSlider ); }
@@ -62,6 +64,18 @@ public class syvelinGui3dEveRowSliderProController : syvelinIGui3dBaseController
 		set	{ _onClickedCallback = value; }
 	}
 	
+	public syvelinGui3dButtonProEvent			onSlideChangeCallback
+	{
+		get	{ return ( _onSlideChangeCallback ); }
+		set	{ _onSlideChangeCallback = value; }
+	}
+	
+	public syvelinGui3dEveRowProEvent			onClick
+	{
+		get	{ return ( _baseItem.onClickedCallback ); }
+		set	{ _baseItem.onClickedCallback = value; }
+	}
+	
 	public void Update()
 	{
 		update_presentation();
@@ -97,8 +111,16 @@ public class syvelinGui3dEveRowSliderProController : syvelinIGui3dBaseController
 		{
 			oSlider.item.transform.parent = _baseItem.item.transform;
 			
-			oSlider.item.mesh.texture = (Texture) null;
+			oSlider.item.mesh.texture = (Texture2D) null;
 			oSlider.item.mesh.color = new Color( 0.0f, 0.0f, 0.0f, 0.0f );
+			// the value is set when the handler is released
+			oSlider.handler.onUpCallback += delegate( syvelinIGui3dButtonProController sender )
+			{
+				if( _onSlideChangeCallback != null )
+				{
+					_onSlideChangeCallback( sender );
+				}
+			};
 		}
 				
 		_zHeight = sizeContours.z;

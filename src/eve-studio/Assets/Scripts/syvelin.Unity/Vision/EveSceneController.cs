@@ -20,6 +20,7 @@ namespace syvelin.Unity
             m_eve.onErrorCallback += onError;
             m_eve.onSceneReadyCallback += onSceneReady;
             m_eve.onSceneLoadingCallback += onSceneLoading;
+            m_eve.Start(UnityEngine.PlayerPrefs.GetString("gateway"), (ushort)UnityEngine.PlayerPrefs.GetInt("gateway_port"), UnityEngine.PlayerPrefs.GetString("user"), UnityEngine.PlayerPrefs.GetString("password"), "EveScene");
         }
 
         public void Term()

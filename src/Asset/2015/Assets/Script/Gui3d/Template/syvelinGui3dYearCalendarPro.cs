@@ -3,9 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 
-public delegate void syvelinGui3dYearCalendarProControllerEvent(syvelinIGui3dYearCalendarProController sender);
-public delegate void syvelinGui3dYearCalendarProControllerDaySelectedEvent(syvelinIGui3dYearCalendarProController sender, syvelinIGui3dButtonProController oButton);
-public delegate void syvelinGui3dYearCalendarProControllerGfxEvent(syvelinIGui3dYearCalendarProController sender, bool bToday, DateTime dateTime, syvelinIGui3dButtonProController oButton, syvelinGui3dButtonProController.EGfxState state);
 
 public class syvelinGui3dYearCalendarProController : syvelinIGui3dBaseController, syvelinIGui3dYearCalendarProController
 {

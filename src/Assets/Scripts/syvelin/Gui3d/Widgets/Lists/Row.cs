@@ -1,5 +1,4 @@
 using UnityEngine;
-using syvelin.Core;
 
 /* syvelinGui3dEveRowListProController *
  * 

@@ -256,6 +256,11 @@ public class syvelinGui3dTimerProController : syvelinIGui3dBaseController
 		_list.item.transform.localPosition = local_position;
 		_list.item.mesh.isEmpty = true;
 		_list.horizontal = false;
+
+		//	Create the event editor (SetEventController may hand on another)
+		_eventController = syvelinGui.CreateEvent();
+		_eventController.item.name = "_eventController";
+		_eventController.item.isActive = false;
 		
 		SelectToday();				
 	}
@@ -461,7 +466,7 @@ public class syvelinGui3dTimerProController : syvelinIGui3dBaseController
 				sender.onBackCallback = null;
 			};
 			_eventController.item.size = _baseItem.size;
-			_eventController.item.AlignToScreen();
+			_eventController.item.AlignToScreen(syvelinAlignUtility.EMode.Center);
 			Vector3 vPos = _eventController.item.transform.position;
 			vPos.z = _baseItem.transform.position.z - 1;
 			_eventController.item.transform.position = vPos;
@@ -494,7 +499,7 @@ public class syvelinGui3dTimerProController : syvelinIGui3dBaseController
 				oEvent.item.Show(false, true, 0);
 			};
 			oEvent.item.size = _baseItem.size;
-			oEvent.item.AlignToScreen();
+			oEvent.item.AlignToScreen(syvelinAlignUtility.EMode.Center);
 			Vector3 vPos = oEvent.item.transform.position;
 			vPos.z = _baseItem.transform.position.z - 1;
 			oEvent.item.transform.position = vPos;
@@ -545,7 +550,7 @@ public class syvelinGui3dTimerProController : syvelinIGui3dBaseController
 				oEvent.item.Show(false, true, 0);
 			};
 			oEvent.item.size = _baseItem.size;
-			oEvent.item.AlignToScreen();
+			oEvent.item.AlignToScreen(syvelinAlignUtility.EMode.Center);
 			Vector3 vPos = oEvent.item.transform.position;
 			vPos.z = _baseItem.transform.position.z - 1;
 			oEvent.item.transform.position = vPos;

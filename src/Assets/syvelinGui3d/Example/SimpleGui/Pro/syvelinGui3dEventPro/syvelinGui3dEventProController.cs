@@ -1,10 +1,7 @@
 using System;
 using UnityEngine;
 using syvelin.Unity;
-using syvelin.Unity.Algorithm;
-using syvelin.Unity.Gui.System;
-using syvelin.Unity.Gui.System.Pro;
-using syvelin.Unity.Painter;
+using static syvelin.Unity.Gui.System;
 
 public class syvelinGui3dEventProController : syvelinIGui3dBaseController, syvelinIGui3dEventProController
 {

@@ -1,38 +1,6 @@
 using UnityEngine;
 using System;
 using System.Xml.Serialization;
-using syvelin.Xml.XPath.Extensions;
-using syvelin.Xml.Xsl.Extensions;
-using syvelin.Xml.Serialization.Extensions;
-using syvelin.General;
-
-public class syvelinGui3dEveRemoteNavigatorEvent : syvelinGui3dEvent<syvelinIGui3dEveRemoteNavigatorProController>
-{
-    private float _duration;
-
-    public virtual void Invoke(syvelinIGui3dEveRemoteNavigatorProController sender)
-    {
-        OnCall(sender);
-    }
-
-    public virtual float getDuration()
-    {
-        return _duration;
-    }
-
-    public virtual void setDuration(float value)
-    {
-        _duration = value;
-    }
-}
-
-public class syvelinGui3dEveRemoteNavigatorCommandEvent : syvelinGui3dEvent<syvelinIGui3dEveRemoteNavigatorProController>
-{
-    public virtual void Invoke(syvelinIGui3dEveRemoteNavigatorProController sender, msNavigatorCommand command)
-    {
-        OnCall(sender, command);
-    }
-}
 
 public interface syvelinIGui3dEveRemoteNavigatorProController : syvelinIGui3dBaseController
 {
@@ -46,6 +14,12 @@ public interface syvelinIGui3dEveRemoteNavigatorProController : syvelinIGui3dBas
     syvelinIGui3dItem item { get; }
     syvelinIGui3dMeshText text { get; }
     float zHeight { get; }
+    void setCommandTime(float value, msNavigatorCommand command);
+    float getCommandTime(msNavigatorCommand command);
+    void setFunctionButton(Texture2D icon, Color32 color, Vector2 iconOffset, Vector2 iconSize, Texture2D iconSelected,
+                            Color32 colorSelected, Vector2 iconSelectedOffset, Vector2 iconSelectedSize, msNavigatorCommand command, bool isSwitch, bool switchState = false);
+    void setAxis(msGesture gesture, bool value);
+    void setValue(bool value, msNavigatorCommand command);
 }
 
 public class syvelinGui3dEveRemoteNavigatorProController : syvelinIGui3dBaseController, syvelinIGui3dEveRemoteNavigatorProController

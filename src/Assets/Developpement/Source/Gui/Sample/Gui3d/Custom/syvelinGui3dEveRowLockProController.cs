@@ -126,6 +126,32 @@ public class syvelinGui3dEveRowLockProController : syvelinIGui3dBaseController, 
     }
 
     //--------------------------------------------------------
+    public syvelinGui3dEveRowLockProEvent onSwitchCallback
+    {
+        get
+        {
+            return _onValueChangeCallback;
+        }
+        set
+        {
+            _onValueChangeCallback = value;
+        }
+    }
+
+    //--------------------------------------------------------
+    public syvelinGui3dEveRowProEvent onClick
+    {
+        get
+        {
+            return _baseItem.onClickedCallback;
+        }
+        set
+        {
+            _baseItem.onClickedCallback = value;
+        }
+    }
+
+    //--------------------------------------------------------
     public void Update()
     {
         update_presentation();

@@ -109,6 +109,32 @@ public class syvelinGui3dEveRowPulseProController : syvelinIGui3dBaseController,
     }
 
     //--------------------------------------------------------
+    public syvelinGui3dEveRowPulseProEvent onSwitchCallback
+    {
+        get
+        {
+            return _onValueChangeCallback;
+        }
+        set
+        {
+            _onValueChangeCallback = value;
+        }
+    }
+
+    //--------------------------------------------------------
+    public syvelinGui3dEveRowProEvent onClick
+    {
+        get
+        {
+            return _baseItem.onClickedCallback;
+        }
+        set
+        {
+            _baseItem.onClickedCallback = value;
+        }
+    }
+
+    //--------------------------------------------------------
     public void Update()
     {
         update_presentation();

@@ -11,4 +11,8 @@ public interface syvelinIGui3dEveChronothermostatRowProController : syvelinIGui3
     bool getValue();
 
     syvelinGui3dEveChronothermostatRowProEvent onChronothermostatPopUpClick { get; set; }
+
+    syvelinGui3dEveChronothermostatRowProEvent onStateChangeCallback { get; set; }
+    syvelinGui3dEveChronothermostatRowProEvent onClickSettingCallback { get; set; }
+    syvelinGui3dEveRowProEvent onClick { get; set; }
 }

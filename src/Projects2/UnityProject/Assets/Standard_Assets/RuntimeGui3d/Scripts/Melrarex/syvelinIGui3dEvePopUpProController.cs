@@ -11,5 +11,6 @@ public interface syvelinIGui3dEvePopUpProController : syvelinIGui3dBaseControlle
 	syvelinIGui3dListProController list { get; }
 
 	syvelinGui3dEvePopUpProEvent onClosePopUp { get; set; }
+	syvelinGui3dEvePopUpProEvent onTimeExpiredCallback { get; set; }
 	bool oneItem { get; set; }		
 }

@@ -1,4 +1,4 @@
-public interface syvelinIGui3dEveRemoteControlProController: syvelinIGui3dBaseController
+public interface syvelinIGui3dEveRemoteControlProController: syvelin.Unity.Gui.syvelinAbstractGui3dEveRowProController
 {
     syvelinGui3dEveRemoteControlProEvent onDownElementClick { get; set; }
     syvelinGui3dEveRemoteControlProEvent onDownElementPointerDown { get; set; }
@@ -18,4 +18,9 @@ public interface syvelinIGui3dEveRemoteControlProController: syvelinIGui3dBaseCo
     void Init(RemoteControllerModel remote);
     void setValue(bool value, int source, msNavigatorCommand command);
     void setValue(bool value, int source, int number, KeyPadType keyPad);    
+    void SetValue(int source);
+
+    syvelinGui3dEveRowProEvent onSwitchClickCallback { get; set; }
+    syvelinGui3dEveRowProEvent onPickClickCallback { get; set; }
+    syvelinGui3dEveRowProEvent onSwitchValueChangeCallback { get; set; }
 }

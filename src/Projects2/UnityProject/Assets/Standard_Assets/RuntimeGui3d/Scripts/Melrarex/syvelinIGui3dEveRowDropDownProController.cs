@@ -7,4 +7,7 @@ public interface syvelinIGui3dEveRowDropDownProController : syvelinIGui3dBaseCon
 
     syvelinGui3dEveRowProController baseItemRow { get; }
     bool isReadOnly { get; set; }
+
+    syvelinGui3dDropDownProEvent onDropDownValueChangeCallback { get; set; }
+    syvelinGui3dEveRowProEvent onClick { get; set; }
 }

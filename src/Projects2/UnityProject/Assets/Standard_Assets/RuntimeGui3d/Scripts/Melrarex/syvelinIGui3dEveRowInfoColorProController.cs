@@ -10,4 +10,5 @@ public interface syvelinIGui3dEveRowInfoColorProController : syvelinIGui3dBaseCo
     syvelinGui3dEveRowInfoColorProEvent onValueChangeCallback { get; set; }
 
     syvelinGui3dEveRowProController baseItemRow { get; }
+    syvelinGui3dEveRowProEvent onClick { get; set; }
 }

@@ -11,4 +11,5 @@ public interface syvelinIGui3dEveRowInfoColorTextProController : syvelinIGui3dBa
     syvelinGui3dEveRowInfoColorTextProEvent onValueChangeCallback { get; set; }
 
     syvelinGui3dEveRowProController baseItemRow { get; }
+    syvelinGui3dEveRowProEvent onClick { get; set; }
 }

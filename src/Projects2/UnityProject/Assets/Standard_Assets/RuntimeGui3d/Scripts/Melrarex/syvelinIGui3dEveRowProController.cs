@@ -8,4 +8,7 @@ public interface syvelinIGui3dEveRowProController : syvelinIGui3dBaseController
 
 	syvelinGui3dEveRowProEvent onClickedCallback { get; set; }
 	Vector3 overflowScale { get; set; }
+
+	int Index { get; set; }
+	float Value { get; set; }
 }

@@ -4,8 +4,7 @@ using syvelin;
 using syvelin.Eden;
 using syvelin.Unity;
 using syvelin.Unity.Gui;
-using syvelin.Unity.Gui.System;
-using syvelin.Unity.Gui.Extension;
+using static syvelin.Unity.Gui.System;
 
 public class syvelinEdenThermoWeek : MonoBehaviour
 {
@@ -209,7 +208,7 @@ public class syvelinEdenThermoWeek : MonoBehaviour
             long count = Math.Min(available, (long)Buffer.ByteLength(_values));
             count = Math.Min(count, (long)iFrame.bufferPtr.Length - ((long)iFrame.dataPtrIndex + 1));
             if (count > 0) {
-                Buffer.BlockCopy(iFrame.bufferPtr, iFrame.dataPtrIndex + 1, _values, 0, (int)count);
+                Buffer.BlockCopy(iFrame.bufferPtr, (int)iFrame.dataPtrIndex + 1, _values, 0, (int)count);
             }
             _tunerWeek.SetData(_values);
             break;

@@ -3,8 +3,7 @@ using syvelin;
 using syvelin.Eden;
 using syvelin.Unity;
 using syvelin.Unity.Gui;
-using syvelin.Unity.Gui.System;
-using syvelin.Unity.Gui.Extension;
+using static syvelin.Unity.Gui.System;
 
 public class syvelinEdenThermostat : MonoBehaviour
 {

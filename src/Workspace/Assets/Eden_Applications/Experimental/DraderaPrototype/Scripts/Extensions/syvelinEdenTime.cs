@@ -3,7 +3,6 @@ using System;
 using syvelin;
 using syvelin.Eden;
 using syvelin.Unity.Gui;
-using syvelin.Unity.Gui.Extension;
 
 public class syvelinEdenTime : MonoBehaviour
 {

@@ -5,6 +5,8 @@ public interface syvelinIGui3dEveRowLockProController : syvelinIGui3dBaseControl
 
     syvelinGui3dEveRowLockProEvent onValueChangeCallback { get; set; }
     syvelinGui3dEveRowLockProEvent onStartAnimationCallback { get; set; }
+    syvelinGui3dEveRowLockProEvent onSwitchCallback { get; set; }
+    syvelinGui3dEveRowProEvent onClick { get; set; }
 
     syvelinGui3dEveRowProController baseItemRow { get; }
 

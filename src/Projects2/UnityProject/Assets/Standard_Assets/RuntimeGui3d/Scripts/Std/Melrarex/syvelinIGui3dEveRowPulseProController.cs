@@ -8,6 +8,8 @@ public interface syvelinIGui3dEveRowPulseProController : syvelinIGui3dBaseContro
 
     syvelinGui3dEveRowProEvent onClickedCallback { get; set; }
     syvelinGui3dEveRowPulseProEvent onValueChangeCallback { get; set; }
+    syvelinGui3dEveRowPulseProEvent onSwitchCallback { get; set; }
+    syvelinGui3dEveRowProEvent onClick { get; set; }
 
     syvelinGui3dEveRowProController baseItemRow { get; }
     

@@ -4,6 +4,8 @@ public interface syvelinIGui3dEveRowSliderProController : syvelinIGui3dBaseContr
     bool isArrowSubMenuVisible { get; set; }
 
     syvelinGui3dEveRowSliderProEvent onValueChangeCallback { get; set; }
+    syvelinGui3dButtonProEvent onSlideChangeCallback { get; set; }
+    syvelinGui3dEveRowProEvent onClick { get; set; }
 
 
     syvelinIGui3dSliderProController slider { get; }

@@ -8,6 +8,8 @@ public interface syvelinIGui3dEveRowSwitchProController: syvelinIGui3dBaseContro
     void SetValue(bool newValue);
 
     syvelinGui3dEveRowSwitchProEvent onValueChangeCallback { get; set; }
+    syvelinGui3dEveRowSwitchProEvent onSwitchCallback { get; set; }
+    syvelinGui3dEveRowProEvent onClick { get; set; }
 
     syvelinGui3dEveRowProController baseItemRow { get; }
 

@@ -7,6 +7,8 @@ public interface syvelinIGui3dEveRowTunerProController : syvelinIGui3dBaseContro
 	bool isArrowSubMenuVisible { get; set; }
 
 	syvelinGui3dEveRowTunerProEvent onValueChangeCallback { get; set; }
+	syvelinGui3dEveRowTunerProEvent onTunerChangeCallback { get; set; }
+	syvelinGui3dEveRowProEvent onClick { get; set; }
 	syvelinGui3dEvePlusTunerProEvent onMouseDownPlusCallback { get; set; }
 	syvelinGui3dEvePlusTunerProEvent onMouseUpPlusCallback { get; set; }
 	syvelinGui3dEveMinusTunerProEvent onMouseDownMinusCallback { get; set; }

@@ -1,0 +1,5 @@
+namespace syvelin{namespace Unity{ 
+
+    public interface IEveSceneController {
+    }
+}}

@@ -1,0 +1,12 @@
+// An account (a login to a gateway) as kept in the settings database
+public class syvelinAccount : syvelinIAccount
+{
+	public string name {get;set;}
+	public string host {get;set;}
+	public string user {get;set;}
+	public string password {get;set;}
+	public bool isFavorite {get;set;}
+	public string color {get;set;}
+	public string colorName {get;set;}
+	public byte[] image {get;set;}
+}
