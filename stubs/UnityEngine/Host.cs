@@ -44,7 +44,20 @@ namespace UnityEngine
 				RunCoroutines();
 				foreach (var mb in Live()) if (mb.m_started) mb.Call("LateUpdate");
 			}
+			DestroyPending();
 			Input.EndFrame();
+		}
+
+		static readonly List<Object> s_toDestroy = new List<Object>();
+		internal static void DestroyAtEndOfFrame(Object obj) { if (!s_toDestroy.Contains(obj)) s_toDestroy.Add(obj); }
+		static void DestroyPending()
+		{
+			while (s_toDestroy.Count > 0)
+			{
+				var obj = s_toDestroy[0];
+				s_toDestroy.RemoveAt(0);
+				obj.DestroySelf();
+			}
 		}
 
 		/// <summary>Runs frames of deltaTime for the given number of seconds of game time.</summary>
@@ -71,7 +84,8 @@ namespace UnityEngine
 		/// <summary>Destroys every GameObject and forgets time, input and scheduled work (a new scene).</summary>
 		public static void Reset()
 		{
-			foreach (var go in GameObject.s_all.ToArray()) if (go.transform.parent == null) Object.Destroy(go);
+			foreach (var go in GameObject.s_all.ToArray()) if (go.transform.parent == null) Object.DestroyImmediate(go);
+			s_toDestroy.Clear();
 			GameObject.s_all.Clear();
 			s_behaviours.Clear(); s_coroutines.Clear(); s_scheduled.Clear();
 			s_paused = false;

@@ -16,14 +16,15 @@ namespace UnityEngine
 		public string name { get; set; }
 		public int GetInstanceID() { return m_id; }
 
+		/// <summary>As in Unity, the object goes at the end of the current frame.</summary>
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t)
 		{
 			if (obj == null) return;
 			if (t > 0f) { Host.Schedule(t, () => Destroy(obj)); return; }
-			obj.DestroySelf();
+			Host.DestroyAtEndOfFrame(obj);
 		}
-		public static void DestroyImmediate(Object obj) { Destroy(obj); }
+		public static void DestroyImmediate(Object obj) { if (obj != null) obj.DestroySelf(); }
 		public static void DontDestroyOnLoad(Object obj) { }
 		internal virtual void DestroySelf() { m_destroyed = true; }
 

@@ -212,7 +212,7 @@ delegate(Base sender, EChanger eChanger)
     cnt.onSwitchClickCallback = new syvelinGui3dEveRowProEvent(
     delegate(syvelinIGui3dEveRowProController senderss)
     {
-        m_eve.DispatchNodeValue(remote, switchOn: (senderss.Value >= 0.5f));
+        remote.SetValue(senderss.Index, 0, senderss.Value >= 0.5f ? 1 : 0);
     }
 );
 
@@ -234,7 +234,7 @@ delegate(Base sender, EChanger eChanger)
                 }
             });
 
-        syvelin.Eden.SceneGraph.Base[] arrayWithValue = remote.arrayWithValue;
+        syvelin.Eden.SceneGraph.Base[] arrayWithValue = remote.multimediaDevice.ToArray();
         if (arrayWithValue != null)
         {
             syvelinIGui3dEveRemoteControlProController remotePopUp = null;
@@ -302,7 +302,7 @@ delegate(Base sender, EChanger eChanger)
                     remotePopUp.onSwitchValueChangeCallback = (syvelinGui3dEveRowProEvent)remotePopUp.onSwitchValueChangeCallback +
                         delegate(syvelinIGui3dEveRowProController senders)
                         {
-                            m_eve.DispatchNodeValue(arrayWithValue[(int)senders.Index], updateParent: true, switchOn: senders.Value >= 0.5f);
+                            remote.SetValue(senders.Index, 0, senders.Value >= 0.5f ? 1 : 0);
                         };
 
                     syvelin.Unity.Gui.System.ShowLayerPopUp(popup);

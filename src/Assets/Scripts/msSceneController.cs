@@ -1238,7 +1238,9 @@ public partial class msSceneController
 
                 try
                 {
-                    syvelinIGui3dEveRGBRowProController rgb = msTest.create_RGBRow(node.name);
+                    System.Collections.Generic.List<syvelin.Unity.Gui.syvelinAbstractGui3dEveRowProController> rgbRows = new System.Collections.Generic.List<syvelin.Unity.Gui.syvelinAbstractGui3dEveRowProController>();
+                    construct_rgbLight(rgbRows, node);
+                    syvelinIGui3dEveRGBRowProController rgb = rgbRows[0] as syvelinIGui3dEveRGBRowProController;
                     
                     popup = null;
                     
@@ -1293,7 +1295,6 @@ public partial class msSceneController
                             _onClickedCallback(rowController, node);
                         };
                     }
-                    buildRowComponent(node, rgb, m_resources);
                 }
                 catch (Exception)
                 {   //ERROR item

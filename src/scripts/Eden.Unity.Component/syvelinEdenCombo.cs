@@ -2,7 +2,7 @@ using UnityEngine;
 using syvelin.Eden;
 
 // A plant component with one value among its icon states (combo, shutter): a click opens a box of the
-// states, the one picked is written.
+// states, the one picked is written; a click outside closes it.
 public class syvelinEdenCombo : MonoBehaviour
 {
 	private syvelinIRecorder _recorder = null;
@@ -111,8 +111,6 @@ public class syvelinEdenCombo : MonoBehaviour
 
 	private void syvelin_OnBox_Select(syvelinIGui3dButtonController oBtn, int id)
 	{
-		syvelinGui3dSystem.HideModalRegion();
-		syvelin_OnLostFocus();
 		set_value((byte)id);
 	}
 

@@ -617,6 +617,9 @@ public partial class msSceneController
 		};
 	}
 
+// This overload drives a gradation RGB picker (onRGBChange, onSlideZoomIn, onArrowClicked, RGBGradation...) and an
+// RGBLight with intensity and color that the project does not hold: RGB rows are wired by construct_rgbLight.
+#if EVE_RGB_GRADATION_PICKER
     void buildRowComponent(Base node, syvelinIGui3dEveRGBRowProController cnt, ResourcesManager m_resources)
 	{	
         RGBLight rgb = node as RGBLight;
@@ -822,6 +825,7 @@ public partial class msSceneController
 			_onClickedCallback(cnt, node);
 		};
 	}
+#endif
 
     #region custom logic
     float percentageValueToIntensityValue(float value)

@@ -1948,6 +1948,7 @@ namespace syvelin.Eden
                 }
                 if (frame.typeValue == EValue.UChar)
                 {
+                    index = frame.GetAsUChar();
                     if (m_onValueChangeCallback != null)
                     {
                         m_onValueChangeCallback(this, EChanger.Eve);
@@ -1959,6 +1960,7 @@ namespace syvelin.Eden
             {
             }
 
+            public int index = 0;
             public List<MultimediaDevice> multimediaDevice = new List<MultimediaDevice>();
         }
 

@@ -14,6 +14,9 @@ namespace syvelin.Unity
         public void Init(UnityEngine.MonoBehaviour oBehaviour)
         {
             m_mono = oBehaviour;
+            syvelin.Storage.Data.Setting.pathDb = syvelin.Globals.DirectoryUserData + syvelin.Globals.DirectorySeparatorChar + "setting.eden";
+            syvelin.Storage.Data.Setting.Create();
+            Unity.Gui.System.Init(m_mono, 60, false, syvelinEGui3dSkinPro.Eve);
             m_eve = m_mono.gameObject.AddComponent<EveClient>().syvelinController;
             m_eve.syncDb = true;
             m_eve.onInfoCallback += onInfo;

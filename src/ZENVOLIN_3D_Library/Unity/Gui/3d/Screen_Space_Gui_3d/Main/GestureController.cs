@@ -321,6 +321,8 @@ public class syvelinGui3dEveRemoteNavigatorProController : syvelinIGui3dBaseCont
     private void onUp (syvelinSelectionManager.SelectionData oData)
     {
         _joystick.item.SetDragAxes(true,true, true);
+        // the joystick springs back to the centre
+        update_presentation();
 
         if (_onEndDrag != null)
         {
