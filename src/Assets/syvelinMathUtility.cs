@@ -1,18 +1,17 @@
 using System.Globalization;
 using UnityEngine;
 
-// Colour conversions (a colour as a number is 0xRRGGBBAA, in hex "RRGGBBAA"), ranges and generated test data.
+// Colour conversions (a colour as a number is the gateway's, msUtility's "Eve" form), ranges and generated test data.
 public static class syvelinMathUtility
 {
 	public static Color ColorFromUint32(uint value)
 	{
-		return new Color32((byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value);
+		return msUtility.uintToColorEve(value);
 	}
 
 	public static uint ColorUint32FromColor(Color color)
 	{
-		Color32 c = color;
-		return (uint)c.r << 24 | (uint)c.g << 16 | (uint)c.b << 8 | c.a;
+		return msUtility.Color32ToUintEve(color);
 	}
 
 	// "RRGGBB" (opaque) or "RRGGBBAA", with or without a leading '#'

@@ -1,4 +1,4 @@
-// Stand-in for the Eden gateway (the "Eve" server that commands the plant's devices), on 127.0.0.1 only.
+// Stand-in for the Eden gateway (the "Eve" server that commands the plant's devices), on a loopback address only.
 // It speaks the client's frame protocol (syvelin.Eden.Frame): the login of syvelin.Eden.TcpClient against the
 // accounts of its settings file and its maximum of clients; server info (serial, client level, timestamp,
 // version, md5 of its project file); typed Read answers from the values it stores; a Write is stored and sent
@@ -82,16 +82,17 @@ public class Gateway
 		lock (m_values) return m_values.ContainsKey(uid) ? m_values[uid] : null;
 	}
 
-	public void Start(int port, int inputPort)
+	/// <summary>Listens on a loopback address (127.0.0.1 unless given, e.g. 127.0.0.3 for a client whose port is fixed).</summary>
+	public void Start(int port, int inputPort, string address = "127.0.0.1")
 	{
 		LoadProject();
-		m_listener = new TcpListener(IPAddress.Loopback, port);
+		m_listener = new TcpListener(IPAddress.Parse(address), port);
 		m_listener.Start();
-		m_inputListener = new TcpListener(IPAddress.Loopback, inputPort);
+		m_inputListener = new TcpListener(IPAddress.Parse(address), inputPort);
 		m_inputListener.Start();
 		Spawn(() => Accept(m_listener, Serve));
 		Spawn(() => Accept(m_inputListener, ServeInput));
-		Print("gateway on 127.0.0.1:" + this.port + ", device input on 127.0.0.1:" + this.inputPort + ", project md5 " + m_md5);
+		Print("gateway on " + address + ":" + this.port + ", device input on " + address + ":" + this.inputPort + ", project md5 " + m_md5);
 	}
 
 	public void Stop()
@@ -169,7 +170,8 @@ public class Gateway
 		m_md5 = Convert.ToHexStringLower(MD5.HashData(m_project));
 	}
 
-	/// <summary>Builds a .eden from the project JSON: the JSON itself and a blank image for each image it names.</summary>
+	/// <summary>Builds a .eden from the project JSON: the JSON itself and a blank image for each image it names,
+	/// stored without a leading "./" (the plant refers to "./ground.png" and loads "ground.png").</summary>
 	public static void BuildEden(string source, string eden)
 	{
 		string text = File.ReadAllText(source);
@@ -190,7 +192,7 @@ public class Gateway
 		if (!(node is JsonObject)) return;
 		foreach (KeyValuePair<string, JsonNode> kv in (JsonObject)node)
 		{
-			if (Array.IndexOf(ImageKeys, kv.Key) >= 0 && kv.Value is JsonValue && !string.IsNullOrEmpty((string)kv.Value)) into.Add((string)kv.Value);
+			if (Array.IndexOf(ImageKeys, kv.Key) >= 0 && kv.Value is JsonValue && !string.IsNullOrEmpty((string)kv.Value)) into.Add(((string)kv.Value).StartsWith("./") ? ((string)kv.Value).Substring(2) : (string)kv.Value);
 			else ImageNames(kv.Value, into);
 		}
 	}
@@ -309,7 +311,8 @@ public class Gateway
 	}
 
 	/// <summary>The logic layer: a message {"src","fid","msg":{"mid","cmd","args"}} is acknowledged with {"src","fid"};
-	/// timer and remote scenario commands are answered with the same mid from what is stored.</summary>
+	/// timer and remote scenario commands are answered with the same mid from what is stored; a remote scenario set
+	/// to "1" plays its recorded actions.</summary>
 	void Logic(Client c, uint uid, string text)
 	{
 		JsonNode o;
@@ -330,6 +333,8 @@ public class Gateway
 				case "remotescenario_value_set":
 					m_logic[key] = args.ToJsonString();
 					answer = m_logic[key];
+					if (cmd == "remotescenario_value_set" && (string)args["value"] == "1" && m_logic.ContainsKey(uid + "/recorder"))
+						Play(JsonNode.Parse(m_logic[uid + "/recorder"])["actions"].AsArray());
 					break;
 				case "timer_get":
 					answer = m_logic.ContainsKey(key) ? m_logic[key] : "{\"pid\":\"" + args["pid"] + "\",\"enable\":0,\"events\":[]}";
@@ -339,6 +344,7 @@ public class Gateway
 					break;
 				case "remotescenario_set":
 					m_logic[uid + "/recorder"] = args.ToJsonString();
+					answer = "{\"error\":0}";
 					break;
 				case "timer_getall":
 					foreach (KeyValuePair<string, string> kv in m_logic)
@@ -348,6 +354,25 @@ public class Gateway
 		}
 		if (answer != null) Send(c, LogicFrame(uid, mid, cmd, answer));
 		Print("logic " + uid + " " + cmd + " " + args.ToJsonString() + (answer != null ? " -> " + answer : ""));
+	}
+
+	/// <summary>Writes each recorded value, in the type stored for its parameter, after its delay from the previous one.</summary>
+	void Play(JsonArray actions)
+	{
+		Spawn(() =>
+		{
+			foreach (JsonNode a in actions)
+			{
+				Thread.Sleep((int)a["delay"]);
+				uint uid = (uint)a["uid"];
+				IFrame old = Value(uid);
+				Frame f = NewFrame(EProtocolDataFrameScope.Physical, uid);
+				if (old == null || old.typeValue == EValue.CharString || old.typeValue == EValue.BinaryData) f.SetAsString((string)a["value"]);
+				else { f.SetTypeValue((byte)old.typeValue); f.SetValueWithCast(Convert.ChangeType((string)a["value"], old.GetAsObject().GetType(), Inv)); }
+				Print("play " + uid + " " + (string)a["value"]);
+				Store(f);
+			}
+		});
 	}
 
 	static Frame LogicFrame(uint uid, string mid, string cmd, string args)

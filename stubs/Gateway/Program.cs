@@ -1,5 +1,5 @@
 // Stand-in for the Eden gateway: the program around Gateway.
-//   dotnet run --project stubs/Gateway -- [--port 18000] [--input-port 19000] [--project FILE] [--settings FILE] [--mjpeg PORT]
+//   dotnet run --project stubs/Gateway -- [--address 127.0.0.1] [--port 18000] [--input-port 19000] [--project FILE] [--settings FILE] [--mjpeg PORT]
 // Without --project it serves fixture/project.json (built into a .eden). --mjpeg also starts the IP camera stand-in (MjpegServer) on that loopback port.
 // Lines on standard input: value UID TYPE VALUE | ready UID | alert [LEVEL] TEXT | reload | drop | quit
 using System;
@@ -12,11 +12,12 @@ static class Program
 	{
 		int port = 18000, inputPort = 19000, mjpeg = -1;
 		string dir = AppContext.BaseDirectory;
-		string settings = Path.Combine(dir, "gateway.json"), project = Gateway.fixture;
+		string settings = Path.Combine(dir, "gateway.json"), project = Gateway.fixture, address = "127.0.0.1";
 		for (int i = 0; i + 1 < args.Length; i += 2)
 		{
 			switch (args[i])
 			{
+				case "--address": address = args[i + 1]; break;
 				case "--port": port = int.Parse(args[i + 1]); break;
 				case "--input-port": inputPort = int.Parse(args[i + 1]); break;
 				case "--project": project = args[i + 1]; break;
@@ -27,7 +28,7 @@ static class Program
 		}
 
 		Gateway gateway = new Gateway(Gateway.Settings.Load(settings), project);
-		gateway.Start(port, inputPort);
+		gateway.Start(port, inputPort, address);
 		if (mjpeg >= 0)
 		{
 			MjpegServer camera = new MjpegServer();

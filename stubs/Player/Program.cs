@@ -1,7 +1,8 @@
 // Stand-in for the Unity player (the host program): it creates a GameObject, adds the start class to it as a
 // scene would, fills the start class's empty public UnityEngine component fields (what a scene would have
 // wired), then runs frames at 30 a second and reads input lines from standard input:
-//   click X Y | drag X1 Y1 X2 Y2 | type TEXT (\b back, \n return) | frames N | pause | resume | dump | quit
+//   click X Y | down X Y [FINGERS] | up X Y | drag X1 Y1 X2 Y2 [FINGERS] | type TEXT (\b back, \n return) | frames N | pause | resume
+//   | dump | quit   (down, frames, up is a long press)
 // Screen coordinates are Unity's: pixels, origin at the bottom left.
 using System;
 using System.Collections.Concurrent;
@@ -101,9 +102,15 @@ static class Program
 				case "click":
 					Input.FeedDown(F(w[1]), F(w[2])); Input.FeedUp(F(w[1]), F(w[2])); Drain();
 					break;
+				case "down":
+					Input.FeedDown(F(w[1]), F(w[2]), w.Length > 3 ? int.Parse(w[3], Inv) : 1); Drain();
+					break;
+				case "up":
+					Input.FeedUp(F(w[1]), F(w[2])); Drain();
+					break;
 				case "drag":
 					float x1 = F(w[1]), y1 = F(w[2]), x2 = F(w[3]), y2 = F(w[4]);
-					Input.FeedDown(x1, y1);
+					Input.FeedDown(x1, y1, w.Length > 5 ? int.Parse(w[5], Inv) : 1);
 					for (int i = 1; i <= 10; i++) Input.FeedMove(x1 + (x2 - x1) * i / 10, y1 + (y2 - y1) * i / 10);
 					Input.FeedUp(x2, y2); Drain();
 					break;

@@ -26,14 +26,15 @@ public class BasicWidgetTests
 		GuiHarness.Frames(1);
 	}
 
-	static syvelinIGui3dItem Item(Transform t)
+	static T Child<T>(syvelinIGui3dItem parent, string name) where T : MonoBehaviour
 	{
-		foreach (var mb in t.GetComponents<MonoBehaviour>())
-		{
-			var p = mb.GetType().GetProperty("syvelinController");
-			if (p != null) return ((syvelinIGui3dBaseController)p.GetValue(mb)).item;
-		}
-		return null;
+		return parent.transform.Find(name).GetComponent<T>();
+	}
+
+	static void Fill(syvelinIGui3dItem field, string text)
+	{
+		GuiHarness.Click(GuiHarness.ScreenCenter(field));
+		GuiHarness.Type(text + "\n");
 	}
 
 	[Fact]
@@ -41,53 +42,65 @@ public class BasicWidgetTests
 	{
 		var start = GuiHarness.Boot<msTest>();
 		Demo(start, "create_numeric_pad");
-		var pad = GameObject.Find("syvelin.Unity.NumericPad");
-		Assert.Equal(10, pad.GetComponentsInChildren<syvelinGui3dButtonPro>().Length);
-		var key = Item(pad.transform.Find("7"));
+		var pad = GameObject.Find("syvelin.Unity.NumericPad").GetComponent<syvelinGui3dNumericPadPro>().syvelinController;
+		Assert.Equal(10, pad.item.gameObject.GetComponentsInChildren<syvelinGui3dButtonPro>().Length);
+		var key = Child<syvelinGui3dButtonPro>(pad.item, "7").syvelinController.item;
 		Assert.Equal("7", Output(() => GuiHarness.Click(GuiHarness.ScreenCenter(key))).Trim());
-		Assert.Equal(7, pad.GetComponent<syvelinGui3dNumericPadPro>().syvelinController.lastNumber);
+		Assert.Equal(7, pad.lastNumber);
 	}
 
 	[Fact]
-	public void TheTabDemoChangesTabWithItsArrows()
+	public void TheTabDemoTurnsToTheTabSwipedTo()
 	{
 		var start = GuiHarness.Boot<msTest>();
-		Demo(start, "create_tab");
+		Assert.Equal("Current Tab: 2", Output(() => Demo(start, "create_tab")).Trim()); // its currentID = 3 is kept to the last
 		var tab = GameObject.Find("syvelin.Unity.Tab").GetComponent<syvelinGui3dTabPro>().syvelinController;
-		Console.WriteLine("tabs " + tab.tabsCount + " current " + tab.currentID);
-		var prev = Item(tab.item.transform.Find("_prevButton"));
-		Console.WriteLine("out: " + Output(() => GuiHarness.Click(GuiHarness.ScreenCenter(prev))));
-		Console.WriteLine("current " + tab.currentID);
+		Assert.Equal(3, tab.tabsCount);
+		// the content covers the arrows: a swipe to the right over more than half the tab turns back one tab
+		var at = GuiHarness.ScreenPoint(tab.item.transform.position, tab.item.layer) + new Vector3(200, -40, 0);
+		Assert.Equal("Current Tab: 1", Output(() => GuiHarness.Drag(at, at + new Vector3(800, 0, 0))).Trim());
+		Assert.Equal("C 1", GameObject.Find("C 1").name);
 	}
 
 	[Fact]
-	public void TheButtonMatrixDemoGivesTheIndexOfTheCellClicked()
+	public void TheButtonMatrixDemoIsSizedByItsHandleAndGivesTheCellClicked()
 	{
 		GuiHarness.Boot<msTest>();
 		var matrix = msTest.CreateButtonMatrixTest();
-		GuiHarness.Frames(1);
 		Assert.Equal(12, matrix.count);
+		// the resize handle at its bottom right corner sizes it, and the 6 x 2 cells follow
+		var handle = GameObject.Find("syvelin.Unity.Resize").GetComponent<syvelinGui3dResizePro>().syvelinController.item;
+		var at = GuiHarness.ScreenCenter(handle);
+		GuiHarness.Drag(at, at + new Vector3(100, 200, 0));
+		Assert.Equal(matrix.item.size.x / 6, matrix.GetButton(7).item.size.x, 4);
 		var ids = new List<int>();
 		foreach (var b in matrix.buttons) b.onClickedCallback += sender => ids.Add(matrix.GetButtonID(sender));
-		for (int i = 0; i < 12; i++) Console.WriteLine(i + " " + matrix.GetButton(i).item.transform.position + " " + matrix.GetButton(i).item.size);
 		GuiHarness.Click(GuiHarness.ScreenCenter(matrix.GetButton(7).item));
-		Console.WriteLine("ids " + string.Join(",", ids));
+		Assert.Equal(new[] { 7 }, ids);
 	}
 
 	[Fact]
-	public void ThePopUpListDemoPicksTheRowClicked()
+	public void ThePopUpListDemoPicksTheRowClickedAndScrollsWithMomentum()
 	{
 		var start = GuiHarness.Boot<msTest>();
 		start.createPopUpListClassic();
 		GuiHarness.Frames(1);
 		var popUp = UnityEngine.Object.FindObjectOfType<syvelinGui3dEvePopUpPro>().syvelinController;
-		Console.WriteLine("rows " + popUp.list.count + " size " + popUp.item.size + " list " + popUp.list.item.size);
+		Assert.Equal(30, popUp.list.count);
 		syvelinIGui3dBaseController picked = null;
 		popUp.list.onSelectionChangedCallback += (sender, selected, lost) => picked = selected;
-		var row = popUp.list.children[2];
-		Console.WriteLine("row2 " + row.item.transform.position + " " + row.item.size + " active " + row.item.isActiveInHierarchy);
-		GuiHarness.Click(GuiHarness.ScreenCenter(row.item));
-		Console.WriteLine("picked " + (picked == null ? -1 : popUp.list.children.IndexOf(picked)));
+		GuiHarness.Click(GuiHarness.ScreenCenter(popUp.list.children[2].item));
+		Assert.Same(popUp.list.children[2], picked);
+
+		// a drag up scrolls the rows, and they go on after it
+		var driver = popUp.list.item.transform.Find("_driver");
+		float y0 = driver.localPosition.y;
+		var at = GuiHarness.ScreenCenter(popUp.list.children[3].item);
+		GuiHarness.Drag(at, at + new Vector3(0, 300, 0));
+		float y1 = driver.localPosition.y;
+		Assert.InRange(y1 - y0, 0.6f, 1f); // 300 pixels are 0.75
+		GuiHarness.Frames(10);
+		Assert.True(driver.localPosition.y > y1 + 0.1f);
 	}
 
 	[Fact]
@@ -101,9 +114,12 @@ public class BasicWidgetTests
 		dropdown.Update();
 		GuiHarness.Click(GuiHarness.ScreenCenter(dropdown.item));
 		var list = Gui.transform.Find("_dropdownList").GetComponent<syvelinGui3dList>().syvelinController;
-		Console.WriteLine("list active " + list.item.isActive + " layer " + list.item.layer + " count " + list.count + " sel " + dropdown.selectedItem);
-		if (list.count > 2) GuiHarness.Click(GuiHarness.ScreenCenter(list.children[2].item));
-		Console.WriteLine("list active " + list.item.isActive + " sel " + dropdown.selectedItem);
+		Assert.True(list.item.isActive);
+		Assert.Equal(Gui.dropdownLayerID, list.item.layer);
+		Assert.Equal(3, list.count);
+		GuiHarness.Click(GuiHarness.ScreenCenter(list.children[2].item));
+		Assert.Equal(2, dropdown.selectedItem);
+		Assert.False(list.item.isActive);
 	}
 
 	[Fact]
@@ -116,8 +132,76 @@ public class BasicWidgetTests
 		field.item.size = new Vector3(1f, 0.2f, 0);
 		field.item.AlignToScreen(syvelinAlignUtility.EMode.TopLeft);
 		field.Update();
+		GuiHarness.Type("ignored");
 		GuiHarness.Click(GuiHarness.ScreenCenter(field.item));
 		GuiHarness.Type("secret\n");
-		Console.WriteLine("value " + field.textValue + " shown " + field.text.gameObject.GetComponent<TextMesh>().text);
+		Assert.Equal("secret", field.textValue);
+		Assert.Equal(new string(Gui.skin.fontPasswordChar, 6), field.text.gameObject.GetComponent<TextMesh>().text);
+		GuiHarness.Type("more"); // return closed the keyboard
+		Assert.Equal("secret", field.textValue);
+	}
+
+	[Fact]
+	public void LoginProShowsTheStoredAccountsAndKeepsAnAddedOne()
+	{
+		GuiHarness.Boot<msTest>();
+		var login = msTest.create_login();
+		var list = Child<syvelinGui3dList>(login.item, "_list").syvelinController;
+		Assert.Equal("Live Demo !", list.children[0].item.name); // none stored: msTest's demo account
+		var titleBar = Child<syvelinGui3dTitleBarPro>(login.item, "_titleBar").syvelinController;
+		var host = Child<syvelinGui3dTextPro>(login.item, "_txtHost").syvelinController;
+		var user = Child<syvelinGui3dTextPro>(login.item, "_txtUser").syvelinController;
+		var save = Child<syvelinGui3dButtonPro>(login.item, "_btnSave").syvelinController;
+
+		// "+", then Save with no host is refused: the form stays, its empty fields in the alert colour
+		GuiHarness.Click(GuiHarness.ScreenCenter(titleBar.buttonRight.item));
+		Fill(user.item, "admin");
+		GuiHarness.Click(GuiHarness.ScreenCenter(save.item));
+		Assert.True(host.item.isActiveInHierarchy);
+		Assert.Equal(Gui.skin.alertColor, host.placeholderColor);
+
+		Fill(host.item, "127.0.0.1");
+		GuiHarness.Click(GuiHarness.ScreenCenter(save.item));
+		Assert.False(host.item.isActiveInHierarchy);
+		Assert.Equal(2, list.count);
+
+		GuiHarness.Restart<msTest>();
+		list = Child<syvelinGui3dList>(msTest.create_login().item, "_list").syvelinController;
+		Assert.Equal(new[] { "127.0.0.1" }, list.children.ConvertAll(row => row.item.name));
+	}
+
+	[Fact]
+	public void Login2ShowsTheStoredAccountsAndKeepsAnAddedOne()
+	{
+		GuiHarness.Boot<msTest>();
+		var scene = new syvelinEdenSceneController();
+		scene.Init(Gui.transform);
+		GuiHarness.Frames(1);
+		var login = scene.login;
+		var list = Child<syvelinGui3dList>(login.item, "_list").syvelinController;
+		Assert.Equal("_login_Live Demo", list.children[0].item.name); // none stored: the demo account
+		Action<string, string> fill = (field, text) => Fill(Child<syvelinGui3dText>(login.sharedItemView.item, field).syvelinController.item, text);
+
+		// "+" then "Done" with no host: the new account is taken away again
+		GuiHarness.Click(GuiHarness.ScreenCenter(login.titleBar.right.item));
+		fill("_txtNameValue", "Home");
+		fill("_txtUserValue", "admin");
+		GuiHarness.Click(GuiHarness.ScreenCenter(login.titleBar.right.item));
+		Assert.Equal(1, list.count);
+
+		GuiHarness.Click(GuiHarness.ScreenCenter(login.titleBar.right.item));
+		fill("_txtNameValue", "Home");
+		fill("_txtHostValue", "127.0.0.1");
+		fill("_txtUserValue", "admin");
+		GuiHarness.Click(GuiHarness.ScreenCenter(login.titleBar.right.item));
+		Assert.Equal(2, list.count);
+
+		GuiHarness.Restart<msTest>();
+		scene = new syvelinEdenSceneController();
+		scene.Init(Gui.transform);
+		list = Child<syvelinGui3dList>(scene.login.item, "_list").syvelinController;
+		var stored = Assert.Single(list.children) as syvelinIGui3dLogin2ItemController;
+		Assert.Equal("Home", stored.properties.name);
+		Assert.Equal("127.0.0.1", stored.properties.host);
 	}
 }

@@ -100,7 +100,7 @@ public class ConfigurationTests : IDisposable
 		Assert.Equal("Ground floor", ground.name);
 		Assert.Equal(new[] { "Switch", "Shutter", "Thermostat", "Scenario" }, ground.children.Select(n => n.GetType().Name));
 		Assert.Equal(120, ((SceneGraph.Base)ground.children[0]).position.x);
-		Assert.NotNull(graph.scene.images["ground.png"].data);
+		Assert.NotNull(graph.scene.images["./ground.png"].data);
 		File.Delete(eden);
 	}
 

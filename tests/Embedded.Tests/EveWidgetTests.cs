@@ -1,18 +1,19 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// What the Eve widgets need beside GuiHarness: the middle of an item and the buttons a widget holds.
+// What the Eve widgets need beside GuiHarness: a point inside an item, a tap on its middle and the buttons a widget holds.
 public static class Widgets
 {
 	/// <summary>The screen point at a fraction of the item's size (items grow right and down from their origin).</summary>
-	public static Vector3 At(syvelinIGui3dItem item, float fx = 0.5f, float fy = 0.5f)
+	public static Vector3 At(syvelinIGui3dItem item, float fx, float fy = 0.5f)
 	{
 		return GuiHarness.ScreenPoint(item.transform.TransformPoint(new Vector3(item.size.x * fx, -item.size.y * fy, 0)), item.layer);
 	}
 
-	public static void Tap(syvelinIGui3dItem item) { GuiHarness.Click(At(item)); }
+	public static void Tap(syvelinIGui3dItem item) { GuiHarness.Click(GuiHarness.ScreenCenter(item)); }
 
 	/// <summary>The buttons the widget made, in the order it made them.</summary>
 	public static syvelinIGui3dButtonProController[] Buttons(syvelinIGui3dBaseController widget)
@@ -43,7 +44,7 @@ public class EveRowTests
 	{
 		GuiHarness.Boot<msTest>();
 		var row = msTest.create_rowPulse("pulse");
-		var seen = new System.Collections.Generic.List<bool>();
+		var seen = new List<bool>();
 		row.onSwitchCallback += sender => seen.Add(sender.GetValue());
 		Widgets.Tap(Widgets.Buttons(row)[0].item);
 		Assert.Equal(new[] { true, false }, seen);
@@ -73,7 +74,7 @@ public class EveRowTests
 	{
 		GuiHarness.Boot<msTest>();
 		var row = msTest.create_rowShutter("shutter");
-		var seen = new System.Collections.Generic.List<int>();
+		var seen = new List<int>();
 		row.onShutterChangeCallback += sender => seen.Add(sender.GetValue());
 		var b = Widgets.Buttons(row); // down, up, stop (the hand)
 		Widgets.Tap(b[1].item);
@@ -93,7 +94,7 @@ public class EveRowTests
 		int calls = 0;
 		row.onSlideChangeCallback += sender => calls++;
 		var slider = row.slider;
-		GuiHarness.Drag(Widgets.At(slider.handler.item), Widgets.At(slider.item, 0.75f));
+		GuiHarness.Drag(GuiHarness.ScreenCenter(slider.handler.item), Widgets.At(slider.item, 0.75f));
 		Assert.Equal(1, calls);
 		Assert.InRange(slider.value, 0.7f, 0.8f);
 	}
@@ -103,7 +104,7 @@ public class EveRowTests
 	{
 		GuiHarness.Boot<msTest>();
 		var row = msTest.create_rowSeeker("seeker");
-		var seen = new System.Collections.Generic.List<SeekerValue>();
+		var seen = new List<SeekerValue>();
 		row.onValueChangeCallback += (sender, value) => seen.Add(value);
 		Widgets.Tap(row.buttonNext.item);
 		Widgets.Tap(row.buttonPrev.item);
@@ -175,7 +176,7 @@ public class EveColourTests
 		// the wheel's outer vertex at 90 degrees (counter-clockwise from the right)
 		int outer = 2 * (mesh.vertexCount / 2 - 1) / 4 + 1;
 		var handler = Widgets.Buttons(picker)[0];
-		Vector3 centre = Widgets.At(handler.item);
+		Vector3 centre = GuiHarness.ScreenCenter(handler.item);
 		Vector3 rim = GuiHarness.ScreenPoint(wheel.TransformPoint(mesh.vertices[outer]), picker.item.layer);
 		GuiHarness.Drag(centre, centre + (rim - centre) * 1.5f);
 		Assert.Equal(syvelinMathUtility.ColorUint32FromColor(mesh.colors[outer]), syvelinMathUtility.ColorUint32FromColor(picker.color));
@@ -193,7 +194,7 @@ public class EveColourTests
 		picker.onColorPresetClickCallback += (sender, i, color) => { id = i; given = color; };
 		Widgets.Tap(picker.GetPresetButton(4).item);
 		Assert.Equal(4, id);
-		Assert.Equal(0x0000FFFFu, syvelinMathUtility.ColorUint32FromColor(given));
+		Assert.Equal(syvelinMathUtility.ColorUint32FromColor(Color.blue), syvelinMathUtility.ColorUint32FromColor(given));
 		Assert.Equal(Color.blue, picker.color);
 	}
 
@@ -206,9 +207,9 @@ public class EveColourTests
 		int changes = 0;
 		row.onBrightnessValueChange += sender => changes++;
 		var slider = row.item.transform.GetComponentInChildren<syvelinGui3dSliderPro>().syvelinController;
-		GuiHarness.Drag(Widgets.At(slider.handler.item), Widgets.At(slider.item, 1.2f));
+		GuiHarness.Drag(GuiHarness.ScreenCenter(slider.handler.item), Widgets.At(slider.item, 1.2f));
 		Assert.Equal(1, changes);
-		Assert.Equal(0xFF0000FFu, syvelinMathUtility.ColorUint32FromColor(row.getBrightness()));
+		Assert.Equal(syvelinMathUtility.ColorUint32FromColor(Color.red), syvelinMathUtility.ColorUint32FromColor(row.getBrightness()));
 	}
 }
 
@@ -238,10 +239,10 @@ public class RemoteControlTests
 	{
 		GuiHarness.Boot<msTest>();
 		var remote = Remote();
-		var seen = new System.Collections.Generic.List<msNavigatorCommand>();
+		var seen = new List<msNavigatorCommand>();
 		remote.onNavigatorEvent += (sender, source, command) => seen.Add(command);
 		var navigator = remote.item.transform.Find("_remoteController").GetComponent<syvelinGui3dEveRemoteNavigatorPro>().syvelinController;
-		Vector3 centre = Widgets.At(navigator.joystick.item);
+		Vector3 centre = GuiHarness.ScreenCenter(navigator.joystick.item);
 		Widgets.Tap(navigator.joystick.item);
 		GuiHarness.Drag(centre, centre + new Vector3(200, 0));
 		GuiHarness.Drag(centre, centre + new Vector3(0, -200));
@@ -253,7 +254,7 @@ public class RemoteControlTests
 	{
 		GuiHarness.Boot<msTest>();
 		var remote = Remote();
-		var seen = new System.Collections.Generic.List<(int, KeyPadType)>();
+		var seen = new List<(int, KeyPadType)>();
 		remote.onNumberCallback += (sender, source, number, keyPad) => seen.Add((number, keyPad));
 		Widgets.Tap(remote.item.transform.Find("keyPadLeft").GetComponent<syvelinGui3dEveImagePro>().syvelinController.item);
 		var pad = remote.item.transform.Find("_numPad").GetComponent<syvelinGui3dEveRemoteControlButtonMatrixPro>().syvelinController;
@@ -314,5 +315,78 @@ public class IPCameraTests
 		stream.Start();
 		Assert.True(error.Wait(10000));
 		Assert.Null(stream.DequeueFrame());
+	}
+}
+
+// The Eve lists as msSceneController fills them: the main bar's icons, the tabs' icons and a tab's rows.
+public class EveListTests
+{
+	static readonly Texture2D Plain = new Texture2D(4, 4), Selected = new Texture2D(4, 4);
+
+	static syvelinIGui3dEveIconProController[] Icons(Action<syvelinIGui3dBaseController> add, int firstID)
+	{
+		return new[] { "Home", "Lights", "Cameras" }.Select((name, i) =>
+		{
+			var icon = msTest.create_Icon(name, Plain, Vector2.one, Vector2.zero, Color.white, Selected, Vector2.one, Vector2.zero, Color.white, firstID < 0 ? -1 : firstID + i);
+			icon.text.text = name;
+			add(icon);
+			return icon;
+		}).ToArray();
+	}
+
+	static void AssertShownInOrder(syvelinIGui3dBaseController[] items)
+	{
+		var points = items.Select(i => GuiHarness.ScreenCenter(i.item)).ToArray();
+		Assert.All(points, p => Assert.True(p.x > 0 && p.x < Screen.width && p.y > 0 && p.y < Screen.height, "off screen: " + p));
+		for (int i = 1; i < points.Length; i++) Assert.True(points[i].y < points[i - 1].y);
+	}
+
+	[Fact]
+	public void MainListShowsItsIconsAndATapSelectsOne()
+	{
+		GuiHarness.Boot<msTest>();
+		var main = msTest.create_mainList();
+		var icons = Icons(main.AddItem, 0);
+		main.Update();
+		Assert.Equal(3, main.ChildCount);
+		AssertShownInOrder(icons);
+		Widgets.Tap(icons[1].item);
+		Assert.Same(Selected, icons[1].content.item.mesh.texture);
+		Assert.Same(Plain, icons[0].content.item.mesh.texture);
+		main.lastIconClicked = 2;
+		Assert.Same(Plain, icons[1].content.item.mesh.texture);
+		Assert.Same(Selected, icons[2].content.item.mesh.texture);
+	}
+
+	[Fact]
+	public void TabListSlidesInWithItsTabsAndATapSelectsOne()
+	{
+		GuiHarness.Boot<msTest>();
+		var tabs = msTest.create_eveTabList();
+		var icons = Icons(tabs.AddItem, -1);
+		syvelinIGui3dBaseController picked = null;
+		tabs.list.onSelectionChangedCallback += (sender, selected, lost) => picked = selected;
+		tabs.Animate(true);
+		GuiHarness.Frames(15);
+		AssertShownInOrder(icons);
+		Widgets.Tap(icons[2].item);
+		Assert.Same(icons[2], picked);
+	}
+
+	[Fact]
+	public void RowListSlidesInWithItsRowsAndATapOnARowFiresIt()
+	{
+		GuiHarness.Boot<msTest>();
+		var rows = msTest.create_eveRowList();
+		var items = new syvelinIGui3dEveRowSwitchProController[3];
+		rows.onEndAnimation = () => { for (int i = 0; i < items.Length; i++) rows.AddItem(items[i] = msTest.create_rowSwitch("row " + i)); rows.Update(); };
+		rows.titleList = "Lights";
+		rows.Animate(true);
+		GuiHarness.Frames(15);
+		AssertShownInOrder(items);
+		syvelinIGui3dEveRowProController tapped = null;
+		items[1].onClick += sender => tapped = sender;
+		GuiHarness.Click(Widgets.At(items[1].item, 0.25f));
+		Assert.Same(items[1].baseItemRow, tapped);
 	}
 }

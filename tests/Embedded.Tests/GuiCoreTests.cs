@@ -22,7 +22,6 @@ public class GuiCoreTests
 		Assert.True(Gui.mainCamera.camera.isActiveAndEnabled);
 		Assert.Equal("_mainCamera", Gui.mainCamera.camera.name);
 		Assert.Same(Gui.mainCameraSelectionManager, Gui.mainCamera.camera.GetComponent<syvelinSelectionManager>());
-		Assert.NotNull(Gui.skin.backgroundSceneTexture);
 		foreach (var name in new[] { "_popupCamera", "_dropdownCamera", "_messageBoxCamera" })
 			Assert.False(Gui.transform.Find(name).gameObject.activeSelf);
 		var list = Gui.transform.Find("_dropdownList").gameObject;

@@ -12,11 +12,26 @@ public static class GuiHarness
 {
 	public const float FrameTime = 1f / 30f;
 
-	/// <summary>A new scene in a new data folder, with the start class added and one frame run.</summary>
-	public static T Boot<T>() where T : MonoBehaviour
+	/// <summary>A new scene in a new data folder holding the PlayerPrefs given ("key=value"), with the start class added,
+	/// its public InputFields wired as its scene would, and one frame run.</summary>
+	public static T Boot<T>(params string[] prefs) where T : MonoBehaviour
 	{
 		Host.Reset();
 		Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "embedded-gui-" + Guid.NewGuid().ToString("N"));
+		foreach (string p in prefs) PlayerPrefs.SetString(p.Remove(p.IndexOf('=')), p.Substring(p.IndexOf('=') + 1));
+		var start = new GameObject(typeof(T).Name).AddComponent<T>();
+		foreach (var f in typeof(T).GetFields().Where(f => f.FieldType == typeof(UnityEngine.UI.InputField)))
+			f.SetValue(start, new GameObject(f.Name).AddComponent<UnityEngine.UI.InputField>());
+		Frames(1);
+		return start;
+	}
+
+	/// <summary>A new scene on the data folder of an earlier Boot: the program started again.</summary>
+	public static T Restart<T>() where T : MonoBehaviour
+	{
+		string data = Application.persistentDataPath;
+		Host.Reset();
+		Application.persistentDataPath = data;
 		var start = new GameObject(typeof(T).Name).AddComponent<T>();
 		Frames(1);
 		return start;

@@ -369,7 +369,7 @@ public class syvelinGui3dChartController : syvelinIGui3dBaseController, syvelinI
 					
 				case EChartOrientation.Vertical:
 					data.mesh.transform.localRotation		= Quaternion.identity;
-					data.mesh.canvasSize					= new Vector3(_baseItem.size.x, _baseItem.size.y / range, 0);															
+					data.mesh.canvasSize					= new Vector3(_baseItem.size.x / range, _baseItem.size.y, 0);															
 					data.mesh.Update ();
 					float y0								= 0;
 					float x1								= Mathf.Lerp(0, _baseItem.size.x, Mathf.Abs(d));

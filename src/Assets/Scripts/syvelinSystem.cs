@@ -85,8 +85,9 @@ namespace syvelin.Unity
 		void Awake()
 		{
 			Application.targetFrameRate = _frameRate;
-			_width	= Screen.width;
-			_height	= Screen.height;
+			// the first Update sees the screen as changed: what is laid out on a change is laid out at start
+			_width	= 0;
+			_height	= 0;
 		}
 
 		void Update()

@@ -37,6 +37,7 @@ public class syvelinEdenBarGraph : MonoBehaviour
 		GameObject oObj = syvelin.Unity.Gui.System.CreateObject();
 		oObj.name = "_barGraph";
 		_barGraph = oObj.AddComponent<syvelinGui3dBarGraph>().syvelinController;
+		_barGraph.item.layer = syvelin.Unity.Gui.System.mainLayerID;
 		_barGraph.item.transform.parent = transform;
 		_barGraph.item.transform.localPosition = new Vector3(0, 0, -0.01f);
 		_barGraph.item.isInteractive = false;

@@ -33,6 +33,7 @@ public class syvelinEdenChart : MonoBehaviour
 		GameObject oObj = syvelin.Unity.Gui.System.CreateObject();
 		oObj.name = "_chart";
 		_chart = oObj.AddComponent<syvelinGui3dChart>().syvelinController;
+		_chart.item.layer = syvelin.Unity.Gui.System.mainLayerID;
 		_chart.item.transform.parent = transform;
 		_chart.item.transform.position = new Vector3(0, 0, syvelin.Unity.Gui.System.mainCamera.camera.transform.position.z + 1.0f);
 		_chart.text.text = name;

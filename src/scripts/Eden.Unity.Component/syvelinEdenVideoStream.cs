@@ -34,6 +34,7 @@ public class syvelinEdenVideoStream : MonoBehaviour
 		oObj.name = "_stream";
 		oObj.transform.parent = transform;
 		_stream.onAwake(oObj);
+		_stream.item.layer = syvelin.Unity.Gui.System.mainLayerID;
 		_stream.item.transform.position = new Vector3(0, 0, syvelin.Unity.Gui.System.mainCamera.camera.transform.position.z + 1.0f);
 		_stream.item.isActive = false;
 

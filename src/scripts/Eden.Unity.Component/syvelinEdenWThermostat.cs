@@ -41,6 +41,7 @@ public class syvelinEdenWThermostat : MonoBehaviour
 		GameObject oObj = syvelin.Unity.Gui.System.CreateObject();
 		oObj.name = "_widget";
 		_widget = oObj.AddComponent<syvelinGui3dClima>().syvelinController;
+		_widget.item.layer = syvelin.Unity.Gui.System.mainLayerID;
 		_widget.item.transform.parent = transform;
 		_widget.item.transform.position = new Vector3(0, 0, syvelin.Unity.Gui.System.mainCamera.camera.transform.position.z + 1.0f);
 		_widget.text.text = name;

@@ -72,6 +72,7 @@ public class syvelinEdenWidgetDimmer : MonoBehaviour
 		GameObject oObj = syvelin.Unity.Gui.System.CreateObject();
 		oObj.name = "_dimmer";
 		_dimmer = oObj.AddComponent<syvelinGui3dDimmer>().syvelinController;
+		_dimmer.item.layer = syvelin.Unity.Gui.System.mainLayerID;
 		_dimmer.item.transform.parent = transform;
 		_dimmer.item.transform.position = new Vector3(0, 0, syvelin.Unity.Gui.System.mainCamera.camera.transform.position.z + 1.0f);
 		_dimmer.onSwitchChanged += (value) =>

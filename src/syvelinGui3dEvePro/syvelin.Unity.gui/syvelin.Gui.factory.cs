@@ -35,11 +35,11 @@ namespace syvelin.Unity
         #endregion
         // -----------------------------
         #region Widgets
+        //! A bare widget object: it stays on the default layer, so that setting its item's layer to layerID,
+        //! once its widget is added, hands the layer on to the parts the widget made
         public static GameObject CreateObject(Transform parent, int layerID)
         {
-            GameObject go                   = CreateObject("syvelin.Unity.Object", parent);
-            go.layer                        = layerID;
-            return go;
+            return CreateObject("syvelin.Unity.Object", parent);
         }
 
         //! The GameObject of a widget: under parent, with its BoxCollider

@@ -68,7 +68,7 @@ public class syvelinImageManipulatorCallbacks
 		Camera camera		= oData.camera;
 		int touchCount		= syvelinHIDManager.touchCount;
 
-		if (touchCount != _lastTouchCount)
+		if (touchCount != _lastTouchCount || oData.eState == syvelinSelectionManager.EState.Down) // a new touch, even if the last one ended off the image
 		{
 			_startScale		= transform.localScale;
 			_startRotation	= transform.rotation;

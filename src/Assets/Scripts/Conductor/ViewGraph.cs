@@ -3386,6 +3386,10 @@ namespace syvelin.Eden
                     {
                         resourceResult = resource.Substring(pos + 2);
                     }
+                    else if (resource.StartsWith("./"))
+                    {
+                        resourceResult = resource.Substring(2);
+                    }
                 }
             }
             catch (Exception e)

@@ -1,7 +1,16 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public class syvelinGui3dEveButtonMatrixProController : syvelinIGui3dBaseController, syvelinIGui3dEveButtonMatrixProController 
+public class syvelinGui3dEveButtonMatrixProController : syvelinGui3dEveMatrixProController<syvelinIGui3dEveButtonPresetProController>, syvelinIGui3dEveButtonMatrixProController
+{
+    protected override syvelinIGui3dEveButtonPresetProController CreateButton()
+    {
+        return msTest.create_eveButtonPreset();
+    }
+}
+
+//! A matrix of Eve buttons, laid out over the item's size; the buttons come from the derived class.
+public abstract class syvelinGui3dEveMatrixProController<TButton> : syvelinIGui3dBaseController where TButton : class, syvelinIGui3dBaseController
 {
     private MonoBehaviour               _behaviour;
     private syvelinGui3dItem                _baseItem;
@@ -9,10 +18,10 @@ public class syvelinGui3dEveButtonMatrixProController : syvelinIGui3dBaseControl
     private float                       _this_zHeight;
     private float                       _button_zHeight;
     private float                       _zHeight;
-    private List<syvelinIGui3dEveButtonPresetProController>     _buttons    = new List<syvelinIGui3dEveButtonPresetProController>();
+    private List<TButton>     _buttons    = new List<TButton>();
     private byte[]                      _matrix                 = new byte[2];
 
-    public List<syvelinIGui3dEveButtonPresetProController>   buttons { get { return (_buttons); } }
+    public List<TButton>   buttons { get { return (_buttons); } }
     public syvelinIGui3dItem                item { get { return (_baseItem); } }
     public syvelinIGui3dMeshText            text { get { return (_textItem); } }
     public float                        zHeight { get { return (_zHeight); } }
@@ -20,6 +29,8 @@ public class syvelinGui3dEveButtonMatrixProController : syvelinIGui3dBaseControl
     public byte                         xCount { get { return (_matrix[0]); } }
     public byte                         yCount { get { return (_matrix[1]); } }
     public byte                         maxCount { get { return ((byte)Mathf.Max((int)_matrix[0], (int)_matrix[1])); } }
+
+    protected abstract TButton CreateButton();
 
     public void Update()
     {
@@ -43,7 +54,7 @@ public class syvelinGui3dEveButtonMatrixProController : syvelinIGui3dBaseControl
 
         for (int i = _buttons.Count; i < count; i++)
         {
-            syvelinIGui3dEveButtonPresetProController btn = msTest.create_eveButtonPreset();
+            TButton btn = CreateButton();
             btn.item.name = i.ToString();
             btn.item.transform.parent = _baseItem.transform;
             btn.item.transform.localPosition = vOffset;
@@ -64,13 +75,13 @@ public class syvelinGui3dEveButtonMatrixProController : syvelinIGui3dBaseControl
         }
         _zHeight = _this_zHeight + _button_zHeight;
     }
-    public syvelinIGui3dEveButtonPresetProController GetButton(int id)
+    public TButton GetButton(int id)
     {
         if (id < 0 || id >= _buttons.Count) return (null);
 
         return (_buttons[id]);
     }
-    public int GetButtonID(syvelinIGui3dEveButtonPresetProController btn)
+    public int GetButtonID(TButton btn)
     {
         return (_buttons.IndexOf(btn));
     }

@@ -1,0 +1,191 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using syvelin.Unity;
+using UnityEngine;
+using Xunit;
+
+// eve_model, the Eve list app, driven through the host's input as a user would, against the gateway stand-in (its
+// settings: the demo account and values; its fixture project) in this process. eve_model connects to the host of
+// the login on the fixed port 18000: the gateway listens there on a loopback address of these tests' own.
+[Collection("UnityHost")]
+public class EveModelTests : IDisposable
+{
+	const string Address = "127.0.0.4";
+	readonly Gateway m_gateway;
+	readonly eve_model m_app;
+
+	public EveModelTests()
+	{
+		m_gateway = new Gateway(Gateway.Settings.Load(Path.Combine(AppContext.BaseDirectory, "gateway.json")), Gateway.fixture);
+		m_gateway.Start(18000, 0, Address);
+		m_app = GuiHarness.Boot<eve_model>();
+	}
+
+	public void Dispose()
+	{
+		Host.Reset();
+		m_gateway.Stop();
+	}
+
+	static Transform Login { get { return UnityEngine.Object.FindObjectOfType<syvelinGui3dLoginPro>()?.transform; } }
+	syvelinIGui3dSliderProController DownloadBar
+	{
+		get { return m_app.transform.Cast<Transform>().Select(t => t.GetComponent<syvelinGui3dSliderPro>()).First(s => s != null).syvelinController; }
+	}
+
+	static Vector3 Center(Transform t) { return GuiHarness.ScreenPoint(t.GetComponent<BoxCollider>().bounds.center, t.gameObject.layer); }
+	static Transform Find(string name) { return GameObject.Find(name).transform; }
+	static Transform Button(string row) { return Find(row).GetComponentsInChildren<syvelinGui3dButtonPro>()[0].transform; }
+
+	// a tap, then the time its animations take
+	static void Tap(Transform t)
+	{
+		GuiHarness.Click(Center(t));
+		GuiHarness.Frames(20);
+	}
+	static void Tap(string name) { Tap(Find(name)); }
+
+	// a new login filled in the login form and saved, then chosen from the list
+	static void LogIn(string password)
+	{
+		Tap(Login.Find("_titleBar").Find("_btnRight"));
+		foreach (var field in new[] { ("_txtName", "local"), ("_txtHost", Address), ("_txtUser", "demo"), ("_txtPassword", password) })
+		{
+			Tap(Login.Find(field.Item1));
+			GuiHarness.Type(field.Item2);
+		}
+		Tap(Login.Find("_btnSave"));
+		Tap("local");
+	}
+
+	static bool Shown(string name) { return EveHarness.Until(() => GameObject.Find(name) != null); }
+
+	// J8
+	[Fact]
+	public void LogsInWithADownloadNavigatesLogsOutAndLogsInAgainWithoutOne()
+	{
+		var bar = new List<float>();
+		DownloadBar.onChangeCallback += sender => bar.Add(sender.value);
+		LogIn("demo");
+		Assert.True(Shown("Home"));
+		Assert.True(bar.Count > 2, "the download bar moves");
+		Assert.Equal(bar.OrderBy(v => v), bar);
+
+		Tap("Home");
+		Assert.All(new[] { "Devices", "Media", "Climate" }, tab => Assert.NotNull(GameObject.Find(tab)));
+		Tap("Devices");
+		Assert.True(Shown("Light"));
+		Assert.Equal("1250 W", Find("Power").Find("info").GetComponent<TextMesh>().text);
+
+		Tap("backButton");
+		Assert.True(Center(Find("Light")).x >= Screen.width); // the rows are gone to the right
+		Tap("logoutButton");
+		Assert.NotNull(Login);
+		Assert.True(EveHarness.Until(() => m_gateway.clientsCount == 0));
+
+		bar.Clear();
+		Tap("local");
+		Assert.True(Shown("Home"));
+		Assert.Equal(new[] { 0f }, bar); // set back to 0 on connect, and no download
+	}
+
+	[Fact]
+	public void AWrongPasswordTurnsTheBarToTheErrorColourAndStaysOnTheLoginList()
+	{
+		var errors = new List<string>();
+		m_app.GetComponent<EveClient>().syvelinController.onErrorCallback += (sender, info) => errors.Add(info);
+		LogIn("nope");
+		Assert.True(EveHarness.Until(() => DownloadBar.filledAreaColor == (Color)new Color32(0xFF, 0x4F, 0x00, 0x64)));
+		Assert.Contains(errors, e => e.Contains("AuthenticationFailed"));
+		Assert.NotNull(Login);
+		Assert.Equal(0, m_gateway.clientsCount);
+		Assert.Null(GameObject.Find("Home"));
+	}
+
+	// J7
+	[Fact]
+	public void ASwitchClickAndASliderMoveSendTheirWrites()
+	{
+		LogIn("demo");
+		Assert.True(Shown("Home"));
+		Tap("Home");
+		Tap("Devices");
+		Assert.True(Shown("Light"));
+		Tap(Button("Light"));
+		Assert.True(EveHarness.Until(() => m_gateway.Value(100).GetAsUChar() == 0));
+
+		GuiHarness.Drag(Center(Find("Alarm")), Center(Find("Bell")));
+		GuiHarness.Frames(30);
+		var handle = Find("Dimmer").Find("syvelin.Unity.Slider").Find("_sliderHandler");
+		GuiHarness.Drag(Center(handle), Center(handle) - new Vector3(300, 0, 0));
+		Assert.True(EveHarness.Until(() => m_gateway.Value(108).GetAsFloat() < 1f));
+	}
+
+	// J6
+	[Fact]
+	public void AValuePushedByTheGatewayChangesTheRowShown()
+	{
+		LogIn("demo");
+		Assert.True(Shown("Home"));
+		Tap("Home");
+		Tap("Devices");
+		Assert.True(Shown("Power"));
+		m_gateway.Command("value 105 string 900 W");
+		Assert.True(EveHarness.Until(() => Find("Power").Find("info").GetComponent<TextMesh>().text == "900 W"));
+	}
+
+	// J9
+	[Fact]
+	public void TheRemoteControlRowOpensItsPopupAndTheNavigatorSendsItsKeys()
+	{
+		LogIn("demo");
+		Assert.True(Shown("Home"));
+		Tap("Home");
+		Tap("Media");
+		Assert.True(Shown("TV remote"));
+		Tap(Button("TV remote"));
+		Assert.True(Shown("_remoteControllerButton"));
+		Tap("_remoteControllerButton");
+		Assert.True(EveHarness.Until(() => m_gateway.Value(142) != null)); // OK
+		Assert.Null(m_gateway.Value(140));
+	}
+
+	// J10
+	[Fact]
+	public void TheIPCameraRowShowsTheFramesOfTheStream()
+	{
+		var camera = new MjpegServer();
+		camera.Start(0);
+		m_gateway.Command("value 114 string <url>http://127.0.0.1:" + camera.port + "/</url><format>mjpeg</format>");
+		LogIn("demo");
+		Assert.True(Shown("Home"));
+		Tap("Home");
+		Tap("Media");
+		Assert.True(Shown("Camera"));
+		var row = Find("Camera").GetComponent<syvelinGui3dEveIPCameraPro>().syvelinController;
+		Assert.True(EveHarness.Until(() => row.cameraTexture != null && row.cameraTexture.width == 64));
+		byte[] first = row.cameraTexture.EncodeToPNG();
+		Assert.True(EveHarness.Until(() => !row.cameraTexture.EncodeToPNG().SequenceEqual(first)));
+		camera.Stop();
+	}
+
+	// J12
+	[Fact]
+	public void PauseAndResumeKeepTheSession()
+	{
+		LogIn("demo");
+		Assert.True(Shown("Home"));
+		Tap("Home");
+		Tap("Devices");
+		Assert.True(Shown("Light"));
+		Host.Pause(true);
+		Assert.True(EveHarness.Until(() => m_gateway.clientsCount == 0));
+		Host.Pause(false);
+		Assert.True(EveHarness.Until(() => m_gateway.clientsCount == 1));
+		Assert.Null(Login);
+		Tap(Button("Light"));
+		Assert.True(EveHarness.Until(() => m_gateway.Value(100).GetAsUChar() == 0));
+	}
+}
