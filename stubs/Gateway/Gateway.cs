@@ -4,8 +4,9 @@
 // version, md5 of its project file); typed Read answers from the values it stores; a Write is stored and sent
 // as Physical to every client; the configuration download (1010006, 1010026, 1010027); 1010018 ready pushes,
 // 1010022 alerts and 1010003 reloads; the logic layer (acks, week timers and remote scenarios answered from what
-// it stores). The project is a .eden file, or a plain text source (the project JSON, e.g. fixture/project.json)
-// that it builds into a .eden (syvelin.Storage.Data.Eden), each image it names a blank placeholder.
+// it stores, a recorded remote scenario played back). The project is a .eden file, or a plain text source (the
+// project JSON, e.g. fixture/project.json) that it builds into a .eden (syvelin.Storage.Data.Eden), each image it
+// names a blank placeholder.
 // A second port takes the device input of syvelin.Eden.TcpClientDeviceInput and prints each action.
 using System;
 using System.Collections.Generic;

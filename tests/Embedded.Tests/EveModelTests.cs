@@ -161,6 +161,9 @@ public class EveModelTests : IDisposable
 		m_gateway.Command("value 114 string <url>http://127.0.0.1:" + camera.port + "/</url><format>mjpeg</format>");
 		LogIn("demo");
 		Assert.True(Shown("Home"));
+		// the row takes the camera's address when it is made: the tab is opened once the values have come
+		var eve = m_app.GetComponent<EveClient>().syvelinController;
+		Assert.True(EveHarness.Until(() => ((syvelin.Eden.SceneGraph.IPCamera)eve.scene.components["114"][0]).url != ""));
 		Tap("Home");
 		Tap("Media");
 		Assert.True(Shown("Camera"));
