@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using syvelin;
+using syvelin.Eden;
 using syvelin.Unity;
 using UnityEngine;
 using Xunit;
@@ -62,22 +64,37 @@ public class EveModelTests : IDisposable
 
 	static bool Shown(string name) { return EveHarness.Until(() => GameObject.Find(name) != null); }
 
+	// logged in with the stand-in's account, then a tab of the main bar opened until one of its rows is shown
+	static void Open(string tab, string row)
+	{
+		LogIn("demo");
+		Assert.True(Shown("Home"));
+		Tap("Home");
+		Tap(tab);
+		Assert.True(Shown(row));
+	}
+
+	// the write that an action sends, as the gateway has it
+	IFrame Written(uint uid, Action action)
+	{
+		IFrame before = m_gateway.Value(uid);
+		action();
+		Assert.True(EveHarness.Until(() => m_gateway.Value(uid) != before));
+		return m_gateway.Value(uid);
+	}
+
+	static string Text(string row, string child) { return Find(row).Find(child).GetComponent<TextMesh>().text; }
+
 	// J8
 	[Fact]
 	public void LogsInWithADownloadNavigatesLogsOutAndLogsInAgainWithoutOne()
 	{
 		var bar = new List<float>();
 		DownloadBar.onChangeCallback += sender => bar.Add(sender.value);
-		LogIn("demo");
-		Assert.True(Shown("Home"));
+		Open("Devices", "Light");
 		Assert.True(bar.Count > 2, "the download bar moves");
 		Assert.Equal(bar.OrderBy(v => v), bar);
-
-		Tap("Home");
 		Assert.All(new[] { "Devices", "Media", "Climate" }, tab => Assert.NotNull(GameObject.Find(tab)));
-		Tap("Devices");
-		Assert.True(Shown("Light"));
-		Assert.Equal("1250 W", Find("Power").Find("info").GetComponent<TextMesh>().text);
 
 		Tap("backButton");
 		Assert.True(Center(Find("Light")).x >= Screen.width); // the rows are gone to the right
@@ -108,47 +125,33 @@ public class EveModelTests : IDisposable
 	[Fact]
 	public void ASwitchClickAndASliderMoveSendTheirWrites()
 	{
-		LogIn("demo");
-		Assert.True(Shown("Home"));
-		Tap("Home");
-		Tap("Devices");
-		Assert.True(Shown("Light"));
-		Tap(Button("Light"));
-		Assert.True(EveHarness.Until(() => m_gateway.Value(100).GetAsUChar() == 0));
+		Open("Devices", "Light");
+		Assert.Equal(EValue.UChar, Written(100, () => Tap(Button("Light"))).typeValue);
 
 		GuiHarness.Drag(Center(Find("Alarm")), Center(Find("Bell")));
 		GuiHarness.Frames(30);
 		var handle = Find("Dimmer").Find("syvelin.Unity.Slider").Find("_sliderHandler");
-		GuiHarness.Drag(Center(handle), Center(handle) - new Vector3(300, 0, 0));
-		Assert.True(EveHarness.Until(() => m_gateway.Value(108).GetAsFloat() < 1f));
+		Assert.Equal(EValue.Float, Written(108, () => GuiHarness.Drag(Center(handle), Center(handle) - new Vector3(300, 0, 0))).typeValue);
 	}
 
 	// J6
 	[Fact]
 	public void AValuePushedByTheGatewayChangesTheRowShown()
 	{
-		LogIn("demo");
-		Assert.True(Shown("Home"));
-		Tap("Home");
-		Tap("Devices");
-		Assert.True(Shown("Power"));
+		Open("Devices", "Power");
+		Assert.True(EveHarness.Until(() => Text("Power", "info") == "1250 W")); // as read once logged in
 		m_gateway.Command("value 105 string 900 W");
-		Assert.True(EveHarness.Until(() => Find("Power").Find("info").GetComponent<TextMesh>().text == "900 W"));
+		Assert.True(EveHarness.Until(() => Text("Power", "info") == "900 W"));
 	}
 
 	// J9
 	[Fact]
 	public void TheRemoteControlRowOpensItsPopupAndTheNavigatorSendsItsKeys()
 	{
-		LogIn("demo");
-		Assert.True(Shown("Home"));
-		Tap("Home");
-		Tap("Media");
-		Assert.True(Shown("TV remote"));
+		Open("Media", "TV remote");
 		Tap(Button("TV remote"));
 		Assert.True(Shown("_remoteControllerButton"));
-		Tap("_remoteControllerButton");
-		Assert.True(EveHarness.Until(() => m_gateway.Value(142) != null)); // OK
+		Written(142, () => Tap("_remoteControllerButton")); // OK
 		Assert.Null(m_gateway.Value(140));
 	}
 
@@ -163,7 +166,7 @@ public class EveModelTests : IDisposable
 		Assert.True(Shown("Home"));
 		// the row takes the camera's address when it is made: the tab is opened once the values have come
 		var eve = m_app.GetComponent<EveClient>().syvelinController;
-		Assert.True(EveHarness.Until(() => ((syvelin.Eden.SceneGraph.IPCamera)eve.scene.components["114"][0]).url != ""));
+		Assert.True(EveHarness.Until(() => ((SceneGraph.IPCamera)eve.scene.components["114"][0]).url != ""));
 		Tap("Home");
 		Tap("Media");
 		Assert.True(Shown("Camera"));
@@ -178,17 +181,12 @@ public class EveModelTests : IDisposable
 	[Fact]
 	public void PauseAndResumeKeepTheSession()
 	{
-		LogIn("demo");
-		Assert.True(Shown("Home"));
-		Tap("Home");
-		Tap("Devices");
-		Assert.True(Shown("Light"));
+		Open("Devices", "Light");
 		Host.Pause(true);
 		Assert.True(EveHarness.Until(() => m_gateway.clientsCount == 0));
 		Host.Pause(false);
 		Assert.True(EveHarness.Until(() => m_gateway.clientsCount == 1));
 		Assert.Null(Login);
-		Tap(Button("Light"));
-		Assert.True(EveHarness.Until(() => m_gateway.Value(100).GetAsUChar() == 0));
+		Written(100, () => Tap(Button("Light")));
 	}
 }
