@@ -33,7 +33,6 @@ namespace UnityEngine
 			}
 		}
 		public static Camera[] allCameras { get { s_cameras.RemoveAll(c => !c); return s_cameras.FindAll(c => c.isActiveAndEnabled).ToArray(); } }
-		public static int allCamerasCount { get { return allCameras.Length; } }
 
 		float targetWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
 		float targetHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
@@ -75,8 +74,6 @@ namespace UnityEngine
 			Vector3 near = ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane));
 			return new Ray(near, near - transform.position);
 		}
-		public Ray ViewportPointToRay(Vector3 v) { return ScreenPointToRay(ViewportToScreenPoint(v)); }
-		public void Render() { }
 	}
 
 	public static class Screen
@@ -84,8 +81,7 @@ namespace UnityEngine
 		public static int width { get; private set; } = 1280;
 		public static int height { get; private set; } = 800;
 		public static float dpi { get; set; } = 160f;
-		public static bool fullScreen { get; set; }
-		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+		public static void SetResolution(int w, int h, bool full) { width = w; height = h; }
 	}
 
 	public class Collider : Component
@@ -133,7 +129,6 @@ namespace UnityEngine
 
 	public class MeshCollider : Collider
 	{
-		public Mesh sharedMesh { get; set; }
 	}
 
 	public struct RaycastHit
@@ -147,20 +142,13 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int DefaultRaycastLayers = -5;
-		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, float.PositiveInfinity, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray, out hit, maxDistance, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask)
 		{
 			var all = RaycastAll(ray, maxDistance, layerMask);
 			hit = all.Length > 0 ? all[0] : new RaycastHit();
 			return all.Length > 0;
 		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask);
-		}
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+		static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
 		{
 			var hits = new List<RaycastHit>();
 			foreach (var go in GameObject.s_all.ToArray())

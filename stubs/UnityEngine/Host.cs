@@ -12,11 +12,9 @@ namespace UnityEngine
 		internal static readonly Stopwatch s_clock = Stopwatch.StartNew();
 		static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
 		static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
-		class Scheduled { public float at; public Action action; public MonoBehaviour owner; public string method; }
+		class Scheduled { public float at; public Action action; }
 		static readonly List<Scheduled> s_scheduled = new List<Scheduled>();
 		static bool s_paused;
-
-		public static bool paused { get { return s_paused; } }
 
 		/// <summary>Root GameObjects, in creation order.</summary>
 		public static IEnumerable<GameObject> roots
@@ -30,11 +28,8 @@ namespace UnityEngine
 		public static void Step(float deltaTime)
 		{
 			Input.BeginFrame();
-			Time.unscaledDeltaTime = deltaTime;
 			Time.deltaTime = s_paused ? 0f : deltaTime * Time.timeScale;
 			Time.time += Time.deltaTime;
-			Time.unscaledTime += deltaTime;
-			Time.frameCount++;
 			if (!s_paused)
 			{
 				foreach (var mb in Live())
@@ -60,12 +55,6 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Runs frames of deltaTime for the given number of seconds of game time.</summary>
-		public static void Run(float seconds, float deltaTime = 1f / 30f)
-		{
-			for (float t = 0; t < seconds; t += deltaTime) Step(deltaTime);
-		}
-
 		static List<MonoBehaviour> Live()
 		{
 			s_behaviours.RemoveAll(mb => mb.m_destroyed);
@@ -89,23 +78,15 @@ namespace UnityEngine
 			GameObject.s_all.Clear();
 			s_behaviours.Clear(); s_coroutines.Clear(); s_scheduled.Clear();
 			s_paused = false;
-			Time.time = 0; Time.unscaledTime = 0; Time.frameCount = 0; Time.timeScale = 1f;
+			Time.time = 0; Time.timeScale = 1f;
 			Input.Reset();
 			Camera.s_cameras.Clear();
 		}
 
 		#region Invoke
-		internal static void Schedule(float delay, Action action, MonoBehaviour owner = null, string method = null)
+		internal static void Schedule(float delay, Action action)
 		{
-			s_scheduled.Add(new Scheduled { at = Time.time + delay, action = action, owner = owner, method = method });
-		}
-		internal static void CancelScheduled(MonoBehaviour owner, string method)
-		{
-			s_scheduled.RemoveAll(s => s.owner == owner && (method == null || s.method == method));
-		}
-		internal static bool IsScheduled(MonoBehaviour owner, string method)
-		{
-			return s_scheduled.Exists(s => s.owner == owner && s.method == method);
+			s_scheduled.Add(new Scheduled { at = Time.time + delay, action = action });
 		}
 		static void RunScheduled()
 		{
@@ -161,7 +142,7 @@ namespace UnityEngine
 				if (y is WaitForSeconds) { c.m_waitFor = Time.time + ((WaitForSeconds)y).m_seconds; return; }
 				if (y is Coroutine || y is WWW) { c.m_waitFor = y; return; }
 				if (y is IEnumerator) { c.m_stack.Push((IEnumerator)y); continue; }
-				return; // null, WaitForEndOfFrame and anything else: the next frame
+				return; // null and anything else: the next frame
 			}
 			c.m_done = true;
 			s_coroutines.Remove(c);

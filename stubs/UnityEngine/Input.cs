@@ -16,28 +16,21 @@ namespace UnityEngine
 		public TouchPhase phase { get; set; }
 	}
 
-	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Delete = 127, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Mouse0 = 323 }
-
 	public static class Input
 	{
-		enum EKind { Move, Down, Up, Text, Scroll }
-		struct Event { public EKind kind; public Vector3 position; public string text; public float amount; public int fingers; }
+		enum EKind { Move, Down, Up, Text }
+		struct Event { public EKind kind; public Vector3 position; public string text; public int fingers; }
 		static readonly Queue<Event> s_queue = new Queue<Event>();
 		static Vector3 s_mouse, s_lastMouse;
 		static bool s_held, s_down, s_up;
-		static float s_scroll;
 		static int s_fingers = 1;
 
 		public static Vector3 mousePosition { get { return s_mouse; } }
-		public static bool GetMouseButton(int button) { return button == 0 && s_held; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && s_down; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && s_up; }
 		public static string inputString { get; private set; } = "";
 		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool anyKeyDown { get { return inputString.Length > 0; } }
-		public static bool GetKeyDown(KeyCode key) { return key != KeyCode.None && inputString.IndexOf((char)key) >= 0; }
-		public static bool GetKey(KeyCode key) { return GetKeyDown(key); }
-		public static float GetAxis(string axis) { return axis == "Mouse ScrollWheel" ? s_scroll : 0f; }
+		public static float GetAxis(string axis) { return 0f; } // no wheel here
 
 		public static int touchCount { get { return (s_held || s_up) ? s_fingers : 0; } }
 		public static Touch[] touches { get { var a = new Touch[touchCount]; for (int i = 0; i < a.Length; i++) a[i] = GetTouch(i); return a; } }
@@ -52,7 +45,6 @@ namespace UnityEngine
 		public static void FeedDown(float x, float y, int fingers = 1) { s_queue.Enqueue(new Event { kind = EKind.Down, position = new Vector3(x, y, 0), fingers = fingers }); }
 		public static void FeedUp(float x, float y) { s_queue.Enqueue(new Event { kind = EKind.Up, position = new Vector3(x, y, 0) }); }
 		public static void FeedText(string text) { s_queue.Enqueue(new Event { kind = EKind.Text, text = text }); }
-		public static void FeedScroll(float amount) { s_queue.Enqueue(new Event { kind = EKind.Scroll, amount = amount }); }
 		public static int pendingEvents { get { return s_queue.Count; } }
 
 		internal static void BeginFrame()
@@ -65,7 +57,6 @@ namespace UnityEngine
 				case EKind.Down: s_mouse = s_lastMouse = e.position; s_down = true; s_held = true; s_fingers = e.fingers; break;
 				case EKind.Up: s_mouse = e.position; s_up = true; s_held = false; break;
 				case EKind.Text: inputString = e.text; break;
-				case EKind.Scroll: s_scroll = e.amount; break;
 			}
 		}
 		internal static void EndFrame()
@@ -73,7 +64,6 @@ namespace UnityEngine
 			s_lastMouse = s_mouse;
 			if (!s_held) s_fingers = 1;
 			s_down = s_up = false;
-			s_scroll = 0f;
 			inputString = "";
 		}
 		internal static void Reset()

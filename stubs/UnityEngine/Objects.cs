@@ -14,7 +14,6 @@ namespace UnityEngine
 		internal bool m_destroyed;
 
 		public string name { get; set; }
-		public int GetInstanceID() { return m_id; }
 
 		/// <summary>As in Unity, the object goes at the end of the current frame.</summary>
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
@@ -25,7 +24,6 @@ namespace UnityEngine
 			Host.DestroyAtEndOfFrame(obj);
 		}
 		public static void DestroyImmediate(Object obj) { if (obj != null) obj.DestroySelf(); }
-		public static void DontDestroyOnLoad(Object obj) { }
 		internal virtual void DestroySelf() { m_destroyed = true; }
 
 		public static T FindObjectOfType<T>() where T : Object
@@ -215,7 +213,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
 		public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
 		public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
-		public Vector3 localEulerAngles { get { return m_localRotation.eulerAngles; } set { m_localRotation = Quaternion.Euler(value); } }
 
 		public Transform parent
 		{
@@ -282,38 +279,18 @@ namespace UnityEngine
 			return new Vector3(Div(l.x, s.x), Div(l.y, s.y), Div(l.z, s.z));
 		}
 		public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
-		public void Translate(Vector3 d) { Translate(d, Space.Self); }
+		public void Translate(Vector3 d) { position = position + rotation * d; }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Translate(Vector3 d, Space space) { position = position + (space == Space.Self ? rotation * d : d); }
-		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
+		public void Rotate(Vector3 euler) { m_localRotation = m_localRotation * Quaternion.Euler(euler); }
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 euler, Space space)
-		{
-			var q = Quaternion.Euler(euler);
-			if (space == Space.Self) m_localRotation = m_localRotation * q;
-			else rotation = q * rotation;
-		}
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
-		public void Rotate(Vector3 axis, float angle, Space space)
-		{
-			var q = Quaternion.AngleAxis(angle, axis);
-			if (space == Space.Self) m_localRotation = m_localRotation * q;
-			else rotation = q * rotation;
-		}
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
 			var q = Quaternion.AngleAxis(angle, axis);
 			position = point + q * (position - point);
 			rotation = q * rotation;
 		}
-		public void LookAt(Vector3 target) { rotation = Quaternion.LookRotation(target - position); }
-		public void LookAt(Transform target) { LookAt(target.position); }
 	}
-
-	public enum Space { World, Self }
 
 	public class RectTransform : Transform
 	{
@@ -365,8 +342,6 @@ namespace UnityEngine
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
 		}
 
-		public static void print(object message) { Debug.Log(message); }
-
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
@@ -379,14 +354,7 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName) { Host.StopCoroutines(this, c => c.m_method == methodName); }
 		public void StopAllCoroutines() { Host.StopCoroutines(this, c => true); }
 
-		public void Invoke(string methodName, float time) { Host.Schedule(time, () => { if (this) Call(methodName); }, this, methodName); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			Host.Schedule(time, () => { if (this) { Call(methodName); InvokeRepeating(methodName, repeatRate, repeatRate); } }, this, methodName);
-		}
-		public void CancelInvoke() { Host.CancelScheduled(this, null); }
-		public void CancelInvoke(string methodName) { Host.CancelScheduled(this, methodName); }
-		public bool IsInvoking(string methodName) { return Host.IsScheduled(this, methodName); }
+		public void Invoke(string methodName, float time) { Host.Schedule(time, () => { if (this) Call(methodName); }); }
 	}
 
 	public class YieldInstruction { }
@@ -404,24 +372,12 @@ namespace UnityEngine
 		internal float m_seconds;
 		public WaitForSeconds(float seconds) { m_seconds = seconds; }
 	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
-	}
 
 	public static class Time
 	{
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float time { get; internal set; }
-		public static float unscaledTime { get; internal set; }
 		public static float realtimeSinceStartup { get { return (float)Host.s_clock.Elapsed.TotalSeconds; } }
-		public static int frameCount { get; internal set; }
 		public static float timeScale { get; set; } = 1f;
 	}
 }

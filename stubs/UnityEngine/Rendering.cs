@@ -11,7 +11,6 @@ namespace UnityEngine
 	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, PVRTC_RGBA4 = 33 }
 	public enum TextureWrapMode { Repeat, Clamp }
-	public enum FilterMode { Point, Bilinear, Trilinear }
 
 	public sealed class Mesh : Object
 	{
@@ -20,15 +19,12 @@ namespace UnityEngine
 		public Vector2[] uv { get; set; } = new Vector2[0];
 		public Vector2[] uv2 { get; set; } = new Vector2[0];
 		public Color[] colors { get; set; } = new Color[0];
-		public Color32[] colors32 { get; set; } = new Color32[0];
 		int[] m_indices = new int[0];
 		public int[] triangles { get { return m_indices; } set { m_indices = value; RecalculateBounds(); } }
-		public MeshTopology topology { get; private set; }
 		public Bounds bounds { get; set; }
 		public int vertexCount { get { return vertices.Length; } }
 		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; uv2 = new Vector2[0]; colors = new Color[0]; m_indices = new int[0]; bounds = new Bounds(); }
-		public void SetIndices(int[] indices, MeshTopology topology, int submesh) { m_indices = indices; this.topology = topology; RecalculateBounds(); }
-		public int[] GetIndices(int submesh) { return m_indices; }
+		public void SetIndices(int[] indices, MeshTopology topology, int submesh) { m_indices = indices; RecalculateBounds(); }
 		public void RecalculateBounds()
 		{
 			if (vertices.Length == 0) { bounds = new Bounds(); return; }
@@ -36,20 +32,12 @@ namespace UnityEngine
 			foreach (var v in vertices) b.Encapsulate(v);
 			bounds = b;
 		}
-		public void RecalculateNormals()
-		{
-			var n = new Vector3[vertices.Length];
-			for (int i = 0; i < n.Length; i++) n[i] = Vector3.back;
-			normals = n;
-		}
-		public void MarkDynamic() { }
 	}
 
 	public class MeshFilter : Component
 	{
 		Mesh m_mesh;
 		public Mesh mesh { get { return m_mesh ?? (m_mesh = new Mesh()); } set { m_mesh = value; } }
-		public Mesh sharedMesh { get { return mesh; } set { m_mesh = value; } }
 	}
 
 	public class Shader : Object
@@ -64,20 +52,16 @@ namespace UnityEngine
 		public Material(Material source)
 		{
 			shader = source.shader; color = source.color; mainTexture = source.mainTexture;
-			mainTextureOffset = source.mainTextureOffset; mainTextureScale = source.mainTextureScale; renderQueue = source.renderQueue;
 			m_values = new System.Collections.Generic.Dictionary<string, object>(source.m_values);
 		}
 		public Shader shader { get; set; }
 		public Color color { get; set; } = Color.white;
 		public Texture mainTexture { get; set; }
-		public Vector2 mainTextureOffset { get; set; }
-		public Vector2 mainTextureScale { get; set; } = Vector2.one;
-		public int renderQueue { get; set; } = 2000;
 		readonly System.Collections.Generic.Dictionary<string, object> m_values = new System.Collections.Generic.Dictionary<string, object>();
-		public void SetTextureScale(string n, Vector2 v) { if (n == "_MainTex") mainTextureScale = v; else m_values[n + ".scale"] = v; }
-		public Vector2 GetTextureScale(string n) { object v; return n == "_MainTex" ? mainTextureScale : m_values.TryGetValue(n + ".scale", out v) ? (Vector2)v : Vector2.one; }
-		public void SetTextureOffset(string n, Vector2 v) { if (n == "_MainTex") mainTextureOffset = v; else m_values[n + ".offset"] = v; }
-		public Vector2 GetTextureOffset(string n) { object v; return n == "_MainTex" ? mainTextureOffset : m_values.TryGetValue(n + ".offset", out v) ? (Vector2)v : Vector2.zero; }
+		public void SetTextureScale(string n, Vector2 v) { m_values[n + ".scale"] = v; }
+		public Vector2 GetTextureScale(string n) { object v; return m_values.TryGetValue(n + ".scale", out v) ? (Vector2)v : Vector2.one; }
+		public void SetTextureOffset(string n, Vector2 v) { m_values[n + ".offset"] = v; }
+		public Vector2 GetTextureOffset(string n) { object v; return m_values.TryGetValue(n + ".offset", out v) ? (Vector2)v : Vector2.zero; }
 		public void SetFloat(string n, float v) { m_values[n] = v; }
 		public float GetFloat(string n) { object v; return m_values.TryGetValue(n, out v) ? (float)v : 0f; }
 		public void SetColor(string n, Color v) { if (n == "_Color") color = v; else m_values[n] = v; }
@@ -102,12 +86,8 @@ namespace UnityEngine
 			}
 			set { m_material = value; }
 		}
-		public Material sharedMaterial { get { return m_material; } set { m_material = value; } }
-		public Material[] materials { get { return new[] { material }; } set { material = value.Length > 0 ? value[0] : null; } }
 		public Rendering.ShadowCastingMode shadowCastingMode { get; set; }
 		public bool receiveShadows { get; set; }
-		public int sortingOrder { get; set; }
-		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 
 		public Bounds bounds
 		{
@@ -141,7 +121,6 @@ namespace UnityEngine
 		public float characterSize { get; set; } = 1f;
 		public float lineSpacing { get; set; } = 1f;
 		public float offsetZ { get; set; }
-		public float tabSize { get; set; } = 4f;
 		public bool richText { get; set; } = true;
 		public Color color { get; set; } = Color.white;
 		public Font font { get; set; }
@@ -168,8 +147,6 @@ namespace UnityEngine
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
 		public TextureWrapMode wrapMode { get; set; }
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-		public int anisoLevel { get; set; }
 	}
 
 	public class Texture2D : Texture
@@ -183,17 +160,8 @@ namespace UnityEngine
 			m_pixels = new Color[Math.Max(0, width * height)];
 		}
 		public TextureFormat format { get; private set; }
-		public Color GetPixel(int x, int y) { return m_pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
-		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) m_pixels[y * width + x] = c; }
 		public Color[] GetPixels() { return (Color[])m_pixels.Clone(); }
 		public void SetPixels(Color[] colors) { m_pixels = (Color[])colors.Clone(); }
-		public void SetPixels(int x, int y, int w, int h, Color[] colors)
-		{
-			for (int j = 0; j < h; j++) for (int i = 0; i < w; i++) SetPixel(x + i, y + j, colors[j * w + i]);
-		}
-		public Color32[] GetPixels32() { return Array.ConvertAll(m_pixels, c => (Color32)c); }
-		public void SetPixels32(Color32[] colors) { m_pixels = Array.ConvertAll(colors, c => (Color)c); }
-		public void Resize(int w, int h) { width = w; height = h; m_pixels = new Color[w * h]; }
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
@@ -279,17 +247,10 @@ namespace UnityEngine
 		public static RenderTexture active { get; set; }
 	}
 
-	public struct WebCamDevice { public string name { get; set; } public bool isFrontFacing { get; set; } }
-
 	/// <summary>No camera device here: the texture plays, and stays blank.</summary>
 	public class WebCamTexture : Texture
 	{
-		public WebCamTexture() : this(640, 480) { }
-		public WebCamTexture(int width, int height) { this.width = width; this.height = height; }
-		public WebCamTexture(string deviceName, int width, int height) : this(width, height) { this.deviceName = deviceName; }
-		public WebCamTexture(int width, int height, int requestedFPS) : this(width, height) { }
-		public static WebCamDevice[] devices { get { return new WebCamDevice[0]; } }
-		public string deviceName { get; set; }
+		public WebCamTexture(int width, int height, int requestedFPS) { this.width = width; this.height = height; }
 		public bool isPlaying { get; private set; }
 		public bool didUpdateThisFrame { get { return false; } }
 		public void Play() { isPlaying = true; }
@@ -297,21 +258,18 @@ namespace UnityEngine
 		public void Pause() { isPlaying = false; }
 		public Color[] GetPixels() { return new Color[width * height]; }
 		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight) { return new Color[blockWidth * blockHeight]; }
-		public Color32[] GetPixels32() { return new Color32[width * height]; }
 	}
 
 	/// <summary>No renderer: immediate-mode drawing is accepted and dropped.</summary>
 	public static class GL
 	{
-		public const int LINES = 1, TRIANGLES = 4, QUADS = 7;
+		public const int QUADS = 7;
 		public static void PushMatrix() { }
 		public static void PopMatrix() { }
 		public static void LoadOrtho() { }
 		public static void Begin(int mode) { }
 		public static void End() { }
 		public static void Vertex3(float x, float y, float z) { }
-		public static void Color(Color c) { }
-		public static void TexCoord2(float x, float y) { }
 	}
 }
 
