@@ -140,4 +140,37 @@ public class syvelinEdenConponentGui : syvelinIEdenConponentGui
         }
         return strValue == reference.ToString();
     }
+
+    // The button of a component that opens a widget: its saved state, the circle behind it and the view mode.
+    public void RefreshButton(syvelinIGui3dButtonController btn, syvelinIGui3dButtonController background)
+    {
+        syvelinGui3dMeshGraphicState gs = btn.item.mesh.GetGraphicState(0);
+        if (gs != null)
+        {
+            btn.item.mesh.SetGraphicState(0);
+
+            background.item.isActive = enableCircle;
+            if (enableCircle)
+            {
+                background.item.mesh.color = gs.isColored ?
+                    new Color(gs.color.r, gs.color.g, gs.color.b, syvelinGui3dSystem.skin.itemBackgroundColor.a) :
+                    syvelinGui3dSystem.skin.itemBackgroundColor;
+            }
+        }
+
+        switch (viewMode)
+        {
+        case syvelinEEdenConponentGuiViewMode.Hidden:
+            btn.item.mesh.isTrasparent = background.item.mesh.isTrasparent = true;
+            break;
+        default:
+            btn.item.mesh.isTrasparent = background.item.mesh.isTrasparent = isHide;
+            btn.item.isInteractive = isInteractive;
+            if (!isInteractive)
+            {
+                btn.item.mesh.color = syvelinGui3dSystem.skin.textDisabledColor;
+            }
+            break;
+        }
+    }
 }

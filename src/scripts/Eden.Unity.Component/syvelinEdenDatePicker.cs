@@ -133,35 +133,7 @@ public class syvelinEdenDatePicker : MonoBehaviour
 	{
 		_btn.text.text = _value.ToString("d", CultureInfo.GetCultureInfo(syvelinGui3dMeshText.locale));
 		_btn.text.Update();
-
-		syvelinGui3dMeshGraphicState gs = _btn.item.mesh.GetGraphicState(0);
-		if (gs != null)
-		{
-			_btn.item.mesh.SetGraphicState(0);
-
-			_background.item.isActive = _componentGui.enableCircle;
-			if (_componentGui.enableCircle)
-			{
-				_background.item.mesh.color = gs.isColored ?
-					new Color(gs.color.r, gs.color.g, gs.color.b, syvelinGui3dSystem.skin.itemBackgroundColor.a) :
-					syvelinGui3dSystem.skin.itemBackgroundColor;
-			}
-		}
-
-		switch (_componentGui.viewMode)
-		{
-		case syvelinEEdenConponentGuiViewMode.Hidden:
-			_btn.item.mesh.isTrasparent = _background.item.mesh.isTrasparent = true;
-			break;
-		default:
-			_btn.item.mesh.isTrasparent = _background.item.mesh.isTrasparent = _componentGui.isHide;
-			_btn.item.isInteractive = _componentGui.isInteractive;
-			if (!_componentGui.isInteractive)
-			{
-				_btn.item.mesh.color = syvelinGui3dSystem.skin.textDisabledColor;
-			}
-			break;
-		}
+		_componentGui.RefreshButton(_btn, _background);
 	}
 
 	private void refresh_status()

@@ -121,33 +121,6 @@ public class syvelinEdenVideoStream : MonoBehaviour
 
 	private void refresh_gui()
 	{
-		syvelinGui3dMeshGraphicState gs = _btn.item.mesh.GetGraphicState(0);
-		if (gs != null)
-		{
-			_btn.item.mesh.SetGraphicState(0);
-
-			_background.item.isActive = _componentGui.enableCircle;
-			if (_componentGui.enableCircle)
-			{
-				_background.item.mesh.color = gs.isColored ?
-					new Color(gs.color.r, gs.color.g, gs.color.b, syvelinGui3dSystem.skin.itemBackgroundColor.a) :
-					syvelinGui3dSystem.skin.itemBackgroundColor;
-			}
-		}
-
-		switch (_componentGui.viewMode)
-		{
-		case syvelinEEdenConponentGuiViewMode.Hidden:
-			_btn.item.mesh.isTrasparent = _background.item.mesh.isTrasparent = true;
-			break;
-		default:
-			_btn.item.mesh.isTrasparent = _background.item.mesh.isTrasparent = _componentGui.isHide;
-			_btn.item.isInteractive = _componentGui.isInteractive;
-			if (!_componentGui.isInteractive)
-			{
-				_btn.item.mesh.color = syvelinGui3dSystem.skin.textDisabledColor;
-			}
-			break;
-		}
+		_componentGui.RefreshButton(_btn, _background);
 	}
 }
