@@ -46,6 +46,25 @@ public class ChartTests
 	}
 
 	[Fact]
+	public void TextEntriesWithoutTheOptionalKeysTakeTheDefaults()
+	{
+		GuiHarness.Boot<msTest>();
+		var chart = NewChart();
+		chart.BuildFromJsonData("{\"text\":[{\"x\":0.1,\"y\":0.2,\"s\":\"kWh today\",\"name\":\"kWh\"},{\"x\":0.5,\"y\":0.5,\"name\":\"peak\",\"rgba\":\"FF0000FF\"}]," +
+			"\"data\":[{\"type\":\"column\",\"min\":\"0\",\"max\":\"1\",\"bg_rgba\":\"00000000\",\"bars\":[{\"w\":\"0.1\",\"x\":\"0.2\",\"steps\":[\"0.5\"],\"rgba\":[\"00FF00FF\"]}]}]}");
+		GuiHarness.Frames(1);
+
+		Assert.Equal(1, Series(chart));
+		Assert.Equal(4, chart.meshChart.mesh.vertexCount);
+		var texts = chart.item.transform.GetComponentsInChildren<TextMesh>().Where(t => t.text != "").ToDictionary(t => t.text);
+		Assert.Equal(new[] { "kWh", "peak" }, texts.Keys.OrderBy(n => n));
+		Assert.Equal(Quaternion.identity, texts["kWh"].transform.localRotation);
+		Assert.Equal(texts["peak"].fontSize, texts["kWh"].fontSize);
+		Assert.Equal(syvelin.Unity.Gui.syvelinGui3dSystem.cursorColor, texts["kWh"].color);
+		Assert.Equal(syvelinMathUtility.ColorFromHex("FF0000FF"), texts["peak"].color);
+	}
+
+	[Fact]
 	public void MalformedJsonLeavesOneEmptyChart()
 	{
 		GuiHarness.Boot<msTest>();

@@ -20,8 +20,9 @@ public class JsonTests
 		Assert.Equal(22.5f, events[1]["h"].AsFloat);
 		Assert.True(events[0]["on"].AsBool);
 		Assert.False(events[1]["on"].AsBool);
-		Assert.Null(root["missing"]);
-		Assert.Null(events[2]);
+		Assert.True(root["missing"] == null && events[2] == null && root["fid"]["x"] == null);
+		Assert.Equal((0, 0f, false, ""), (root["missing"].AsInt, events[2]["h"].AsFloat, root["missing"].AsBool, root["missing"].Value));
+		Assert.Null((string)root["missing"]);
 		Assert.Equal(Text, root.ToString());
 	}
 

@@ -5,11 +5,14 @@ using System.Text.Json;
 
 namespace syvelin
 {
-    // A JSON tree (objects, arrays, values) read by key or index; a missing key or index gives null.
+    // A JSON tree (objects, arrays, values) read by key or index; a missing key or index gives a node
+    // that equals null, with an empty Value (0/false as a number or bool), as SimpleJSON reads it.
     public class JSONNode
     {
-        public virtual JSONNode this[string key] { get { return null; } }
-        public virtual JSONNode this[int index] { get { return null; } }
+        static readonly JSONNode Missing = new JSONNode();
+
+        public virtual JSONNode this[string key] { get { return Missing; } }
+        public virtual JSONNode this[int index] { get { return Missing; } }
         public virtual int Count { get { return 0; } }
         public virtual string Value { get { return string.Empty; } }
 
@@ -38,13 +41,28 @@ namespace syvelin
         {
             return (node == null) ? null : node.Value;
         }
+
+        public static bool operator ==(JSONNode a, JSONNode b)
+        {
+            return ReferenceEquals(a, b) || (IsMissing(a) && IsMissing(b));
+        }
+
+        public static bool operator !=(JSONNode a, JSONNode b)
+        {
+            return !(a == b);
+        }
+
+        static bool IsMissing(JSONNode node)
+        {
+            return ReferenceEquals(node, null) || ReferenceEquals(node, Missing);
+        }
     }
 
     public class JSONArray : JSONNode
     {
         internal List<JSONNode> m_list = new List<JSONNode>();
 
-        public override JSONNode this[int index] { get { return (index >= 0 && index < m_list.Count) ? m_list[index] : null; } }
+        public override JSONNode this[int index] { get { return (index >= 0 && index < m_list.Count) ? m_list[index] : base[index]; } }
         public override int Count { get { return m_list.Count; } }
 
         public override string ToString()
@@ -57,7 +75,7 @@ namespace syvelin
     {
         internal Dictionary<string, JSONNode> m_dict = new Dictionary<string, JSONNode>();
 
-        public override JSONNode this[string key] { get { JSONNode node; return m_dict.TryGetValue(key, out node) ? node : null; } }
+        public override JSONNode this[string key] { get { JSONNode node; return m_dict.TryGetValue(key, out node) ? node : base[key]; } }
         public override int Count { get { return m_dict.Count; } }
 
         public override string ToString()
