@@ -28,7 +28,19 @@ public class eden_main : MonoBehaviour
 
 		if (PlayerPrefs.GetInt("demo") > 0)
 		{
+			InstallDemoProject();
 			m_scene.BuildDemoScene();
+		}
+	}
+
+	// The demo project ships in StreamingAssets: copied once into the user data folder, where BuildDemoScene opens it.
+	void InstallDemoProject()
+	{
+		string name = "0f69f3fa20a5ee314cef38e8845c9d675f0b78a9.eden";
+		string path = syvelin.Globals.DirectoryUserData + syvelin.Globals.DirectorySeparatorChar + name;
+		if (!System.IO.File.Exists(path))
+		{
+			System.IO.File.Copy(System.IO.Path.Combine(Application.streamingAssetsPath, name), path);
 		}
 	}
 

@@ -97,9 +97,11 @@ public class PlantAppTests : IDisposable
 	public void TheDemoSceneBuildsTheMapOfALocalProjectWithNoGateway()
 	{
 		GuiHarness.Boot<eden_main>("demo=1");
-		Gateway.BuildEden(Gateway.fixture, Path.Combine(Application.persistentDataPath, "0f69f3fa20a5ee314cef38e8845c9d675f0b78a9.eden"));
-		GuiHarness.Restart<eden_main>();
 		Assert.True(EveHarness.Until(() => GameObject.Find("Light") != null && GameObject.Find("tabs_House") != null));
+		// no gateway answers: once the map is in, a click on the switch sends and it waits for its value, dimmed
+		GuiHarness.Frames(30);
+		GuiHarness.Click(At("Light"));
+		Assert.Equal(0.25f, GameObject.Find("Light").GetComponent<syvelinGui3dButton>().syvelinController.item.mesh.color.a);
 	}
 
 	// J17
