@@ -2,7 +2,7 @@
 // scene would, fills the start class's empty public UnityEngine component fields (what a scene would have
 // wired), then runs frames at 30 a second and reads input lines from standard input:
 //   click X Y | down X Y [FINGERS] | up X Y | drag X1 Y1 X2 Y2 [FINGERS] | type TEXT (\b back, \n return) | frames N | pause | resume
-//   | dump | quit   (down, frames, up is a long press)
+//   | resize W H | dump | quit   (down, frames, up is a long press)
 // Screen coordinates are Unity's: pixels, origin at the bottom left.
 using System;
 using System.Collections.Concurrent;
@@ -122,6 +122,7 @@ static class Program
 					break;
 				case "pause": Host.Pause(true); Frame(); break;
 				case "resume": Host.Pause(false); Frame(); break;
+				case "resize": Screen.SetResolution(int.Parse(w[1], Inv), int.Parse(w[2], Inv), false); Frame(); break;
 				case "dump": foreach (var go in Host.roots) Dump(go.transform, 0); break;
 				case "quit": return false;
 				default: System.Console.Error.WriteLine("unknown command: " + w[0]); break;
