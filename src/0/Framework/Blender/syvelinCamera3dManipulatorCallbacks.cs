@@ -389,8 +389,7 @@ public class syvelinCamera3dManipulatorCallbacks
 								
 								_camera.transform.Translate(x, y, 0.0f);
 
-								_interest.x += x;
-								_interest.y += y;
+								_interest += _camera.transform.TransformDirection(new Vector3(x, y, 0.0f));
 								
 								onPan();
 							}
@@ -404,6 +403,10 @@ public class syvelinCamera3dManipulatorCallbacks
 		}
 
 
+		if (_lastTouchCount > 0 && syvelinHIDManager.touchCount == 0)
+		{
+			onEnd();
+		}
 		_lastTouchCount = syvelinHIDManager.touchCount;
 	}
 	
