@@ -191,7 +191,7 @@ public class syvelinGestureCallbacks
         EGesture eGesture = EGesture.Unknown;
 
         m_v3Direction = m_aPositions[m_aPositions.Count - 1] - m_aPositions[0];
-        Vector3 v3Dir = m_v3Direction.normalized;
+        Vector3 v3Dir = m_oCamera.transform.InverseTransformDirection(m_v3Direction).normalized;
 
 
         Vector3 v3A = new Vector3(-0.7853982f, 0.7853982f, 0.0f);
