@@ -104,7 +104,9 @@ public class syvelinGui3dEveRowPulseProController : syvelinIGui3dBaseController,
         }
         set
         {
+            _baseItem.onClickedCallback -= _onClickedCallback;
             _onClickedCallback = value;
+            _baseItem.onClickedCallback += _onClickedCallback;
         }
     }
 
