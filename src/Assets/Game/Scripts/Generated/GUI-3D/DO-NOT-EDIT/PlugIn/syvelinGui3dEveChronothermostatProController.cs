@@ -132,6 +132,10 @@ public class syvelinGui3dEveChronothermostatProController : syvelinIGui3dBaseCon
 		_base.text.text = string.Empty;
 		_base.item.name = "eveChronothermostat";
 
+		for (int d = chrValues.Count; d < 7; d++) {
+			chrValues.Add(new float[24]);
+		}
+
 		Vector3 lPos = Vector3.zero;
 		lPos.z = _base.zHeight + (float)(-0.001);
 
@@ -352,6 +356,9 @@ public class syvelinGui3dEveChronothermostatProController : syvelinIGui3dBaseCon
             slider.sliderID = i;
 
             slider.Slider.handler.onUpCallback = delegate (syvelinIGui3dButtonProController sender) {
+                if (!_days.editMode) {
+                    chrValues[currentDay][slider.sliderID] = slider.Slider.value;
+                }
                 if (_onTemperatureChangeCallback != null) {
                     _onTemperatureChangeCallback(this, currentDay, slider.sliderID, (float)msUtility.RoundWithStep(slider.Slider.value, slider.Slider.step, 1));
                 }
@@ -427,7 +434,7 @@ public class syvelinGui3dEveChronothermostatProController : syvelinIGui3dBaseCon
         {
             int lDay = 0, lHour = 0;
             //Create list of arrays
-            for (int i = 0; i < 7; i++) {
+            for (int i = chrValues.Count; i < 7; i++) {
                 //Resize array for 24 values
                 chrValues.Add(new float[24]);
             }
