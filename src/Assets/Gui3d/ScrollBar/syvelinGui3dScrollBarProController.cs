@@ -121,7 +121,7 @@ public class syvelinGui3dScrollBarProController : syvelinIGui3dBaseController, s
                 }
                 else {
                     vNewSize.x = _thickness;
-                    vNewSize.y = (_contentArea.y == 0.0f) ? 0.0f : (_visibleArea.y / _contentArea.y);
+                    vNewSize.y = (_contentArea.y == 0.0f) ? 0.0f : (_visibleArea.y * _visibleArea.y / _contentArea.y);
 
                     vNewPos.x = _visibleArea.x - _thickness;
                     vNewPos.y = -(_position * visibleArea.y - _position * vNewSize.y);
@@ -144,7 +144,7 @@ public class syvelinGui3dScrollBarProController : syvelinIGui3dBaseController, s
                 }
                 else {
                     vNewSize.x = _thickness;
-                    vNewSize.y = (_contentArea.y == 0.0f) ? 0.0f : (_visibleArea.y / _contentArea.y);
+                    vNewSize.y = (_contentArea.y == 0.0f) ? 0.0f : (_visibleArea.y * _visibleArea.y / _contentArea.y);
 
                     vNewPos.x = 0.0f;
                     vNewPos.y = -(_position * visibleArea.y - _position * vNewSize.y);
@@ -166,7 +166,7 @@ public class syvelinGui3dScrollBarProController : syvelinIGui3dBaseController, s
                     vNewPos.y = -(_visibleArea.y - _thickness);
                 }
                 else {
-                    vNewSize.x = (_contentArea.x == 0.0f) ? 0.0f : (_visibleArea.x / _contentArea.x);
+                    vNewSize.x = (_contentArea.x == 0.0f) ? 0.0f : (_visibleArea.x * _visibleArea.x / _contentArea.x);
                     vNewSize.y = _thickness;
 
                     vNewPos.x = _position * visibleArea.x - _position * vNewSize.x;
@@ -189,7 +189,7 @@ public class syvelinGui3dScrollBarProController : syvelinIGui3dBaseController, s
                     vNewPos.y = 0.0f;
                 }
                 else {
-                    vNewSize.x = (_contentArea.x == 0.0f) ? 0.0f : (_visibleArea.x / _contentArea.x);
+                    vNewSize.x = (_contentArea.x == 0.0f) ? 0.0f : (_visibleArea.x * _visibleArea.x / _contentArea.x);
                     vNewSize.y = _thickness;
 
                     vNewPos.x = _position * visibleArea.x - _position * vNewSize.x;
