@@ -77,8 +77,6 @@ public class syvelinGui3dButtonsBoxController : syvelinIGui3dBaseController, syv
             if (id < 0) id = 0;
 
             oController = (syvelinIGui3dButtonController)_buttons[id];
-            deselect_button(oController, id);
-            _selectedButton = id;
         }
         return oController;
     }
