@@ -2301,6 +2301,7 @@ namespace syvelin.Eden
             }
             catch (Exception e)
             {
+                throw;
             }
         }
 
@@ -3250,6 +3251,7 @@ namespace syvelin.Eden
             }
             catch (Exception e)
             {
+                throw;
             }
         }
 
