@@ -138,7 +138,7 @@ public class syvelinSelectionCallbacks
 			
 			if( ( _status & 0x00010010 ) == 0x00010010 )
 			{
-				_status &= ~(0x00010010); 
+				_status &= ~(0x00010110); 
 				
 				if( _onDragEndCallback != null )  _onDragEndCallback(oData);
 			}
@@ -209,13 +209,13 @@ public class syvelinSelectionCallbacks
 			
 		if( _status == 0x7 )
 		{			
-			if( _dragStarted && _lostClickIfDragged ) { if( _onLostClickCallback != null ) _onLostClickCallback(oData); }
+			if( _dragStarted ) { if( _lostClickIfDragged && _onLostClickCallback != null ) _onLostClickCallback(oData); }
 			else if( oData.objectOver != null ) { if( _onClickedCallback != null ) _onClickedCallback(oData); }	
 			
 			_dragStarted = false;
 			_status = 0;
 		}
-		else if( _downTime >= _downThresholdTime && _enableLongDown && (_status & 0x00000100) != 0x00000100 )
+		else if( _downTime >= _downThresholdTime && _enableLongDown && (_status & 0x00000100) != 0x00000100 && (_status & 0x08) == 0x08 )
 		{
 			_status |= 0x00000100;
 			
