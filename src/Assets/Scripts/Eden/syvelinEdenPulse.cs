@@ -189,6 +189,8 @@ private void syvelin_OnSaveCurrentState(syvelinIGui3dMesh sender, int state)
 
 void syvelin_OnDown(syvelinSelectionManager.SelectionData oData)
 {
+	if(_componentGui.readOnly)	return;
+
 	switch(_componentGui.viewMode)
 	{
 	case syvelinEEdenConponentGuiViewMode.Classic:
@@ -201,6 +203,8 @@ void syvelin_OnDown(syvelinSelectionManager.SelectionData oData)
 
 void syvelin_OnUp(syvelinSelectionManager.SelectionData oData)
 {
+	if(_componentGui.readOnly)	return;
+
 	switch(_componentGui.viewMode)
 	{
 	case syvelinEEdenConponentGuiViewMode.Classic:
@@ -248,9 +252,9 @@ void syvelin_OnClicked(syvelinSelectionManager.SelectionData oData)
 				false,
 				syvelin_OnLostFocus
 			);	// MODAL End
+			syvelinGui3dSystem.SetBlurredBackground(_btnBox.item);
 		} break;
 	}
-	syvelinGui3dSystem.SetBlurredBackground(_btnBox.item);
 }
 
 void syvelin_OnLostFocus()
@@ -326,7 +330,8 @@ void refresh_gui()
 		_btn.item.mesh.isTrasparent = true;
 		_background.item.mesh.isTrasparent = true;
 		_btn.item.size = _btn.text.textBounds.size;
-		_btn.text.color = pGraphicState.color;
+		if(pGraphicState != null)
+			_btn.text.color = pGraphicState.color;
 		_btn.text.transparency = _componentGui.isHide ? 1 : 0;
         _btn.item.isInteractive = _componentGui.isInteractive;
         if(!_componentGui.isInteractive)
