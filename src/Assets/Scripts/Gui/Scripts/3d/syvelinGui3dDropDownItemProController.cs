@@ -8,7 +8,7 @@ public class syvelinGui3dDropDownItemProController : syvelinIGui3dBaseController
     #region private members    
     private Vector3[] _linesPoints   = new Vector3[2];
     private Color []_linesColors     = new Color[2];
-    private Color[] _colorsCache     = new Color[2];
+    private Color[] _colorsCache     = new Color[3];
     private MonoBehaviour _behaviour = null;
     private syvelinGui3dItem _baseItem   = null;
     private syvelinGui3dMeshText _textItem = null;
@@ -133,6 +133,7 @@ public class syvelinGui3dDropDownItemProController : syvelinIGui3dBaseController
     {
         _colorsCache[0] = _baseItem.mesh.color;
         _colorsCache[1] = _icon.item.mesh.color;
+        _colorsCache[2] = _textItem.color;
         //
         Color textColor = syvelin.Unity.Gui.System.skin.textSelectedColor;
         _icon.item.mesh.color = textColor;
@@ -144,7 +145,8 @@ public class syvelinGui3dDropDownItemProController : syvelinIGui3dBaseController
     private void onUp(syvelinSelectionManager.SelectionData oData)
     {
         _baseItem.mesh.color = _colorsCache[0];
-        _icon.item.mesh.color = _textItem.color = _colorsCache[1];
+        _icon.item.mesh.color = _colorsCache[1];
+        _textItem.color       = _colorsCache[2];
         _textItem.Update();
     }
     private void update_presentation()
