@@ -140,7 +140,7 @@ namespace syvelin.Eden
 
                 }
             }
-            else
+            else if (isSmall || m_pBuffer.Length > Frame.headerSize)
                 dumpString += GetAsObject();
 
             dumpString += "]";
