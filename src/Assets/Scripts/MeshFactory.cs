@@ -119,7 +119,7 @@ namespace syvelin.Unity
 		{
 
 			if (radius == 0 || corners == 0 || steps < 2)
-				return CreateLine (w, h, 2);
+				return CreateLine (w, h, 2, refMesh);
 
 			Vector3[] vertices;
 			Vector3[] normals;
@@ -536,7 +536,7 @@ namespace syvelin.Unity
 			float dt = 0;
 			
 			if (bInner == true) {
-				r = thickness;
+				r = radius;
 				width = w - thickness * 2f;
 				height = h - thickness * 2f;
 				dt = thickness;
@@ -712,8 +712,10 @@ namespace syvelin.Unity
 			for (int i = verticesNumVertices; i < colorsNumVertices; i += 2) {
 				uv [i].x = 0;
 				uv [i].y = 1;
-				uv [i + 1].x = 1;
-				uv [i + 1].y = 1;
+				if (i + 1 < colorsNumVertices) {
+					uv [i + 1].x = 1;
+					uv [i + 1].y = 1;
+				}
 			}
 			
 			// assign colors and return properties
