@@ -239,6 +239,9 @@ public class syvelinEdenTuner : MonoBehaviour
     void refresh_gui()
     {
         int iState = 0;
+        Color oTextColor = _btn.text.color;
+        oTextColor.a = 1.0f;
+        _btn.text.color = oTextColor;
         syvelinGui3dMeshGraphicState oGraphicState = _btn.item.mesh.GetGraphicState(iState);
         if (oGraphicState != null)
         {
