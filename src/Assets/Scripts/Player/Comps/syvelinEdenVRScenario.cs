@@ -223,7 +223,7 @@ public class syvelinEdenVRScenario : MonoBehaviour
             switch (_value)
             {
                 case 0: StopAllCoroutines(); break;
-                case 1: StartCoroutine("co_pulse_alpha", 2); break;
+                case 1: StopCoroutine("co_pulse_alpha"); StartCoroutine("co_pulse_alpha", 2); break;
             }
         }
 
