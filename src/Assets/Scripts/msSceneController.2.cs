@@ -270,15 +270,16 @@ delegate(Base sender, EChanger eChanger)
 
                     remotePopUp.SetValue(remote.index);
 
+                    Base.PtrOnValueChangeCallback popupValueHandler = null;
                     this.popup.onClosePopUp = delegate(syvelinIGui3dEvePopUpProController s)
                     {
-                        remote.onValueChangeCallback = null;
+                        remote.onValueChangeCallback = (Base.PtrOnValueChangeCallback)remote.onValueChangeCallback - popupValueHandler;
                         remotePopUp.onSwitchValueChangeCallback = null;
                         s.onTimeExpiredCallback = null;
                         remotePopUp = null;
                     };
 
-                    remote.onValueChangeCallback = (Base.PtrOnValueChangeCallback)remote.onValueChangeCallback +
+                    popupValueHandler =
                         delegate(syvelin.Eden.SceneGraph.Base sender, EChanger eChanger)
                         {
 
@@ -299,6 +300,7 @@ delegate(Base sender, EChanger eChanger)
                                     }
                             }
                         };
+                    remote.onValueChangeCallback = (Base.PtrOnValueChangeCallback)remote.onValueChangeCallback + popupValueHandler;
                     remotePopUp.onSwitchValueChangeCallback = (syvelinGui3dEveRowProEvent)remotePopUp.onSwitchValueChangeCallback +
                         delegate(syvelinIGui3dEveRowProController senders)
                         {
