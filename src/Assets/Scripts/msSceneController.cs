@@ -26,10 +26,8 @@ public partial class msSceneController
                     // Callback to notify to the server the value changed
                     cmb.onValueChangeCallback += delegate(Base sender, EChanger eChanger) {
                         Debug.Log("CMB VALUE: "+cmb.value);
-                        //Show feedback waiting response
-                        dd.isFeedbackBarVisible = true;
-                        //Send the new value to device
-                        m_eve.DispatchNodeValue(sender);
+                        //Hide feedback waiting response
+                        dd.isFeedbackBarVisible = false;
                     };
 
                     item = dd;
@@ -85,6 +83,10 @@ public partial class msSceneController
                         if (!cmb.isWaitingResponse)
                         {
                             cmb.SetValue((byte)obj.selectedItem);
+                            //Show feedback waiting response
+                            dd.isFeedbackBarVisible = true;
+                            //Send the new value to device
+                            m_eve.DispatchNodeValue(cmb);
                         }
                     };
                     buildRowComponent(node, dd, m_resources);
@@ -774,6 +776,10 @@ public partial class msSceneController
                         else if (sender.GetValue() == (int)syvelinIGui3dEveRowShutterProController.eStateShutter.clickUp)
                         {
                             shutter.SetValue(EShutterValue.Open);
+                        }
+                        else if (sender.GetValue() == (int)syvelinIGui3dEveRowShutterProController.eStateShutter.clickStop)
+                        {
+                            shutter.SetValue(EShutterValue.Stop);
                         }
 
 
