@@ -115,7 +115,8 @@ public class syvelinGui3dEveRowListProController : syvelinIGui3dBaseController, 
             syvelinAnimationClip.end = pos;
             syvelinAnimationClip.onStartCallback += delegate (syvelinIAnimationClip sender, float easeDelta)
             {
-                _onEndAnimation.Invoke();
+                if (_onEndAnimation != null)
+                    _onEndAnimation.Invoke();
             };
             syvelinAnimationClip.onUpdateCallback += delegate (syvelinIAnimationClip sender, float easeDelta)
             {
@@ -189,7 +190,8 @@ public class syvelinGui3dEveRowListProController : syvelinIGui3dBaseController, 
             syvelinAnimationClip.onEndCallback += delegate (syvelinIAnimationClip sender, float easeDelta)
             {
                 isHide = !isHide;
-                _onEndHide.Invoke();
+                if (_onEndHide != null)
+                    _onEndHide.Invoke();
             };
             syvelinAnimationClip.Start(0);
         }
