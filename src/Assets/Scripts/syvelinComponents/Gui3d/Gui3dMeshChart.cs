@@ -175,6 +175,9 @@ public class syvelinGui3dMeshChart : syvelinIGui3dMeshChart
 		_areaLinePosition = new Vector3[0];
 		_areaLineColor = Color.white;
 		
+		_linePointsPosition = new Vector3[0];
+		_lineColors = new Color[0];
+		
 		_meshFilter.mesh.Clear();
 		_meshFilter.mesh.RecalculateBounds();
 	}
