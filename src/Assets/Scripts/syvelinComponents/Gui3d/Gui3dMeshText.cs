@@ -194,13 +194,13 @@ public class syvelinGui3dMeshText : syvelinIGui3dMeshText
 			_meshText.fontStyle = _placeholderFontStyle;
 			_meshText.text = _placeholderText;
 
-			if(_overflow == false)
-				update_owerflow(_placeholderText);
-			
 			if(isArabic == true)
 			{
 				_meshText.text = ArabicSupport.ArabicFixer.Fix(_placeholderText);
 			}
+			
+			if(_overflow == false)
+				update_owerflow(_meshText.text);
 		}
 		else
 		{
@@ -218,13 +218,13 @@ public class syvelinGui3dMeshText : syvelinIGui3dMeshText
 			{
 				_meshText.text = _text;
 				
-				if(_overflow == false)
-					update_owerflow(_text);
-				
 				if(isArabic == true)
 				{
 					_meshText.text = ArabicSupport.ArabicFixer.Fix(_text);
 				}
+				
+				if(_overflow == false)
+					update_owerflow(_meshText.text);
 			}
 		}
 		
