@@ -182,7 +182,7 @@ public class syvelinHIDManager : MonoBehaviour
 			if (_multipleClicksTime >= _multipleClicksThresholdTime)
 			{
 				_multipleClicksTime	= 0.0f;
-				_tapCount = 1;
+				_tapCount = 0;
 			}
 
 			bool began = false;
@@ -191,6 +191,7 @@ public class syvelinHIDManager : MonoBehaviour
 			if (Input.GetMouseButtonDown(0))
 			{
 				_clickTimeDown = Time.time;
+				_tapCount ++;
 				if (_touchCount == 0)
 				{
 					_touchCount = 1;
@@ -206,8 +207,6 @@ public class syvelinHIDManager : MonoBehaviour
 				_clickTime			= _clickTimeUp - _clickTimeDown;
 				
 				_multipleClicksTime	+= _clickTime;
-				
-				_tapCount			++;
 				
 				_touchCount			= 0;
 				_phase				= TouchPhase.Ended;
