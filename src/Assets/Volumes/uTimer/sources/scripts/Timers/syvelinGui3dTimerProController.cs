@@ -43,7 +43,7 @@ public class syvelinGui3dTimerProController : syvelinIGui3dBaseController
 	//-------------------------------------------------------------------------
 	public string label                       { get { return _titleBar.label; } set { _titleBar.label = value; } }
 	public int currentTimer                   { get { return _timersTab.currentID; } set { _timersTab.currentID = value; } }
-	public int currentDay                     { get { int eDay = 0; switch (_days.maskDays) { case 1 << 0: eDay = 0; break; case 1 << 1: eDay = 1; break; case 1 << 2: eDay = 2; break; case 1 << 3: eDay = 3; break; case 1 << 4: eDay = 4; break; case 1 << 5: eDay = 5; break; case 1 << 6: eDay = 6; break; } return eDay; } set { if (value > 6)      _days.maskDays = 1 << 6; else if (value < 1) _days.maskDays = 1 << 0; else  _days.maskDays = 1 << (value - 1); } }
+	public int currentDay                     { get { int eDay = 0; switch (_days.maskDays) { case 1 << 0: eDay = 0; break; case 1 << 1: eDay = 1; break; case 1 << 2: eDay = 2; break; case 1 << 3: eDay = 3; break; case 1 << 4: eDay = 4; break; case 1 << 5: eDay = 5; break; case 1 << 6: eDay = 6; break; } return eDay; } set { if (value > 6)      _days.maskDays = 1 << 6; else if (value < 0) _days.maskDays = 1 << 0; else  _days.maskDays = 1 << value; } }
 	public int currentDayMask                 { get { return (_days.maskDays); } }
 
 	//-------------------------------------------------------------------------
