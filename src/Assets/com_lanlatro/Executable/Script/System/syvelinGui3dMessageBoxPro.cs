@@ -114,6 +114,10 @@ public class syvelinGui3dMessageBoxProController : syvelinIGui3dBaseController, 
 		{
 			_buttons[3].item.isActive = false;
 		}
+		for (int n=_bntCount; n<_buttons.Length; n++)
+		{
+			_buttons[n].item.isActive = false;
+		}
 	}
 	public void ExpandFromText()
 	{
