@@ -28,23 +28,23 @@ public class msUtility {
 		{
 			return rowsPerView / 11;
 		}
-		else if ((screenDpi >= 121) && (screenDpi <= 160))
+		else if ((screenDpi > 120) && (screenDpi <= 160))
 		{
 			return rowsPerView / 10;
 		}
-		else if ((screenDpi >= 161) && (screenDpi <= 213))
+		else if ((screenDpi > 160) && (screenDpi <= 213))
 		{
 			return rowsPerView / 9;
 		}
-		else if ((screenDpi >= 214) && (screenDpi <= 240))
+		else if ((screenDpi > 213) && (screenDpi <= 240))
 		{
 			return rowsPerView / 8;
 		}
-		else if ((screenDpi >= 241) && (screenDpi <= 320))
+		else if ((screenDpi > 240) && (screenDpi <= 320))
 		{
 			return rowsPerView / 7;
 		}
-		else if ((screenDpi >= 321) && (screenDpi <= 480))
+		else if ((screenDpi > 320) && (screenDpi <= 480))
 		{
 			return rowsPerView / 6;
 		}
