@@ -226,6 +226,9 @@ public class syvelinGui3dListController : syvelinIGui3dBaseController, syvelinIG
 		_list.RemoveAt(index);
 		_listSelection.RemoveAt(index);
 		_selectedIndex = -1;
+		_lastIndex = -1;
+		_cursor.gameObject.transform.parent = _driver.transform;
+		update_cursor();
 
 		oItem.item.transform.parent = null;
 
@@ -238,6 +241,7 @@ public class syvelinGui3dListController : syvelinIGui3dBaseController, syvelinIG
 		_driverSize = Vector3.zero;
 		_driverSize.z = -0.001f;
 
+		_cursor.gameObject.transform.parent = _driver.transform;
 		for (int a = 0; a < _list.Count; a += 1)
 		{
 			syvelinIGui3dBaseController obj = _list[a];
@@ -253,6 +257,8 @@ public class syvelinGui3dListController : syvelinIGui3dBaseController, syvelinIG
 		_list.Clear();
 		_listSelection.Clear();
 		_selectedIndex = -1;
+		_lastIndex = -1;
+		update_cursor();
 
 		driver_position_updated(1);
 	}
