@@ -161,6 +161,9 @@ public class syvelinGui3dItem : syvelinIGui3dItem
 			if (_onShowEndCallback != null) {
 				_onShowEndCallback(bShow);
 			}
+			if (bShow) {
+				transparency = 0.0f;
+			}
 			isActive = bShow;
 		}
     }
@@ -474,7 +477,7 @@ public class syvelinGui3dItem : syvelinIGui3dItem
 	}
 	public void MoveInsideScreen()
 	{
-		Bounds bounds = _c_collider.bounds;
+		Bounds bounds = this.bounds;
 		Vector3 position = _transform.position;
 		
 		Vector3 max = bounds.max;
