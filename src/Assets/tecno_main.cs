@@ -155,7 +155,8 @@ public class tecno_main : MonoBehaviour
 		// or Remove delta
 		else if(curLen < lastLen)
 		{
-			m_deviceInput.SendKeyboardVirtualKey(EVirtualKey.Back);
+			for (int i = 0; i < lastLen - curLen; i++)
+				m_deviceInput.SendKeyboardVirtualKey(EVirtualKey.Back);
 		}
 		
 		m_lastString = text;
