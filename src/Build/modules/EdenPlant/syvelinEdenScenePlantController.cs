@@ -1072,6 +1072,15 @@ public class syvelinEdenScenePlantController : syvelinIEdenScenePlantController 
 		
 		m_crossButton.item.isActive			= false;
 
+		if(m_mainDock != null){
+			GameObject.Destroy(m_mainDock.gameObject);
+		}
+		foreach(KeyValuePair<GameObject, syvelinGui3dTabList> kvp in m_mapTabs){
+			if(kvp.Value != null){
+				GameObject.Destroy(kvp.Value.gameObject);
+			}
+		}
+
 		m_mainDock							= null;
 		m_currentTab						= null;
 		m_mapTabs.Clear();
@@ -2930,7 +2939,7 @@ public class syvelinEdenScenePlantController : syvelinIEdenScenePlantController 
 									if(m_client != null){ oEden.syvelinIEdenParameterControllerSwitch.edenDriver = m_client; }
 									scene_add_eden_controller_to_map(oEden.syvelinIEdenParameterControllerSwitch);
 									
-									compWidget							= mapComponents[idComponent.ToString()];
+									compWidget							= mapComponents.ContainsKey(idComponent.ToString()) ? mapComponents[idComponent.ToString()] : null;
 									
 									if(compWidget != null){
 										
@@ -3589,7 +3598,7 @@ public class syvelinEdenScenePlantController : syvelinIEdenScenePlantController 
 						
 						
 						string strCompReference					= compNode["reference"].ToString();
-						Dictionary<string, object> componentRefNode = mapComponents[strCompReference];
+						Dictionary<string, object> componentRefNode = mapComponents.ContainsKey(strCompReference) ? mapComponents[strCompReference] : null;
 						
 						Dictionary<string, object> jsonCompNodePosition		= compNode["position"] as Dictionary<string, object>;
 						List<object> jsonCompNodeIcons						= compNode["icons"] as List<object>;
