@@ -171,6 +171,7 @@ public class syvelinGui3dMeshBarGraph : syvelinIGui3dMeshBarGraph
       EBarGraphOrientation eOrientation = EBarGraphOrientation.Horizontal) 
    {
       _barsCount = nBars;
+      _lastIndex = 0;
       _eMode = eMode;
       _eOrientation = eOrientation;
       if (_isEmpty)
@@ -263,6 +264,10 @@ public class syvelinGui3dMeshBarGraph : syvelinIGui3dMeshBarGraph
    //__________________________________________________________________________
    public void SetPosition(float position)
    {
+      if (_isEmpty)
+      {
+         return;
+      }
       if (position > 1)
       {
          position = 1;
