@@ -135,12 +135,11 @@ public class syvelinGui3dTunerWeekController : syvelinIGui3dBaseController, syve
 
 	public syvelinIGui3dButtonController GetDay(byte id)
 	{
-		_currentDay = id;
-		if (_currentDay > 6)
+		if (id > 6)
 		{
-			_currentDay = 6;
+			id = 6;
 		}
-		return _days[_currentDay];
+		return _days[id];
 	}
 
 	public void SelectToday()
@@ -277,6 +276,7 @@ public class syvelinGui3dTunerWeekController : syvelinIGui3dBaseController, syve
 
 	public void onDestroy()
 	{
+		syvelinGui3dSystem.mainSelectionManager.onHitCallback -= on_selection_manager;
 		_baseItem.Term();
 	}
 
