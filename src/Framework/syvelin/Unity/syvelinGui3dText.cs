@@ -284,7 +284,7 @@ public class syvelinGui3dTextController : syvelinIGui3dBaseController, syvelinIG
 
     void update_cursor()
     {
-        if ((_cursor.item.gameObject.activeSelf == false))
+        if ((_cursor.item.gameObject.activeSelf == false) || (_currentCursorTextObject != this))
             return;
 
         int nOffset = 0;
