@@ -49,7 +49,7 @@ public class syvelinGui3dTunerController : syvelinIGui3dBaseController, syvelinI
         set
         {
             _tuner.step = value;
-            _strFormatStep = _tuner.step.ToString();
+            _strFormatStep = _tuner.step.ToString(System.Globalization.CultureInfo.InvariantCulture);
 
             int i = _strFormatStep.LastIndexOf('.');
 
