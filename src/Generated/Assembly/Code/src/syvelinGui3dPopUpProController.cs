@@ -252,7 +252,7 @@ public class syvelinGui3dPopUpProController : syvelinIGui3dBaseController, syvel
 		_bar.item.size = new Vector3( _base.item.size.x, msUtility.CalculateHeightRow( 0.0f ), _bar.item.size.z );
 		_bar.item.transform.localPosition = new Vector3( _bar.item.transform.localPosition.x, _bar.item.transform.localPosition.y, -0.01f );
 		_back.size = new Vector3( msUtility.CalculateHeightRow( 0.0f ) / 4.0f, _bar.text.textBounds.size.y, 0.0f );
-		_back.gameObject.transform.localPosition = new Vector3( 0, - ( _bar.item.size.y - _back.size.y ) / 2.0f, _back.gameObject.transform.localPosition.z - 0.001f );
+		_back.gameObject.transform.localPosition = new Vector3( 0, - ( _bar.item.size.y - _back.size.y ) / 2.0f, -0.001f );
 		
 		_icon.size = new Vector3( _bar.item.size.y * 0.75f , _bar.item.size.y * 0.75f , 0.0f );
 		_icon.gameObject.transform.localPosition = new Vector3( _bar.item.size.x - _icon.size.x - ( msUtility.CalculateHeightRow(0) / 8.0f ), -(_bar.item.size.y - _icon.size.y) / 2.0f , _bar.item.transform.localPosition.z - 0.001f );
