@@ -910,7 +910,7 @@ public class syvelinGui3dEveRemoteControlProController: syvelinIGui3dBaseControl
 				    button.item.mesh.color = new Color (0, 0, 0, 0);
 			    }
                 
-			    for (int i = 0; i < _numericPadLeft.buttons.Count; i++) {
+			    for (int i = 0; i < _numericPadLeft.buttons.Count && i < icons.Length; i++) {
 				    //
 				    // Settings appearance
 				    //
@@ -1050,7 +1050,7 @@ public class syvelinGui3dEveRemoteControlProController: syvelinIGui3dBaseControl
 				    button.item.mesh.color = new Color (0, 0, 0, 0);
 			    }
                 
-			    for (int i = 0; i < _numericPadRight.buttons.Count; i++) {
+			    for (int i = 0; i < _numericPadRight.buttons.Count && i < icons.Length; i++) {
 				    //
 				    // Settings appearance
 				    //
