@@ -263,16 +263,22 @@ public class syvelinGui3dEveRemoteControlButtonProController : syvelinIGui3dBase
 					icon.imageColor				= _iconColor;
 					icon.imageTextureOffset		= _iconTextureOffset;
 					icon.imageTextureSize		= _iconTextureSize;
+					_switchState				= false;
 				}
 			}
 			else
 			{
 				if(icon2 != null)
 				{
+					_iconTexture				= _icon.image as Texture2D;
+					_iconColor					= _icon.imageColor;
+					_iconTextureOffset			= _icon.imageTextureOffset;
+					_iconTextureSize			= _icon.imageTextureSize;
 					_icon.image					= _icon2;
 					_icon.imageColor			= _iconColor2;
 					_icon.imageTextureOffset	= _iconTextureOffset2;
 					_icon.imageTextureSize		= _iconTextureSize2;
+					_switchState				= true;
 				}
 				
 			}
@@ -290,6 +296,10 @@ public class syvelinGui3dEveRemoteControlButtonProController : syvelinIGui3dBase
 		{
 			if(icon2 != null)
 			{
+				_iconTexture		= _icon.image as Texture2D;
+				_iconColor			= _icon.imageColor;
+				_iconTextureOffset	= _icon.imageTextureOffset;
+				_iconTextureSize	= _icon.imageTextureSize;
 				_icon.image			= _icon2;
 				_icon.imageColor	= _iconColor2;
 				_icon.imageTextureOffset = _iconTextureOffset2;
