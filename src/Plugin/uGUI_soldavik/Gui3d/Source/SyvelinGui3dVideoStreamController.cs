@@ -124,7 +124,11 @@ public class syvelinGui3dVideoStreamController : syvelinIGui3dBaseController,
 		_bFirstFrameDone = false;
 		
 		if (_mjpeg != null)
+		{
 			_mjpeg.Stop();
+			_mjpeg.onErrorCallback -= mjpeg_onError;
+			_mjpeg = null;
+		}
 
 		if (_www != null)
 		{
