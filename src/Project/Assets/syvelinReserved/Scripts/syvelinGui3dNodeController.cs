@@ -122,6 +122,7 @@ public class syvelinGui3dNodeController : syvelinIGui3dBaseController, syvelinIG
 	//--------------------------------------------------------------------------------
 	private void onLayerChanged(GameObject oObj, int previousLayer)
 	{
+		this._textItem.gameObject.layer = oObj.layer;
 		foreach (syvelinIGui3dAnchorPointController current in this._inputs) {
 			current.item.gameObject.layer = oObj.layer;
 		}
