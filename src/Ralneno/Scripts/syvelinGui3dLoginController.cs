@@ -86,7 +86,7 @@ public class syvelinGui3dLoginController : syvelinIGui3dBaseController, syvelinI
 			}
 			if (_loginIndex > _logins.Count - 1)
 			{
-				_loginIndex = _logins.Count - 1;
+				_loginIndex = _logins.Count;
 				if (_loginIndex < 0) _loginIndex = 0;
 				loginBounded = false;
 			}
@@ -235,6 +235,10 @@ public class syvelinGui3dLoginController : syvelinIGui3dBaseController, syvelinI
 		_txtHostValue.keyboadType = TouchScreenKeyboardType.URL;
 		_txtHostValue.item.transform.parent = oObj.transform;
 		_txtHostValue.item.transform.localPosition = zOffset;
+		_txtHostValue.onEditChangeCallback += delegate (syvelinIGui3dTextController oText)
+		{
+			_currentLoginChanged = true;
+		};
 
 		_txtUserValue = syvelinGui3dSystem.Create3dText().syvelinController;
 		_txtUserValue.item.gameObject.name = "_txtUserValue";
@@ -248,6 +252,10 @@ public class syvelinGui3dLoginController : syvelinIGui3dBaseController, syvelinI
 		_txtUserValue.keyboadType = TouchScreenKeyboardType.Default;
 		_txtUserValue.item.transform.parent = oObj.transform;
 		_txtUserValue.item.transform.localPosition = zOffset;
+		_txtUserValue.onEditChangeCallback += delegate (syvelinIGui3dTextController oText)
+		{
+			_currentLoginChanged = true;
+		};
 
 		_txtPasswordValue = syvelinGui3dSystem.Create3dText().syvelinController;
 		_txtPasswordValue.item.gameObject.name = "_txtPasswordValue";
@@ -262,6 +270,10 @@ public class syvelinGui3dLoginController : syvelinIGui3dBaseController, syvelinI
 		_txtPasswordValue.keyboadType = TouchScreenKeyboardType.Default;
 		_txtPasswordValue.item.transform.parent = oObj.transform;
 		_txtPasswordValue.item.transform.localPosition = zOffset;
+		_txtPasswordValue.onEditChangeCallback += delegate (syvelinIGui3dTextController oText)
+		{
+			_currentLoginChanged = true;
+		};
 
 		_btnOk = syvelinGui3dSystem.Create3dButton().syvelinController;
 		_btnOk.item.gameObject.name = "_btnOk";
