@@ -56,7 +56,7 @@ namespace syvelin
 
             public string dbFile
             {
-                get { return Globals.DirectoryUserData + Globals.DirectorySeparatorChar + m_serial + ".eden"; }
+                get { return Globals.DirectoryUserData + Globals.DirectorySeparatorChar + System.IO.Path.GetFileName(m_serial) + ".eden"; }
             }
             #endregion
 
@@ -206,7 +206,7 @@ namespace syvelin
                 }
                 else
                 {
-                    string strTmp = Globals.DirectoryUserData + Globals.DirectorySeparatorChar + m_serial + ".tmp";
+                    string strTmp = Globals.DirectoryUserData + Globals.DirectorySeparatorChar + System.IO.Path.GetFileName(m_serial) + ".tmp";
                     m_eve.QueryDownloadConfiguration(strTmp, oMd5 != null ? oMd5.MD5 : "00000000000000000000000000000000");
                 }
             }
