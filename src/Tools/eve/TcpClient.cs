@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 
 namespace syvelin
@@ -164,14 +165,14 @@ namespace syvelin
                     oSocket.Connect(strHost, usPort);
                     oSocket.NoDelay = m_noDelay;
                     oStream = new NetworkStream(oSocket);
-                    eState = EState.Opened;
+                    eState = m_eType == EType.Command ? EState.CanNotReachTheHost : EState.Opened;
 
                     if (m_eType == EType.Command)
                     {
                         Frame oLogin = new Frame();
                         oLogin.SetFrameScope(EProtocolDataFrameScope.Write);
                         oLogin.SetParameterID(EEdenSystemParameters.Application);
-                        oLogin.SetAsString("{\"user\":\"" + m_user + "\",\"password\":\"" + m_password + "\",\"name\":\"" + m_name + "\"}");
+                        oLogin.SetAsString("{\"user\":\"" + json_escape(m_user) + "\",\"password\":\"" + json_escape(m_password) + "\",\"name\":\"" + json_escape(m_name) + "\"}");
                         WriteFrame(oStream, oLogin);
                         eState = (EState)ReadFrame(oStream).GetAsUChar();
                     }
@@ -256,6 +257,27 @@ namespace syvelin
                     m_eState = eState;
                     return true;
                 }
+            }
+
+            private static string json_escape(string s)
+            {
+                StringBuilder oBuilder = new StringBuilder();
+                foreach (char c in s ?? string.Empty)
+                {
+                    if (c == '"' || c == '\\')
+                    {
+                        oBuilder.Append('\\').Append(c);
+                    }
+                    else if (c < ' ')
+                    {
+                        oBuilder.Append("\\u").Append(((int)c).ToString("x4"));
+                    }
+                    else
+                    {
+                        oBuilder.Append(c);
+                    }
+                }
+                return oBuilder.ToString();
             }
 
             private IPEndPoint endpoint(bool bLocal)
