@@ -194,7 +194,7 @@ namespace syvelin
 
             public void SendBroadcastMessage(string strMessage, EPriorityLevel eLevel)
             {
-                query(EEveCommand.CmdEdenMessage, "<msg level=\"" + (int)eLevel + "\">" + strMessage + "</msg>", EProtocolDataFrameScope.Write);
+                query(EEveCommand.CmdEdenMessage, "<msg level=\"" + (int)eLevel + "\">" + System.Security.SecurityElement.Escape(strMessage) + "</msg>", EProtocolDataFrameScope.Write);
             }
 
             public void SendBroadcastData(string strData) { query(EEveCommand.CmdBroadcastData, strData, EProtocolDataFrameScope.Write); }
