@@ -790,7 +790,7 @@ namespace syvelin.Unity
                         m_timer = new Timer((object state) =>
                         {
                             m_eve.Start(m_remoteAddress, 18000, m_userName, m_userPassword);
-                            ((Timer)state).Dispose();
+                            if (state != null) ((Timer)state).Dispose();
                         }, m_timer, 1000, Timeout.Infinite);
                     }
                     else if (currentAddress == m_remoteAddress)
@@ -801,7 +801,7 @@ namespace syvelin.Unity
                         m_timer = new Timer((object state) =>
                         {
                             m_eve.Start(m_localAddress, 18000, m_userName, m_userPassword);
-                            ((Timer)state).Dispose();
+                            if (state != null) ((Timer)state).Dispose();
                         }, m_timer, 1000, Timeout.Infinite);
                     }
                     else
@@ -812,7 +812,7 @@ namespace syvelin.Unity
                         m_timer = new Timer((object state) =>
                         {
                             m_eve.Start(m_localAddress, 18000, m_userName, m_userPassword);
-                            ((Timer)state).Dispose();
+                            if (state != null) ((Timer)state).Dispose();
                         }, m_timer, 1000, Timeout.Infinite);
                     }
                 }
