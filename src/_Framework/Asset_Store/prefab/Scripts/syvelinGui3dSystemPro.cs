@@ -304,6 +304,8 @@ public class syvelinGui3dEveRGBRowProController : syvelinIGui3dBaseController,
 		int layer = oObj.layer;
 
 		_color.item.layer = layer;
+		_switchButton.item.layer = layer;
+		oSlider.item.layer = layer;
 		_intensityValue.gameObject.layer = layer;
 	}
 
