@@ -41,7 +41,7 @@ public class syvelinGui3dEveDaysProController : syvelinIGui3dBaseController , sy
             {
                 _selectedDayList = new List<int>(7);
             }
-            _selectedDayList.Add(_selectedDay);
+            if (!_selectedDayList.Contains(_selectedDay)) _selectedDayList.Add(_selectedDay);
         }
     }
     public List<int> GetSelectedDayList
@@ -229,7 +229,7 @@ public class syvelinGui3dEveDaysProController : syvelinIGui3dBaseController , sy
             {
                 this.selectedDay = 0;
             }
-            _onDayChangeCallback(this);
+            if (_onDayChangeCallback != null) _onDayChangeCallback(this);
         };
         
         _tuesday = syvelin.Unity.Gui.System.CreateButton();
@@ -263,7 +263,7 @@ public class syvelinGui3dEveDaysProController : syvelinIGui3dBaseController , sy
             {
                 this.selectedDay = 1;
             }
-            _onDayChangeCallback(this);
+            if (_onDayChangeCallback != null) _onDayChangeCallback(this);
         };
         _tuesday.item.name = "tuesdayButton";
         _tuesday.text.text = days[2].Substring(0, 1);
@@ -298,7 +298,7 @@ public class syvelinGui3dEveDaysProController : syvelinIGui3dBaseController , sy
             {
                 this.selectedDay = 2;
             }
-            _onDayChangeCallback(this);
+            if (_onDayChangeCallback != null) _onDayChangeCallback(this);
 
         };
         _wednesday.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorA;
@@ -335,7 +335,7 @@ public class syvelinGui3dEveDaysProController : syvelinIGui3dBaseController , sy
             {
                 this.selectedDay = 3;
             }
-            _onDayChangeCallback(this);
+            if (_onDayChangeCallback != null) _onDayChangeCallback(this);
 
         };
         _thursday.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorA;
@@ -372,7 +372,7 @@ public class syvelinGui3dEveDaysProController : syvelinIGui3dBaseController , sy
             {
                 this.selectedDay = 4;
             }
-            _onDayChangeCallback(this);
+            if (_onDayChangeCallback != null) _onDayChangeCallback(this);
 
         };
         _friday.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorA;
@@ -409,7 +409,7 @@ public class syvelinGui3dEveDaysProController : syvelinIGui3dBaseController , sy
             {
                 this.selectedDay = 5;
             }
-            _onDayChangeCallback(this);
+            if (_onDayChangeCallback != null) _onDayChangeCallback(this);
         };
         _saturday.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorA;
         _saturday.item.name = "saturdayButton";
@@ -445,7 +445,7 @@ public class syvelinGui3dEveDaysProController : syvelinIGui3dBaseController , sy
             {
                 this.selectedDay = 6;
             }
-            _onDayChangeCallback(this);
+            if (_onDayChangeCallback != null) _onDayChangeCallback(this);
 
         };
         _sunday.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorA;
