@@ -43,7 +43,7 @@ public partial class msSceneController
         for (i = 0; i < model.children.Count; i++)
 		{
 			Base child = model.children[i] as Base;
-            syvelinIGui3dBaseController item = CreateGfxComponent(child, m_resources);
+            syvelinIGui3dBaseController item = child.eType == EType.MainBar ? CreateGfxComponent(child, m_resources) : null;
             if (item != null)
             {
                 if (child.eType == EType.MainBar)
@@ -61,7 +61,7 @@ public partial class msSceneController
         for (i = 0; i < model.children.Count; i++)
 		{
 			Base child = model.children[i] as Base;
-            syvelinIGui3dBaseController item = CreateGfxComponent(child, m_resources);
+            syvelinIGui3dBaseController item = child.eType == EType.TabBar ? CreateGfxComponent(child, m_resources) : null;
             if (item != null)
             {
                 if (child.eType == EType.TabBar)
