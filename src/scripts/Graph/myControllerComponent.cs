@@ -487,6 +487,7 @@ public partial class msSceneController
 	{
 		TimedThermostat chronothermostat = node as TimedThermostat;
 		syvelinIGui3dEveChronothermostatProController ChronothermostatPopUp = null;
+		bool chronoPopUpHandlerAdded = false;
 		cnt.onStateChangeCallback = delegate(syvelinIGui3dEveChronothermostatRowProController sender)
 		{
 			if(sender.getValue())
@@ -565,14 +566,16 @@ public partial class msSceneController
             {
                 chronothermostat.SetValue(sen.GetTemperaturesValue());
             };
+            if (chronoPopUpHandlerAdded)
+            {
+                return;
+            }
+            chronoPopUpHandlerAdded = true;
             chronothermostat.onValueChangeCallback += delegate (Base senders, EChanger eChanger)
             {
                 TimedThermostat ch = node as TimedThermostat;
                 switch (eChanger)
                 {
-                    case EChanger.Model:
-                        m_eve.DispatchNodeValue(senders);
-                        break;
                     case EChanger.Eve:
                         if (ChronothermostatPopUp != null)
                         {
