@@ -91,7 +91,7 @@ public class syvelinDraggableCallbacks : syvelinIDraggableCallbacksInfo
 		_screenPoint	= oData.camera.WorldToScreenPoint(transform.position);
 		_offset			= _originPosition - oData.camera.ScreenToWorldPoint(new Vector3(syvelinHIDManager.position.x, syvelinHIDManager.position.y, _screenPoint.z));
 		
-		_prevPosition =_position	= _offset;
+		_prevPosition =_position	= _originPosition;
 		_deltaFromOrigin			= Vector3.zero;
 		
 		ParseDrag(oData, transform);
