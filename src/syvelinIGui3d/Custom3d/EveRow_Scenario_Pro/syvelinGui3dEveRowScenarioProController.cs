@@ -109,7 +109,8 @@ public class syvelinGui3dEveRowScenarioProController : syvelinIGui3dBaseControll
                 {
                     state = !state;
                     _onValueChangeCallback(this);
-                    _animationStartChangeCallback(this);
+                    if (_animationStartChangeCallback != null)
+                        _animationStartChangeCallback(this);
                 }
             });
 
@@ -157,6 +158,7 @@ public class syvelinGui3dEveRowScenarioProController : syvelinIGui3dBaseControll
         public void SetValue(Boolean newValue)
         {
             state = newValue;
-            _animationStartChangeCallback(this);
+            if (_animationStartChangeCallback != null)
+                _animationStartChangeCallback(this);
         }
 }
