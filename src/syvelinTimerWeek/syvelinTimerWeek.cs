@@ -14,6 +14,8 @@ public class syvelinTimerWeekCollection
         {
             m_timers.Add(strTimer.Key, new syvelinTimerWeek(strTimer.Value));
         }
+        m_defaultTimer = source.m_defaultTimer;
+        m_defaultTimerID = source.m_defaultTimerID;
     }
     ~syvelinTimerWeekCollection()
     {
