@@ -115,7 +115,7 @@ public class syvelinGui3dEveRowSwitchProController : syvelinIGui3dBaseController
 		_switch.onClickedCallback += delegate(syvelinIGui3dButtonProController sender)
 		{
 			_switchState = !_switchState;
-			sender.selected = _switchState;
+			sender.selected = _isReversed ? !_switchState : _switchState;
 			if (_onValueChangeCallback != null)
 				_onValueChangeCallback(this);
 		};
