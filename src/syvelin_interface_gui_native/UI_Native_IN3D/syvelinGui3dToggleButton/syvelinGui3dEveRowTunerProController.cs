@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System;
+using System.Globalization;
 
 //==============================================================
 // delegates 
@@ -18,8 +19,8 @@ public class syvelinGui3dEveRowTunerProController : syvelinIGui3dBaseController,
 	private syvelinIGui3dButtonProController _textValue;
 	private float _actualValue = 0.0f;
 
-	private float _maxValue = 5.0f;
-	private float _minValue = 30.0f;
+	private float _maxValue = 30.0f;
+	private float _minValue = 5.0f;
 	private float _increment = 0.1f;
 	private int _numberOfDigit = 1;
 	private string _measurementUnit = string.Empty;
@@ -337,7 +338,7 @@ public class syvelinGui3dEveRowTunerProController : syvelinIGui3dBaseController,
 			else
 				break;
 		}
-		float value = (float)msUtility.RoundWithStep(Convert.ToDouble(number),increment,2);
+		float value = (float)msUtility.RoundWithStep(Convert.ToDouble(number, CultureInfo.InvariantCulture),increment,2);
 		return value;
 	}
 
@@ -420,11 +421,11 @@ public class syvelinGui3dEveRowTunerPro : MonoBehaviour
 				else
 					break;
 			}
-			float value = (float)Convert.ToDouble(textTunerTrimmed);
+			float value = (float)Convert.ToDouble(textTunerTrimmed, CultureInfo.InvariantCulture);
 			if (_controller.minValue < value - 1)
 			{
 				value -= 1;
-				_controller.textValue.text = value.ToString("N" + _controller.numberOfDigit);
+				_controller.textValue.text = value.ToString("F" + _controller.numberOfDigit, CultureInfo.InvariantCulture);
 				_controller.textValue.text += _controller.measurementUnit;
 				_controller.textValue.Update();
 				_controller.SetValue(_controller.textValue.text);
@@ -432,7 +433,7 @@ public class syvelinGui3dEveRowTunerPro : MonoBehaviour
 			else if (value - _controller.increment > _controller.minValue - _controller.increment)
 			{
 				value -= _controller.increment;
-				_controller.textValue.text = value.ToString("N" + _controller.numberOfDigit);
+				_controller.textValue.text = value.ToString("F" + _controller.numberOfDigit, CultureInfo.InvariantCulture);
 				_controller.textValue.text += _controller.measurementUnit;
 				_controller.textValue.Update();
 				_controller.SetValue(_controller.textValue.text);
@@ -461,11 +462,11 @@ public class syvelinGui3dEveRowTunerPro : MonoBehaviour
 				else
 					break;
 			}
-			float value = (float)Convert.ToDouble(textTunerTrimmed);
+			float value = (float)Convert.ToDouble(textTunerTrimmed, CultureInfo.InvariantCulture);
 			if (_controller.maxValue > value + 1)
 			{
 				value += 1;
-				_controller.textValue.text = value.ToString("N" + _controller.numberOfDigit);
+				_controller.textValue.text = value.ToString("F" + _controller.numberOfDigit, CultureInfo.InvariantCulture);
 				_controller.textValue.text += _controller.measurementUnit;
 				_controller.textValue.Update();
 				_controller.SetValue(_controller.textValue.text);
@@ -473,7 +474,7 @@ public class syvelinGui3dEveRowTunerPro : MonoBehaviour
 			else if (value - _controller.increment < _controller.maxValue - _controller.increment)
 			{
 				value += _controller.increment;
-				_controller.textValue.text = value.ToString("N" + _controller.numberOfDigit);
+				_controller.textValue.text = value.ToString("F" + _controller.numberOfDigit, CultureInfo.InvariantCulture);
 				_controller.textValue.text += _controller.measurementUnit;
 				_controller.textValue.Update();
 				_controller.SetValue(_controller.textValue.text);
