@@ -92,7 +92,9 @@ public class syvelinGui3dEveRowInfoProController: syvelinIGui3dBaseController, s
   public syvelinGui3dEveRowProEvent onClickedCallback
   {
     set {
+      _baseItem.onClickedCallback -= _onClickedCallback;
       _onClickedCallback = value;
+      _baseItem.onClickedCallback += _onClickedCallback;
     }
     get {
       return _onClickedCallback;

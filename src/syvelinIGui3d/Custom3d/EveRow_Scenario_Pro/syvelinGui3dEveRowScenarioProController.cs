@@ -51,7 +51,7 @@ public class syvelinGui3dEveRowScenarioProController : syvelinIGui3dBaseControll
 
         public syvelinGui3dEveRowScenarioProEvent  onValueChangeCallback {  get{ return _onValueChangeCallback; } set{ _onValueChangeCallback = value; } }
         public syvelinGui3dEveRowScenarioProEvent  animationStartChangeCallback {  get{ return _animationStartChangeCallback; } set{ _animationStartChangeCallback = value; } }
-        public syvelinGui3dEveRowProEvent         onClickedCallback { get{ return _onClickedCallback; } set{ _onClickedCallback = value; } }
+        public syvelinGui3dEveRowProEvent         onClickedCallback { get{ return _onClickedCallback; } set{ _baseItem.onClickedCallback -= _onClickedCallback; _onClickedCallback = value; _baseItem.onClickedCallback += _onClickedCallback; } }
         public syvelinGui3dEveRowScenarioProEvent  onSwitchCallback {  get{ return _onValueChangeCallback; } set{ _onValueChangeCallback = value; } }
         public syvelinGui3dEveRowProEvent         onClick { get{ return _baseItem.onClickedCallback; } set{ _baseItem.onClickedCallback = value; } }
 

@@ -57,7 +57,7 @@ public class syvelinGui3dEveRowSeekerProController : syvelinIGui3dBaseController
 
         public syvelinGui3dEveRowSeekerProEvent  onValueChangeCallback {  get{ return _onValueChangeCallback; } set{ _onValueChangeCallback = value; } }
         public syvelinGui3dEveRowSeekerProEvent  onStartAnimationCallback {  get{ return _onStartAnimationCallback; } set{ _onStartAnimationCallback = value; } }
-        public syvelinGui3dEveRowProEvent         onClickedCallback { get{ return _onClickedCallback; } set{ _onClickedCallback = value; } }
+        public syvelinGui3dEveRowProEvent         onClickedCallback { get{ return _onClickedCallback; } set{ _baseItem.onClickedCallback -= _onClickedCallback; _onClickedCallback = value; _baseItem.onClickedCallback += _onClickedCallback; } }
         public syvelinGui3dEveRowSeekerProEvent  onPointerClickIncButtonCallback {  get{ return _onValueChangeCallback; } set{ _onValueChangeCallback = value; } }
         public syvelinGui3dEveRowProEvent         onClick { get{ return _baseItem.onClickedCallback; } set{ _baseItem.onClickedCallback = value; } }
 

@@ -35,7 +35,7 @@ public class syvelinGui3dEveRowSwitchProController : syvelinIGui3dBaseController
 	public bool isArrowSubMenuVisible { get { return _baseItem.isArrowSubMenuVisible; } set { _baseItem.isArrowSubMenuVisible = value; } }
 
 	public syvelinGui3dEveRowSwitchProEvent onValueChangeCallback { get { return _onValueChangeCallback; } set { _onValueChangeCallback = value; } }
-	public syvelinGui3dEveRowProEvent onClickedCallback { get { return _onClickedCallback; } set { _onClickedCallback = value; } }
+	public syvelinGui3dEveRowProEvent onClickedCallback { get { return _onClickedCallback; } set { _baseItem.onClickedCallback -= _onClickedCallback; _onClickedCallback = value; _baseItem.onClickedCallback += _onClickedCallback; } }
 	public syvelinGui3dEveRowSwitchProEvent onSwitchCallback { get { return _onValueChangeCallback; } set { _onValueChangeCallback = value; } }
 	public syvelinGui3dEveRowProEvent onClick { get { return _baseItem.onClickedCallback; } set { _baseItem.onClickedCallback = value; } }
 	//==============================================================

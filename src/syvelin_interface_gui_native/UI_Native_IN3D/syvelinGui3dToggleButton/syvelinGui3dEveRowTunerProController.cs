@@ -54,7 +54,7 @@ public class syvelinGui3dEveRowTunerProController : syvelinIGui3dBaseController,
 	public bool isArrowSubMenuVisible { get { return _baseItem.isArrowSubMenuVisible; } set { _baseItem.isArrowSubMenuVisible = value; } }
 
 	public syvelinGui3dEveRowTunerProEvent onValueChangeCallback { get { return _onValueChangeCallback; } set { _onValueChangeCallback = value; } }
-	public syvelinGui3dEveRowProEvent onClickedCallback { get { return _onClickedCallback; } set { _onClickedCallback = value; } }
+	public syvelinGui3dEveRowProEvent onClickedCallback { get { return _onClickedCallback; } set { _baseItem.onClickedCallback -= _onClickedCallback; _onClickedCallback = value; _baseItem.onClickedCallback += _onClickedCallback; } }
 	public syvelinGui3dEveRowTunerProEvent onTunerChangeCallback { get { return _onValueChangeCallback; } set { _onValueChangeCallback = value; } }
 	public syvelinGui3dEveRowProEvent onClick { get { return _baseItem.onClickedCallback; } set { _baseItem.onClickedCallback = value; } }
 

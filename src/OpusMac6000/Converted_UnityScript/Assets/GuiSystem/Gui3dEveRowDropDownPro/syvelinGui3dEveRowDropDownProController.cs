@@ -94,7 +94,9 @@ public class syvelinGui3dEveRowDropDownProController : syvelinIGui3dBaseControll
         }
         set
         {
+            _baseItem.onClickedCallback -= _onClickedCallback;
             _onClickedCallback = value;
+            _baseItem.onClickedCallback += _onClickedCallback;
         }
     }
     public syvelinGui3dDropDownProEvent onDropDownValueChangeCallback

@@ -61,7 +61,7 @@ public class syvelinGui3dEveRowSliderProController : syvelinIGui3dBaseController
 	public syvelinGui3dEveRowProEvent			onClickedCallback
 	{
 		get	{ return ( _onClickedCallback ); }
-		set	{ _onClickedCallback = value; }
+		set	{ _baseItem.onClickedCallback -= _onClickedCallback; _onClickedCallback = value; _baseItem.onClickedCallback += _onClickedCallback; }
 	}
 	
 	public syvelinGui3dButtonProEvent			onSlideChangeCallback
