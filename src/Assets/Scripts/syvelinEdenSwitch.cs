@@ -278,11 +278,10 @@ public class syvelinEdenSwitch : MonoBehaviour
                     // modal state
                     syvelinGui3dSystem.ShowModalRegionUnder(
                         _btnBox.item, true, false, new syvelinModalRegionFocusCallback(syvelin_OnLostFocus));
+                    syvelinGui3dSystem.SetBlurredBackground(_btnBox.item);
                 }
                 break;
         }
-
-        syvelinGui3dSystem.SetBlurredBackground(_btnBox.item);
     }
 
     private void syvelin_eden_OnData(IFrame iFrame)

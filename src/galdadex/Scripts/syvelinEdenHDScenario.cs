@@ -145,10 +145,9 @@ public class syvelinEdenHDScenario : MonoBehaviour
         _controller.item.transform.position = oNewZ;
 
         syvelinGui3dSystem.ShowModalRegionUnder (_controller.item, true, false, syvelin_OnLostFocus);
+        syvelinGui3dSystem.SetBlurredBackground (_controller.item);
         break;
     }
-
-    syvelinGui3dSystem.SetBlurredBackground (_controller.item);
   }
 
   void syvelin_OnLostFocus()

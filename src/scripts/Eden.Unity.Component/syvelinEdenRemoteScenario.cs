@@ -224,11 +224,10 @@ public class syvelinEdenRemoteScenario : MonoBehaviour
 			_btnBox.item.transform.position = new Vector3(vParentPosition.x-(_btnBox.item.size.x*0.5f), vParentPosition.y+(_btnBox.item.size.y*0.5f), 0.0f);
 			_btnBox.item.AlignToScreen(syvelinAlignUtility.EMode.Center);
 			syvelinGui3dSystem.ShowModalRegionUnder(_btnBox.item, true, false, syvelin_OnLostFocus);
+			syvelinGui3dSystem.SetBlurredBackground(_btnBox.item);
 			break; 
 		}
 		}
-		
-		syvelinGui3dSystem.SetBlurredBackground(_btnBox.item);
 	}
 	private void syvelin_OnLongDown(syvelinSelectionManager.SelectionData oData)
 	{

@@ -144,10 +144,9 @@ public class syvelinEdenVRScenario : MonoBehaviour
 
                 _btnBox.item.AlignToScreen(syvelinAlignUtility.EMode.Center);
                 syvelinGui3dSystem.ShowModalRegionUnder(_btnBox.item, true, false, syvelin_OnLostFocus);
+                syvelinGui3dSystem.SetBlurredBackground(_btnBox.item);
             break;
         } 
-
-        syvelinGui3dSystem.SetBlurredBackground(_btnBox.item);
     }
     
     void syvelin_OnLostFocus()
