@@ -566,6 +566,9 @@ public class syvelinEdenSwitch : MonoBehaviour
 
     private void refresh_gui()
     {
+        Color oTextColor = _btn.text.color;
+        oTextColor.a = 1.0f;
+        _btn.text.color = oTextColor;
         int value = _value;
         syvelinGui3dMeshGraphicState state = _btn.item.mesh.GetGraphicState(value);
         if (state != null)

@@ -159,6 +159,9 @@ public class syvelinEdenSlider : MonoBehaviour
 
 	private void refresh_gui()
 	{
+		Color oTextColor = _btn.text.color;
+		oTextColor.a = 1.0f;
+		_btn.text.color = oTextColor;
 		int state = state_of_value();
 		syvelinGui3dMeshGraphicState gs = _btn.item.mesh.GetGraphicState(state);
 		if (gs != null)

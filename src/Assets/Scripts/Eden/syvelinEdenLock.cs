@@ -380,6 +380,9 @@ void waiting_state()
 
 void refresh_gui()
 {
+	Color oTextColor = _btn.text.color;
+	oTextColor.a = 1.0f;
+	_btn.text.color = oTextColor;
 	// Graphic state colors
 	syvelinGui3dMeshGraphicState pGraphicState = _btn.item.mesh.GetGraphicState(_value);
 	if(pGraphicState != null)
