@@ -366,7 +366,7 @@ public class syvelinEdenRemoteScenario : MonoBehaviour
 			switch (_value)
 			{
 			case 0: StopAllCoroutines(); break;
-			case 1: StartCoroutine("co_pulse_alpha", 2); break;
+			case 1: StopCoroutine("co_pulse_alpha"); StartCoroutine("co_pulse_alpha", 2); break;
 			}
 		}
 		if (_isRecording == true)
