@@ -104,6 +104,24 @@ public class BasicWidgetTests
 	}
 
 	[Fact]
+	public void AnEmptiedListKeepsItsCursorAndHasNoLastItem()
+	{
+		GuiHarness.Boot<msTest>();
+		var widget = syvelin.Unity.Gui.syvelinGui3dSystem.Create3dList(false);
+		var list = widget.syvelinIGui3dListController;
+		list.cursorEnabled = true;
+		for (int i = 0; i < 3; i++) widget.syvelinController.AddItem(Gui.CreateButton());
+		widget.syvelinController.Update();
+		list.SelectItemByIndex(1);
+		list.SelectItemByIndex(2);
+		widget.syvelinController.RemoveAllItems(true);
+		GuiHarness.Frames(1);
+		Assert.True(list.cursor.gameObject != null);
+		Assert.False(list.cursor.gameObject.activeSelf);
+		Assert.Null(list.lastItem);
+	}
+
+	[Fact]
 	public void ADropDownOpensItsListOverTheDropDownLayerAndAClickPicks()
 	{
 		GuiHarness.Boot<msTest>();

@@ -137,6 +137,21 @@ public class ChartTests
 		Assert.True(lit.Max() < half && dim.Min() > half);
 	}
 
+	[Fact]
+	public void ABarGraphRebuiltWithFewerBarsTakesANewValue()
+	{
+		GuiHarness.Boot<msTest>();
+		var graph = syvelin.Unity.Gui.System.CreateObject().AddComponent<syvelinGui3dBarGraph>().syvelinController;
+		graph.item.size = new Vector3(2f, 0.5f, 0f);
+		graph.min = 0;
+		graph.max = 100;
+		graph.value = 100;
+		graph.meshBarGraph.Rebuild(10, EBarGraphVisual.Square, EBarGraphOrientation.Horizontal);
+		graph.meshBarGraph.SetDefaultColors();
+		graph.value = 50;
+		Assert.Equal(5 * 4, graph.meshBarGraph.mesh.colors.Count(c => c.a == 1f));
+	}
+
 	static void Near(float[] expected, float[] actual)
 	{
 		Assert.True(expected.Zip(actual, (e, a) => Mathf.Abs(e - a) < 1e-4f).All(ok => ok), string.Join(" ", expected) + " != " + string.Join(" ", actual));

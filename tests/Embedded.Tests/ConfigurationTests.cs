@@ -104,6 +104,15 @@ public class ConfigurationTests : IDisposable
 		File.Delete(eden);
 	}
 
+	[Fact]
+	public void ParsingForAUserTheProjectLacksThrows()
+	{
+		string eden = Path.Combine(Path.GetTempPath(), "fixture-" + Guid.NewGuid().ToString("N") + ".eden");
+		Gateway.BuildEden(Gateway.fixture, eden);
+		Assert.Throws<syvelinException>(() => new SceneGraph().Parse(eden, "nobody"));
+		File.Delete(eden);
+	}
+
 	// J6
 	[Fact]
 	public void AGatewayPushChangesANodeAndCallsItsCallbackFromEve()

@@ -158,6 +158,17 @@ public class EveRowTests
 		Widgets.Tap(items[2].syvelinController.item);
 		Assert.Equal(2, picked);
 	}
+
+	[Fact]
+	public void ChronothermostatCopiesItsWeekBeforeAnyValueIsSet()
+	{
+		GuiHarness.Boot<msTest>();
+		msUtility.chronotermostatCopy = new float[0];
+		var chrono = msTest.create_eveChronothermostat("chrono");
+		chrono.Update();
+		Widgets.Tap(chrono.item.transform.GetComponentsInChildren<syvelinGui3dButtonPro>().First(b => b.name == "copyButton").syvelinController.item);
+		Assert.Equal(168, msUtility.chronotermostatCopy.Length);
+	}
 }
 
 // J26: the RGB picker, the RGB row and the presets give the colour picked, as the uint the gateway gets.

@@ -62,4 +62,15 @@ public class FrameTests
 		Assert.Equal(2, frame.SetFromHeader(bytes));
 		Assert.False(frame.hasValidChk);
 	}
+
+	[Fact]
+	public void AStringOrDoubleHeaderWithAWrongChecksumIsRefused()
+	{
+		foreach (var type in new[] { EValue.CharString, EValue.Double })
+		{
+			var bytes = Header((byte)EProtocolDataFrameScope.Write, (byte)type, 7, 4);
+			bytes[8] ^= 0x5A;
+			Assert.Equal(2, new Frame().SetFromHeader(bytes));
+		}
+	}
 }

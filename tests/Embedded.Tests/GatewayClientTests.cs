@@ -127,6 +127,29 @@ public class GatewayClientTests : IDisposable
 		Assert.False(none.isReady);
 	}
 
+	[Fact]
+	public void LogsInWithAQuoteAndABackslashInThePassword()
+	{
+		m_gateway = EveHarness.StartGateway();
+		m_gateway.settings.accounts[0].password = "a\"b\\c";
+		var eve = LogIn("a\"b\\c");
+		Assert.True(EveHarness.Until(() => eve.isReady && m_gateway.clientsCount == 1));
+	}
+
+	[Fact]
+	public void AnUnreachableHostIsRetriedOnTheOtherResolvedAddress()
+	{
+		m_gateway = EveHarness.StartGateway();
+		syvelin.Storage.Data.Setting.SaveLoginResolve(new syvelin.Storage.Data.Setting.LoginResolve { NAME = "retry", DATA = "{\"localip\":\"127.0.0.1\",\"remoteip\":\"127.0.0.2\"}" });
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		int closed = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		var eve = EveHarness.Client(m_errors);
+		eve.Start("127.0.0.1", (ushort)closed, "demo", "demo", "retry");
+		Assert.True(EveHarness.Until(() => eve.currentAddress == "127.0.0.2"));
+	}
+
 	// J3
 	[Fact]
 	public void ReadsTheServerInfoOnceOpened()

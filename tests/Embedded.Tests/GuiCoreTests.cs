@@ -76,6 +76,33 @@ public class GuiCoreTests
 	}
 
 	[Fact]
+	public void AnItemDraggedPastTheToleranceLosesItsClickWhenItAsksTo()
+	{
+		GuiHarness.Boot<msTest>();
+		var button = TopLeftButton();
+		button.item.selectionCallbacks.lostClickIfDragged = true;
+		int clicks = 0, lost = 0;
+		button.item.selectionCallbacks.onClickedCallback += data => clicks++;
+		button.item.selectionCallbacks.onLostClickCallback += data => lost++;
+		var at = GuiHarness.ScreenCenter(button.item);
+		GuiHarness.Drag(at, at + new Vector3(60, 0, 0));
+		Assert.Equal((0, 1), (clicks, lost));
+	}
+
+	[Fact]
+	public void AnItemShownWithoutAnimationAfterAnAnimatedHideIsOpaque()
+	{
+		GuiHarness.Boot<msTest>();
+		var button = TopLeftButton();
+		button.item.Show(false);
+		GuiHarness.Frames(30);
+		Assert.False(button.item.isActive);
+		button.item.Show(true, false);
+		Assert.True(button.item.isActive);
+		Assert.Equal(0f, button.item.transparency);
+	}
+
+	[Fact]
 	public void AMessageBoxShowsAndAClickClosesIt()
 	{
 		GuiHarness.Boot<msTest>();

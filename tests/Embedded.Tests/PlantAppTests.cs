@@ -20,11 +20,11 @@ public class PlantAppTests : IDisposable
 		if (m_gateway != null) m_gateway.Stop();
 	}
 
-	void StartGateway()
+	void StartGateway(string project = null)
 	{
 		var settings = new Gateway.Settings { serial = "PLANT" + Guid.NewGuid().ToString("N").Substring(0, 8) };
 		settings.accounts.Add(new Gateway.Account { user = "demomap", password = "demomap" });
-		m_gateway = new Gateway(settings, Gateway.fixture);
+		m_gateway = new Gateway(settings, project ?? Gateway.fixture);
 		m_gateway.onPrint += m_printed.Enqueue;
 		m_gateway.Start(18000, 0, Address);
 	}
@@ -102,6 +102,18 @@ public class PlantAppTests : IDisposable
 		GuiHarness.Frames(30);
 		GuiHarness.Click(At("Light"));
 		Assert.Equal(0.25f, GameObject.Find("Light").GetComponent<syvelinGui3dButton>().syvelinController.item.mesh.color.a);
+	}
+
+	[Fact]
+	public void AMapComponentWithAnUnknownReferenceIsSkippedAndTheRestOfTheMapBuilt()
+	{
+		string project = Path.Combine(Path.GetTempPath(), "project-" + Guid.NewGuid().ToString("N") + ".json");
+		File.WriteAllText(project, File.ReadAllText(Gateway.fixture).Replace("\"reference\":\"103\"", "\"reference\":\"999\""));
+		StartGateway(project);
+		Connect();
+		Assert.NotNull(GameObject.Find("Thermostat"));
+		Assert.Null(GameObject.Find("Blind"));
+		File.Delete(project);
 	}
 
 	// J17
