@@ -415,7 +415,7 @@ namespace syvelin.Unity
                             uint uiUID = 0;                            
                             if (uint.TryParse(oScenario.reference, out uiUID) == true)
                             {
-                                m_eve.SendParameterValueAsByte(uiUID, (byte)oScenario.value, false);
+                                m_eve.SendParameterValueAsByte(uiUID, oScenario.value, false);
                             }   
                         }
                         break;

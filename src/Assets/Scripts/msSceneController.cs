@@ -1381,7 +1381,7 @@ public partial class msSceneController
                 try
                 {
                     syvelin.Eden.SceneGraph.IPCamera ipCam = node as syvelin.Eden.SceneGraph.IPCamera;
-                    syvelinIGui3dEveIPCameraProController ip = msTest.create_IPCamera(node.name) as syvelinIGui3dEveIPCameraProController;
+                    syvelinIGui3dEveIPCameraProController ip = msTest.create_IPCamera(node.name);
                     
                     ipCam.onValueChangeCallback += delegate(Base sender, EChanger eChanger) 
                     {

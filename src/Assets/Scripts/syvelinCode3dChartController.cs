@@ -105,7 +105,7 @@ public class syvelinGui3dChartController : syvelinIGui3dBaseController, syvelinI
 			{
 				for (int i = _charts.Count; i < count; ++i)
 				{
-					ChartData oData				= new ChartData (_baseItem.gameObject, new Vector3 (0, 0, -0.020f - ((float)i * 0.001f)));
+					ChartData oData				= new ChartData (_baseItem.gameObject, new Vector3 (0, 0, -0.020f - (i * 0.001f)));
 
 					oData.mesh.gameObject.name	+= i;
 					oData.mesh.gameObject.layer	= _baseItem.layer;

@@ -43,7 +43,7 @@ namespace syvelin.Unity
 		public static float dpi { get { return Screen.dpi; } }
 		public static int width { get { return Screen.width; } }
 		public static int height { get { return Screen.height; } }
-		public static float aspect { get { return (float)Screen.width / (float)Screen.height; } }
+		public static float aspect { get { return Screen.width / (float)Screen.height; } }
 		public static DeviceType type { get { return DeviceType.Desktop; } }
 		public static bool isTouch { get { return !_forceDesktopInput && Application.isMobilePlatform; } }
 

@@ -270,7 +270,7 @@ public class syvelinGui3dEveRemoteControlButtonProController : syvelinIGui3dBase
 			{
 				if(icon2 != null)
 				{
-					_iconTexture				= _icon.image as Texture2D;
+					_iconTexture				= _icon.image;
 					_iconColor					= _icon.imageColor;
 					_iconTextureOffset			= _icon.imageTextureOffset;
 					_iconTextureSize			= _icon.imageTextureSize;
@@ -296,7 +296,7 @@ public class syvelinGui3dEveRemoteControlButtonProController : syvelinIGui3dBase
 		{
 			if(icon2 != null)
 			{
-				_iconTexture		= _icon.image as Texture2D;
+				_iconTexture		= _icon.image;
 				_iconColor			= _icon.imageColor;
 				_iconTextureOffset	= _icon.imageTextureOffset;
 				_iconTextureSize	= _icon.imageTextureSize;

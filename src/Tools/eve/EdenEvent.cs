@@ -62,7 +62,7 @@ namespace syvelin
             /// <return>A specialization <c>EdenEventCompleted</c> instance if exists or <c>null</c> if failed</return>
             public virtual EdenEventCompleted eventCompleted
             {
-                get { return (EdenEventCompleted)null; }
+                get { return null; }
             }
 
             /// <summary>
@@ -70,7 +70,7 @@ namespace syvelin
             /// <return>A specialization <c>EdenEventError</c> instance if exists or <c>null</c> if failed</return>
             public virtual EdenEventError eventError
             {
-                get { return (EdenEventError)null; }
+                get { return null; }
             }
 
             /// <summary>
@@ -78,7 +78,7 @@ namespace syvelin
             /// <return>A specialization <c>EdenEventFrame</c> instance if exists or <c>null</c> if failed</return>
             public virtual EdenEventFrame eventFrame
             {
-                get { return (EdenEventFrame)null; }
+                get { return null; }
             }
 
             /// <summary>
@@ -86,7 +86,7 @@ namespace syvelin
             /// <return>A specialization <c>EdenEventDownloadConfiguration</c> instance if exists or <c>null</c> if failed</return>
             public virtual EdenEventDownloadConfiguration eventDownloadConfiguration
             {
-                get { return (EdenEventDownloadConfiguration)null; }
+                get { return null; }
             }
 
             /// <summary>
@@ -94,7 +94,7 @@ namespace syvelin
             /// <return>A specialization <c>EventReconnect</c> instance if exists or <c>null</c> if failed</return>
             public virtual EdenEventReconnect eventReconnect
             {
-                get { return (EdenEventReconnect)null; }
+                get { return null; }
             }
 
             /// <summary>

@@ -41,7 +41,7 @@ namespace syvelin
             /// <return>A specialization <c>EdenEvent</c> instance if exists or <c>null</c> if failed</return>
             public override EdenEventError eventError
             {
-                get { return (EdenEventError)null; }
+                get { return null; }
             }
 
             /// <summary>
@@ -49,7 +49,7 @@ namespace syvelin
             /// <return>A specialization <c>EdenEvent</c> instance if exists or <c>null</c> if failed</return>
             public override EdenEventFrame eventFrame
             {
-                get { return (EdenEventFrame)null; }
+                get { return null; }
             }
 
             /// <summary>
@@ -57,7 +57,7 @@ namespace syvelin
             /// <return>A specialization <c>EdenEvent</c> instance if exists or <c>null</c> if failed</return>
             public override EdenEventDownloadConfiguration eventDownloadConfiguration
             {
-                get { return (EdenEventDownloadConfiguration)null; }
+                get { return null; }
             }
 
             /// <summary>
@@ -65,7 +65,7 @@ namespace syvelin
             /// <return>A specialization <c>eventReconnect</c> instance if exists or <c>null</c> if failed</return>
             public override EdenEventReconnect eventReconnect
             {
-                get { return (EdenEventReconnect)null; }
+                get { return null; }
             }
 
             /// <summary>

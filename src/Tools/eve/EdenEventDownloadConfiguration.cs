@@ -26,17 +26,17 @@ namespace syvelin
             /// <return>A specialization <c>EdenEvent</c> instance if exists or <c>null</c> if failed</return>
             public override EdenEventCompleted eventCompleted
             {
-                get { return (EdenEventCompleted)null; }
+                get { return null; }
             }
 
             public override EdenEventError eventError
             {
-                get { return (EdenEventError)null; }
+                get { return null; }
             }
 
             public override EdenEventFrame eventFrame
             {
-                get { return (EdenEventFrame)null; }
+                get { return null; }
             }
 
             /// <summary>
@@ -52,7 +52,7 @@ namespace syvelin
             /// <return>A specialization <c>EventReconnect</c> instance if exists or <c>null</c> if failed</return>
             public override EdenEventReconnect eventReconnect
             {
-                get { return (EdenEventReconnect)null; }
+                get { return null; }
             }
 
             public TcpClientEve.IDownloadConfiguration downloadData

@@ -28,7 +28,7 @@ namespace syvelin
             /// <return>A specialization <c>EdenEvent</c> instance if exists or <c>null</c> if failed</return>
             public override EdenEventCompleted eventCompleted
             {
-                get { return (EdenEventCompleted)null; }
+                get { return null; }
             }
 
             /// <summary>
@@ -44,7 +44,7 @@ namespace syvelin
             /// <return>A specialization <c>EdenEvent</c> instance if exists or <c>null</c> if failed</return>
             public override EdenEventFrame eventFrame
             {
-                get { return (EdenEventFrame)null; }
+                get { return null; }
             }
 
             /// <summary>
@@ -52,7 +52,7 @@ namespace syvelin
             /// <return>A specialization <c>EdenEvent</c> instance if exists or <c>null</c> if failed</return>
             public override EdenEventDownloadConfiguration eventDownloadConfiguration
             {
-                get { return (EdenEventDownloadConfiguration)null; }
+                get { return null; }
             }
 
             /// <summary>
@@ -60,7 +60,7 @@ namespace syvelin
             /// <return>A specialization <c>eventReconnect</c> instance if exists or <c>null</c> if failed</return>
             public override EdenEventReconnect eventReconnect
             {
-                get { return (EdenEventReconnect)null; }
+                get { return null; }
             }
 
             public TcpClient.EType eClientType

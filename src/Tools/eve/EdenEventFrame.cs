@@ -20,12 +20,12 @@ namespace syvelin
 
             public override EdenEventCompleted eventCompleted
             {
-                get { return (EdenEventCompleted)null; }
+                get { return null; }
             }
 
             public override EdenEventError eventError
             {
-                get { return (EdenEventError)null; }
+                get { return null; }
             }
 
             public override EdenEventFrame eventFrame
@@ -38,7 +38,7 @@ namespace syvelin
             /// <return>A specialization <c>EdenEvent</c> instance if exists or <c>null</c> if failed</return>
             public override EdenEventDownloadConfiguration eventDownloadConfiguration
             {
-                get { return (EdenEventDownloadConfiguration)null; }
+                get { return null; }
             }
 
             /// <summary>
@@ -46,7 +46,7 @@ namespace syvelin
             /// <return>A specialization <c>EventReconnect</c> instance if exists or <c>null</c> if failed</return>
             public override EdenEventReconnect eventReconnect
             {
-                get { return (EdenEventReconnect)null; }
+                get { return null; }
             }
 
             public IFrame frame

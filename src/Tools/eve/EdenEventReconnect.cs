@@ -10,22 +10,22 @@ namespace syvelin
 
             public override EdenEventCompleted eventCompleted
             {
-                get { return (EdenEventCompleted)null; }
+                get { return null; }
             }
 
             public override EdenEventError eventError
             {
-                get { return (EdenEventError)null; }
+                get { return null; }
             }
 
             public override EdenEventFrame eventFrame
             {
-                get { return (EdenEventFrame)null; }
+                get { return null; }
             }
 
             public override EdenEventDownloadConfiguration eventDownloadConfiguration
             {
-                get { return (EdenEventDownloadConfiguration)null; }
+                get { return null; }
             }
 
             public override EdenEventReconnect eventReconnect

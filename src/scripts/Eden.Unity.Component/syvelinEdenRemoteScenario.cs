@@ -338,7 +338,7 @@ public class syvelinEdenRemoteScenario : MonoBehaviour
 	
 	private void refresh_gui()
 	{
-		int croppingState = (int)_value;
+		int croppingState = _value;
 		syvelinGui3dMeshGraphicState gs = _btn.item.mesh.GetGraphicState(croppingState);
 		if (gs != null)
 		{

@@ -287,8 +287,8 @@ public class syvelinCamera3dManipulatorCallbacks
 						{
 							_computeDistance();
 
-							_deltaOrbit.x = ((float)syvelinHIDManager.deltaPosition.x / syvelinSystem.width);
-							_deltaOrbit.y = ((float)syvelinHIDManager.deltaPosition.y / syvelinSystem.height);
+							_deltaOrbit.x = (syvelinHIDManager.deltaPosition.x / syvelinSystem.width);
+							_deltaOrbit.y = (syvelinHIDManager.deltaPosition.y / syvelinSystem.height);
 
 							_deltaOrbit.x *= 	_verticalSpeed 	* _norDistance;
 							_deltaOrbit.y *= -	_horizontalSpeed* _norDistance;

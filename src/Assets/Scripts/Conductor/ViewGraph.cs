@@ -214,8 +214,8 @@ namespace syvelin.Eden
 
                 icon.textureTransform.offset[0] = x;
                 icon.textureTransform.offset[1] = h;
-                icon.textureTransform.pixelPosition.x = (int)(x * (float)icon.canvasSize.w);
-                icon.textureTransform.pixelPosition.y = (int)(h * (float)icon.canvasSize.h);
+                icon.textureTransform.pixelPosition.x = (int)(x * icon.canvasSize.w);
+                icon.textureTransform.pixelPosition.y = (int)(h * icon.canvasSize.h);
                 icon.textureTransform.pixelSize.x = icon.size.w;
                 icon.textureTransform.pixelSize.y = icon.size.h;
             }
@@ -1627,7 +1627,7 @@ namespace syvelin.Eden
                     byte value = frame.GetAsUChar();
                     if (prev.reference == frame.parameterID.ToString())
                     {
-                        if (value == (byte)0)
+                        if (value == 0)
                         {
                             m_value = ESeekerValue.PrevStop;
                         }
@@ -1638,7 +1638,7 @@ namespace syvelin.Eden
                     }
                     else
                     {
-                        if (value == (byte)0)
+                        if (value == 0)
                         {
                             m_value = ESeekerValue.NextStop;
                         }

@@ -550,7 +550,7 @@ public class syvelinGui3dLogin2ItemViewController : syvelinIGui3dBaseController,
 		
 		float		fBgCr			= _baseItem.mesh.cornerRadius;
 		
-		float		fTitleHeight	= _baseItem.size.y / (float)8;		
+		float		fTitleHeight	= _baseItem.size.y / 8;		
 		float		fHalfTitleHeight= fTitleHeight * 0.5f;
 		
 		float		fHalfDevHeight	= fHalfTitleHeight * 0.5f;

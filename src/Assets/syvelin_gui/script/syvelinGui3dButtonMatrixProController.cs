@@ -21,7 +21,7 @@ public class syvelinGui3dButtonMatrixProController : syvelinIGui3dBaseController
     public int                          count { get { return (_buttons.Count); } }
     public byte                         xCount { get { return (_matrix[0]); } }
     public byte                         yCount { get { return (_matrix[1]); } }
-    public byte                         maxCount { get { return ((byte)Mathf.Max((int)_matrix[0], (int)_matrix[1])); } }
+    public byte                         maxCount { get { return ((byte)Mathf.Max(_matrix[0], _matrix[1])); } }
 
     public void Update()
     {
@@ -171,9 +171,9 @@ public class syvelinGui3dButtonMatrixProController : syvelinIGui3dBaseController
     }
     private void best_fit(Vector3 maxSize)
     {
-        float x         = (float)_matrix[0];
-        float y         = (float)_matrix[1];
-        float maxCount  = (float)Mathf.Max((int)_matrix[0], (int)_matrix[1]);
+        float x         = _matrix[0];
+        float y         = _matrix[1];
+        float maxCount  = Mathf.Max(_matrix[0], _matrix[1]);
 
         _baseItem.size = new Vector3(x / maxCount * maxSize.x, y / maxCount * maxSize.y, 0.0f * maxSize.z);
 

@@ -28,7 +28,7 @@ public abstract class syvelinGui3dEveMatrixProController<TButton> : syvelinIGui3
     public int                          count { get { return (_buttons.Count); } }
     public byte                         xCount { get { return (_matrix[0]); } }
     public byte                         yCount { get { return (_matrix[1]); } }
-    public byte                         maxCount { get { return ((byte)Mathf.Max((int)_matrix[0], (int)_matrix[1])); } }
+    public byte                         maxCount { get { return ((byte)Mathf.Max(_matrix[0], _matrix[1])); } }
 
     protected abstract TButton CreateButton();
 
@@ -38,7 +38,7 @@ public abstract class syvelinGui3dEveMatrixProController<TButton> : syvelinIGui3
     }
     public void BestFit(Vector3 maxSize)
     {
-        float maxCount = (float)Mathf.Max((int)_matrix[0], (int)_matrix[1]);
+        float maxCount = Mathf.Max(_matrix[0], _matrix[1]);
 
         _baseItem.size = new Vector3(_matrix[0] / maxCount * maxSize.x, _matrix[1] / maxCount * maxSize.y, 0.0f);
 

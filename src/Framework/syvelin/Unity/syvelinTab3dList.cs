@@ -147,7 +147,7 @@ public class syvelinGui3dTabListController : syvelinIGui3dBaseController, syveli
 
         if (_alignCamera != null)
         {
-            onScreenChanged((float)_alignCamera.pixelWidth, (float)_alignCamera.pixelHeight);
+            onScreenChanged(_alignCamera.pixelWidth, _alignCamera.pixelHeight);
         }
     }
 

@@ -126,7 +126,7 @@ namespace syvelin
             {
                 if (!m_mapParameters.ContainsKey(paramterID))
                 {
-                    m_mapParameters.Add(paramterID, (Dictionary<uint, List<object>>)null);
+                    m_mapParameters.Add(paramterID, null);
                 }
             }
 
@@ -138,7 +138,7 @@ namespace syvelin
             {
                 if (m_mapParameters.ContainsKey(paramterID))
                 {
-                    m_mapParameters[paramterID] = (Dictionary<uint, List<object>>)null;
+                    m_mapParameters[paramterID] = null;
                     m_mapParameters.Remove(paramterID);
                 }
             }
@@ -201,7 +201,7 @@ namespace syvelin
 
                     if (references != null && references.Count == 0)
                     {
-                        m_mapParameters[paramterID] = (Dictionary<uint, List<object>>)null;
+                        m_mapParameters[paramterID] = null;
                     }
                 }
             }

@@ -54,7 +54,7 @@ public class syvelinGui3dList : MonoBehaviour {
     _cursor.onGfxStateCallback = delegate( syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState ) { };
     _cursor.item.transform.parent = _driver.transform;
     
-    syvelinIGui3dItem cursorItem = _cursor.item as syvelinIGui3dItem;
+    syvelinIGui3dItem cursorItem = _cursor.item;
 
     cursorItem.layer = _gui3d.layer;
     cursorItem.mesh.color = syvelin.Unity.Gui.System.skin.selectionColor;

@@ -46,7 +46,7 @@ public class syvelinGui3dButtonsBoxController : syvelinIGui3dBaseController, syv
         oButton.gameObject.transform.parent = _baseItem.gameObject.transform;
         oButton.gameObject.transform.localPosition = new Vector3(0, 0, -0.01f);
 
-        syvelinIGui3dButtonController oController = (syvelinIGui3dButtonController)oButton.syvelinController;
+        syvelinIGui3dButtonController oController = oButton.syvelinController;
         oController.onClickedCallback += new syvelinButtonOnClickedCallback(onClicked);
         oController.item.mesh.cornerResolution = syvelinGui3dSystem.cornerResolutionWidget;
         oController.item.mesh.cornerRadius = syvelinGui3dSystem.cornerRadiusWidget;
@@ -63,7 +63,7 @@ public class syvelinGui3dButtonsBoxController : syvelinIGui3dBaseController, syv
         syvelinIGui3dButtonController oController = null;
         if (_selectedButton != -1)
         {
-            oController = (syvelinIGui3dButtonController)_buttons[_selectedButton];
+            oController = _buttons[_selectedButton];
         }
         return oController;
     }
@@ -76,7 +76,7 @@ public class syvelinGui3dButtonsBoxController : syvelinIGui3dBaseController, syv
             if (id >= _buttons.Count) id = _buttons.Count - 1;
             if (id < 0) id = 0;
 
-            oController = (syvelinIGui3dButtonController)_buttons[id];
+            oController = _buttons[id];
         }
         return oController;
     }
@@ -88,10 +88,10 @@ public class syvelinGui3dButtonsBoxController : syvelinIGui3dBaseController, syv
             if (id >= _buttons.Count) id = _buttons.Count - 1;
             if (id < 0) id = 0;
 
-            oController = (syvelinIGui3dButtonController)_buttons[id];
+            oController = _buttons[id];
             if (_selectedButton != -1)
             {
-                deselect_button((syvelinIGui3dButtonController)_buttons[_selectedButton], _selectedButton);
+                deselect_button(_buttons[_selectedButton], _selectedButton);
             }
             _selectedButton = id;
             select_button(oController, _selectedButton);
@@ -102,13 +102,13 @@ public class syvelinGui3dButtonsBoxController : syvelinIGui3dBaseController, syv
     {
         if (_selectedButton != -1)
         {
-            deselect_button_default((syvelinIGui3dButtonController)_buttons[_selectedButton], _selectedButton);
+            deselect_button_default(_buttons[_selectedButton], _selectedButton);
         }
         _selectedButton = -1;
     }
     public float GetBestButtonSize(int maxItemsPerRow)
     {
-        float maxItems = (float)maxItemsPerRow;
+        float maxItems = maxItemsPerRow;
         float sizeX = _baseItem.size.x;
         return sizeX / maxItems - _baseItem.mesh.cornerRadius / maxItems - (_spaceBetweenItems + _spaceBetweenItems / maxItems);
     }
@@ -123,7 +123,7 @@ public class syvelinGui3dButtonsBoxController : syvelinIGui3dBaseController, syv
                 vOffset = _textItem.textBounds.size;
             }
 
-            int verticalCount = Mathf.CeilToInt((float)_buttons.Count / (float)_horizontalCount);
+            int verticalCount = Mathf.CeilToInt(_buttons.Count / (float)_horizontalCount);
 
             _bestFitSize.x = (_buttonSize + _spaceBetweenItems) * _horizontalCount + _spaceBetweenItems + _baseItem.mesh.cornerRadius;
             _bestFitSize.y = _baseItem.mesh.cornerRadius + (vOffset.y * 2 + (_spaceBetweenItems + _buttonSize) * verticalCount + ((_baseItem.mesh.cornerRadius) - _spaceBetweenItems));
@@ -213,7 +213,7 @@ public class syvelinGui3dButtonsBoxController : syvelinIGui3dBaseController, syv
         syvelinIGui3dButtonController oButton;
         foreach (syvelinIGui3dButtonController oController in _buttons)
         {
-            oButton = (syvelinIGui3dButtonController)oController;
+            oButton = oController;
             oButton.item.transparency = transparency;
         }
     }
@@ -284,7 +284,7 @@ public class syvelinGui3dButtonsBoxController : syvelinIGui3dBaseController, syv
             vPosition.x += _spaceBetweenItems;
             for (int i = 0; i < _buttons.Count; i++)
             {
-                oController = (syvelinIGui3dButtonController)_buttons[i];
+                oController = _buttons[i];
                 oController.item.size = vBtnSize;
                 oController.item.transform.localPosition = vPosition;
 
@@ -308,7 +308,7 @@ public class syvelinGui3dButtonsBoxController : syvelinIGui3dBaseController, syv
             {
                 vPosition.x = halfCornerRadius + _spaceBetweenItems + (vBtnSize.x + _spaceBetweenItems) * i;
 
-                oController = (syvelinIGui3dButtonController)_buttons[i];
+                oController = _buttons[i];
                 oController.item.size = vBtnSize;
                 oController.item.transform.localPosition = vPosition;
             }

@@ -25,7 +25,7 @@ public class syvelinGui3dCameraBlurController : syvelinIGui3dCameraBlurControlle
     public void onAwake(Camera oObj)
     {
         m_camera = oObj;
-        m_renderTexture = new RenderTexture(m_size, (int)((float)m_size / syvelinSystem.aspect), 24);
+        m_renderTexture = new RenderTexture(m_size, (int)(m_size / syvelinSystem.aspect), 24);
         m_camera.targetTexture = m_renderTexture;
 
         syvelinSystem.onScreenChangedCallback += new syvelinSystem.PtrOnScreenChanged(on_screen_changed);
@@ -52,7 +52,7 @@ public class syvelinGui3dCameraBlurController : syvelinIGui3dCameraBlurControlle
         }
 
         m_camera.enabled = false;
-        m_renderTexture = new RenderTexture(m_size, (int)((float)m_size / syvelinSystem.aspect), 24);
+        m_renderTexture = new RenderTexture(m_size, (int)(m_size / syvelinSystem.aspect), 24);
         m_camera.targetTexture = m_renderTexture;
         m_camera.enabled = true;
     }

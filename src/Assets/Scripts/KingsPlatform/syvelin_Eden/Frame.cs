@@ -261,7 +261,7 @@ namespace syvelin.Eden
         {
             adjust_buffer(Frame.headerSize);
             SetTypeValue((byte)EValue.UChar);
-            m_pBuffer[4] = (byte)val;
+            m_pBuffer[4] = val;
             m_pBuffer[5] = m_pBuffer[6] = m_pBuffer[7] = 0;
             m_pBuffer[8] = GetChk(m_pBuffer);
         }
@@ -569,12 +569,12 @@ namespace syvelin.Eden
 
         public long GetAsLong()
         {
-            return (long)BitConverter.ToInt32(m_pBuffer, (int)dataPtrIndex);
+            return BitConverter.ToInt32(m_pBuffer, (int)dataPtrIndex);
         }
 
         public ulong GetAsULong()
         {
-            return (ulong)BitConverter.ToUInt32(m_pBuffer, (int)dataPtrIndex);
+            return BitConverter.ToUInt32(m_pBuffer, (int)dataPtrIndex);
         }
 
         public float GetAsFloat()

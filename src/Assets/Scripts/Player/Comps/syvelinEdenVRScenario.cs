@@ -189,7 +189,7 @@ public class syvelinEdenVRScenario : MonoBehaviour
     
     void refresh_gui()
     { 
-        int iState = (int)_value;
+        int iState = _value;
 
         syvelinGui3dMeshGraphicState oGraphicState = _btn.item.mesh.GetGraphicState(iState);
         if (oGraphicState != null)

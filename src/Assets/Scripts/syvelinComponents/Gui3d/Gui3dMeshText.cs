@@ -171,7 +171,7 @@ public class syvelinGui3dMeshText : syvelinIGui3dMeshText
 	private void _update_text_mesh()
 	{
 		int iSize = (int)(_fontSize * syvelinSystem.height * _resolution);
-		float iSize2 = (_fontSize * 10.0f) / ((float)iSize);
+		float iSize2 = (_fontSize * 10.0f) / iSize;
 		
 		if(iSize > 300)
 			iSize = 300;

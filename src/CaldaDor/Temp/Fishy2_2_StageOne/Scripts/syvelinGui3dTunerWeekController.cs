@@ -535,7 +535,7 @@ public class syvelinGui3dTunerWeekController : syvelinIGui3dBaseController, syve
 		Vector3 dayBoxSize = new Vector3(size.x - gap, size.y, size.z);
 		for (int i = 0; i < 7; i++)
 		{
-			position.x = margin + halfGap + size.x * (float)i;
+			position.x = margin + halfGap + size.x * i;
 			_days[i].item.size = dayBoxSize;
 			_days[i].item.transform.localPosition = position;
 		}
@@ -544,7 +544,7 @@ public class syvelinGui3dTunerWeekController : syvelinIGui3dBaseController, syve
 		position.y += gap + rowHeight * 0.5f;
 		for (int j = 0; j < 24; j++)
 		{
-			position.x = margin + halfGap + size.y * (float)j;
+			position.x = margin + halfGap + size.y * j;
 			_hours[j].item.size = new Vector3(size.x, size.y - gap, size.z);
 			_hours[j].item.transform.localPosition = position;
 			if (j == 0 && _hours[j].onFormatInfoCallback != null)

@@ -111,7 +111,7 @@ public class syvelinGui3dEveRowSliderProController : syvelinIGui3dBaseController
 		{
 			oSlider.item.transform.parent = _baseItem.item.transform;
 			
-			oSlider.item.mesh.texture = (Texture2D) null;
+			oSlider.item.mesh.texture = null;
 			oSlider.item.mesh.color = new Color( 0.0f, 0.0f, 0.0f, 0.0f );
 			// the value is set when the handler is released
 			oSlider.handler.onUpCallback += delegate( syvelinIGui3dButtonProController sender )

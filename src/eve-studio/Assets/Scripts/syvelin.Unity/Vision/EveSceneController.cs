@@ -92,7 +92,7 @@ namespace syvelin.Unity
                         m_resources.CreateTexture2D(kv.Value.id + "_selected", kv.Value.dataSelected);
                     }
                 }
-                float fThickness = (float)oScene.mainBarWidth / (float)oScene.canvas.w;
+                float fThickness = oScene.mainBarWidth / (float)oScene.canvas.w;
                 syvelinIGui3dMenuProController oMenu = Factory.CreateMenu(m_mono.transform, false);
                 oMenu.titleBar.item.isActive = true;
                 oMenu.label = "eVe";

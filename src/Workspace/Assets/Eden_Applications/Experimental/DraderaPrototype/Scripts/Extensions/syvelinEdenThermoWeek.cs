@@ -205,8 +205,8 @@ public class syvelinEdenThermoWeek : MonoBehaviour
             _mode = iFrame.bufferPtr[iFrame.dataPtrIndex];
             _tunerWeek.manual = _mode == 0;
             
-            long count = Math.Min(available, (long)Buffer.ByteLength(_values));
-            count = Math.Min(count, (long)iFrame.bufferPtr.Length - ((long)iFrame.dataPtrIndex + 1));
+            long count = Math.Min(available, Buffer.ByteLength(_values));
+            count = Math.Min(count, iFrame.bufferPtr.Length - ((long)iFrame.dataPtrIndex + 1));
             if (count > 0) {
                 Buffer.BlockCopy(iFrame.bufferPtr, (int)iFrame.dataPtrIndex + 1, _values, 0, (int)count);
             }
@@ -258,7 +258,7 @@ public class syvelinEdenThermoWeek : MonoBehaviour
 
     void refresh_gui()
     {
-        var idx = (_tunerWeek.manual == true) ? (int)0 : (int)1;
+        var idx = (_tunerWeek.manual == true) ? 0 : 1;
         var mg = _btn.item.mesh.GetGraphicState(idx);
         if (mg != null) {
             _btn.item.mesh.SetGraphicState(idx);

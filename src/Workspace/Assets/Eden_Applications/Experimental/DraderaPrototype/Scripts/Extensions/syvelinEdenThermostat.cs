@@ -227,7 +227,7 @@ public class syvelinEdenThermostat : MonoBehaviour
 
     void refresh_gui()
     {
-        var idx = (int)0;
+        var idx = 0;
         var mg = _btn.item.mesh.GetGraphicState(idx);
         if (mg != null) {
             _btn.item.mesh.SetGraphicState(idx);

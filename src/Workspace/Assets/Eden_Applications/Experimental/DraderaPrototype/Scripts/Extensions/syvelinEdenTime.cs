@@ -149,7 +149,7 @@ public class syvelinEdenTime : MonoBehaviour
             _btn.text.Update();
             break;
         default:
-            var idx = (int)0;
+            var idx = 0;
             var mg = _btn.item.mesh.GetGraphicState(idx);
             if (mg != null) {
                 _btn.item.mesh.SetGraphicState(idx);
