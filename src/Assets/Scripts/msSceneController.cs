@@ -1330,7 +1330,7 @@ public partial class msSceneController
 
                     syvelin.Eden.SceneGraph.RemoteControl remoteControl = node as syvelin.Eden.SceneGraph.RemoteControl;
                     remote.text.text = remoteControl.name;
-                    remote.onRemoteControlPopUpClick += new fi { remote = remoteControl, bcw = this, bcx = this }.bcy;
+                    remote.onRemoteControlPopUpClick += new RemoteControlPopUp { remote = remoteControl, scene = this }.OnRemoteControlPopUpClick;
                     
                     item = remote;
 

@@ -7,14 +7,13 @@ using syvelin.Unity.Gui;
 
 public partial class msSceneController
 {
-    private sealed partial class fi
+    private sealed partial class RemoteControlPopUp
     {
         internal RemoteControl remote;
         internal syvelinIGui3dEveRemoteControlProController remotePopUp;
-        internal msSceneController bcw;
-        internal msSceneController bcx;
+        internal msSceneController scene;
 
-        internal void bcy(syvelinIGui3dEveRemoteControlRowProController senderss)
+        internal void OnRemoteControlPopUpClick(syvelinIGui3dEveRemoteControlRowProController sender)
         {
             MultimediaDevice device;
             List<MultimediaDevice>.Enumerator deviceEnumerator = remote.multimediaDevice.GetEnumerator();
@@ -47,7 +46,7 @@ public partial class msSceneController
                                     switch (eChanger)
                                     {
                                         case EChanger.Model:
-                                            bcx.m_eve.DispatchNodeValue(sender);
+                                            scene.m_eve.DispatchNodeValue(sender);
                                             break;
                                         case EChanger.Eve:
                                             if (isSwitch)
@@ -92,7 +91,7 @@ public partial class msSceneController
                                     switch (eChanger)
                                     {
                                         case EChanger.Model:
-                                            bcx.m_eve.DispatchNodeValue(sender);
+                                            scene.m_eve.DispatchNodeValue(sender);
                                             break;
                                         case EChanger.Eve:
                                             if (isSwitch)
@@ -137,7 +136,7 @@ public partial class msSceneController
                                     switch (eChanger)
                                     {
                                         case EChanger.Model:
-                                            bcx.m_eve.DispatchNodeValue(sender);
+                                            scene.m_eve.DispatchNodeValue(sender);
                                             break;
                                         case EChanger.Eve:
                                             if (isSwitch)
@@ -182,7 +181,7 @@ public partial class msSceneController
                                     switch (eChanger)
                                     {
                                         case EChanger.Model:
-                                            bcx.m_eve.DispatchNodeValue(sender);
+                                            scene.m_eve.DispatchNodeValue(sender);
                                             break;
                                         case EChanger.Eve:
                                             if (isSwitch)
@@ -227,7 +226,7 @@ public partial class msSceneController
                                     switch (eChanger)
                                     {
                                         case EChanger.Model:
-                                            bcx.m_eve.DispatchNodeValue(sender);
+                                            scene.m_eve.DispatchNodeValue(sender);
                                             break;
                                         case EChanger.Eve:
                                             if (isSwitch)
@@ -272,7 +271,7 @@ public partial class msSceneController
                                     switch (eChanger)
                                     {
                                         case EChanger.Model:
-                                            bcx.m_eve.DispatchNodeValue(sender);
+                                            scene.m_eve.DispatchNodeValue(sender);
                                             break;
                                         case EChanger.Eve:
                                             if (isSwitch)
@@ -317,7 +316,7 @@ public partial class msSceneController
                                     switch (eChanger)
                                     {
                                         case EChanger.Model:
-                                            bcx.m_eve.DispatchNodeValue(sender);
+                                            scene.m_eve.DispatchNodeValue(sender);
                                             break;
                                         case EChanger.Eve:
                                             if (isSwitch)
@@ -362,7 +361,7 @@ public partial class msSceneController
                                     switch (eChanger)
                                     {
                                         case EChanger.Model:
-                                            bcx.m_eve.DispatchNodeValue(sender);
+                                            scene.m_eve.DispatchNodeValue(sender);
                                             break;
                                         case EChanger.Eve:
                                             if (isSwitch)
@@ -407,7 +406,7 @@ public partial class msSceneController
                                     switch (eChanger)
                                     {
                                         case EChanger.Model:
-                                            bcx.m_eve.DispatchNodeValue(sender);
+                                            scene.m_eve.DispatchNodeValue(sender);
                                             break;
                                         case EChanger.Eve:
                                             if (isSwitch)
@@ -460,7 +459,7 @@ public partial class msSceneController
                                             switch (eChanger)
                                             {
                                                 case EChanger.Model:
-                                                    bcx.m_eve.DispatchNodeValue(sender);
+                                                    scene.m_eve.DispatchNodeValue(sender);
                                                     break;
                                                 case EChanger.Eve:
                                                     if (isSwitch)
@@ -536,7 +535,7 @@ public partial class msSceneController
                                                     switch (eChanger)
                                                     {
                                                         case EChanger.Model:
-                                                            bcx.m_eve.DispatchNodeValue(sender);
+                                                            scene.m_eve.DispatchNodeValue(sender);
                                                             break;
                                                         case EChanger.Eve:
                                                             if (isSwitch)
@@ -602,7 +601,7 @@ public partial class msSceneController
                     IconModel navigatorIcon = new IconModel();
                     if (item.navigator != null)
                     {
-                        navigatorIcon.Icon = bcw.m_resources.GetTexture2D(item.navigator.icons[0].srcId);
+                        navigatorIcon.Icon = scene.m_resources.GetTexture2D(item.navigator.icons[0].srcId);
                         navigatorIcon.IconTextureSize = new Vector3(item.navigator.icons[0].textureTransform.size[0], item.navigator.icons[0].textureTransform.size[1]);
                         navigatorIcon.IconTextureOffset = new Vector3(item.navigator.icons[0].textureTransform.offset[0], item.navigator.icons[0].textureTransform.offset[1]);
                         if (item.navigator.icons[0].enableColors)
@@ -630,8 +629,8 @@ public partial class msSceneController
                         {
                             if (item.navigator.Up.icons.Count > 1)
                             {
-                                Texture2D iconTexture = bcw.m_resources.GetTexture2D(item.navigator.Up.icons[0].srcId);
-                                Texture2D secondTexture = bcw.m_resources.GetTexture2D(item.navigator.Up.icons[1].srcId);
+                                Texture2D iconTexture = scene.m_resources.GetTexture2D(item.navigator.Up.icons[0].srcId);
+                                Texture2D secondTexture = scene.m_resources.GetTexture2D(item.navigator.Up.icons[1].srcId);
                                 Vector3 iconSize = new Vector3(item.navigator.Up.icons[0].textureTransform.size[0], item.navigator.Up.icons[0].textureTransform.size[1]);
                                 Vector3 secondSize = new Vector3(item.navigator.Up.icons[1].textureTransform.size[0], item.navigator.Up.icons[1].textureTransform.size[1]);
                                 Vector3 iconOffset = new Vector3(item.navigator.Up.icons[0].textureTransform.offset[0], item.navigator.Up.icons[0].textureTransform.offset[1]);
@@ -675,7 +674,7 @@ public partial class msSceneController
                             }
                             else
                             {
-                                Texture2D iconTexture = bcw.m_resources.GetTexture2D(item.navigator.Up.icons[0].srcId);
+                                Texture2D iconTexture = scene.m_resources.GetTexture2D(item.navigator.Up.icons[0].srcId);
                                 Texture2D secondTexture = null;
                                 Vector3 iconSize = new Vector3(item.navigator.Up.icons[0].textureTransform.size[0], item.navigator.Up.icons[0].textureTransform.size[1]);
                                 Vector3 secondSize = Vector3.zero;
@@ -718,8 +717,8 @@ public partial class msSceneController
                         {
                             if (item.navigator.Down.icons.Count > 1)
                             {
-                                Texture2D iconTexture = bcw.m_resources.GetTexture2D(item.navigator.Down.icons[0].srcId);
-                                Texture2D secondTexture = bcw.m_resources.GetTexture2D(item.navigator.Down.icons[1].srcId);
+                                Texture2D iconTexture = scene.m_resources.GetTexture2D(item.navigator.Down.icons[0].srcId);
+                                Texture2D secondTexture = scene.m_resources.GetTexture2D(item.navigator.Down.icons[1].srcId);
                                 Vector3 iconSize = new Vector3(item.navigator.Down.icons[0].textureTransform.size[0], item.navigator.Down.icons[0].textureTransform.size[1]);
                                 Vector3 secondSize = new Vector3(item.navigator.Down.icons[1].textureTransform.size[0], item.navigator.Down.icons[1].textureTransform.size[1]);
                                 Vector3 iconOffset = new Vector3(item.navigator.Down.icons[0].textureTransform.offset[0], item.navigator.Down.icons[0].textureTransform.offset[1]);
@@ -763,7 +762,7 @@ public partial class msSceneController
                             }
                             else
                             {
-                                Texture2D iconTexture = bcw.m_resources.GetTexture2D(item.navigator.Down.icons[0].srcId);
+                                Texture2D iconTexture = scene.m_resources.GetTexture2D(item.navigator.Down.icons[0].srcId);
                                 Texture2D secondTexture = null;
                                 Vector3 iconSize = new Vector3(item.navigator.Down.icons[0].textureTransform.size[0], item.navigator.Down.icons[0].textureTransform.size[1]);
                                 Vector3 secondSize = Vector3.zero;
@@ -806,8 +805,8 @@ public partial class msSceneController
                         {
                             if (item.navigator.Left.icons.Count > 1)
                             {
-                                Texture2D iconTexture = bcw.m_resources.GetTexture2D(item.navigator.Left.icons[0].srcId);
-                                Texture2D secondTexture = bcw.m_resources.GetTexture2D(item.navigator.Left.icons[1].srcId);
+                                Texture2D iconTexture = scene.m_resources.GetTexture2D(item.navigator.Left.icons[0].srcId);
+                                Texture2D secondTexture = scene.m_resources.GetTexture2D(item.navigator.Left.icons[1].srcId);
                                 Vector3 iconSize = new Vector3(item.navigator.Left.icons[0].textureTransform.size[0], item.navigator.Left.icons[0].textureTransform.size[1]);
                                 Vector3 secondSize = new Vector3(item.navigator.Left.icons[1].textureTransform.size[0], item.navigator.Left.icons[1].textureTransform.size[1]);
                                 Vector3 iconOffset = new Vector3(item.navigator.Left.icons[0].textureTransform.offset[0], item.navigator.Left.icons[0].textureTransform.offset[1]);
@@ -851,7 +850,7 @@ public partial class msSceneController
                             }
                             else
                             {
-                                Texture2D iconTexture = bcw.m_resources.GetTexture2D(item.navigator.Left.icons[0].srcId);
+                                Texture2D iconTexture = scene.m_resources.GetTexture2D(item.navigator.Left.icons[0].srcId);
                                 Texture2D secondTexture = null;
                                 Vector3 iconSize = new Vector3(item.navigator.Left.icons[0].textureTransform.size[0], item.navigator.Left.icons[0].textureTransform.size[1]);
                                 Vector3 secondSize = Vector3.zero;
@@ -894,8 +893,8 @@ public partial class msSceneController
                         {
                             if (item.navigator.Right.icons.Count > 1)
                             {
-                                Texture2D iconTexture = bcw.m_resources.GetTexture2D(item.navigator.Right.icons[0].srcId);
-                                Texture2D secondTexture = bcw.m_resources.GetTexture2D(item.navigator.Right.icons[1].srcId);
+                                Texture2D iconTexture = scene.m_resources.GetTexture2D(item.navigator.Right.icons[0].srcId);
+                                Texture2D secondTexture = scene.m_resources.GetTexture2D(item.navigator.Right.icons[1].srcId);
                                 Vector3 iconSize = new Vector3(item.navigator.Right.icons[0].textureTransform.size[0], item.navigator.Right.icons[0].textureTransform.size[1]);
                                 Vector3 secondSize = new Vector3(item.navigator.Right.icons[1].textureTransform.size[0], item.navigator.Right.icons[1].textureTransform.size[1]);
                                 Vector3 iconOffset = new Vector3(item.navigator.Right.icons[0].textureTransform.offset[0], item.navigator.Right.icons[0].textureTransform.offset[1]);
@@ -939,7 +938,7 @@ public partial class msSceneController
                             }
                             else
                             {
-                                Texture2D iconTexture = bcw.m_resources.GetTexture2D(item.navigator.Right.icons[0].srcId);
+                                Texture2D iconTexture = scene.m_resources.GetTexture2D(item.navigator.Right.icons[0].srcId);
                                 Texture2D secondTexture = null;
                                 Vector3 iconSize = new Vector3(item.navigator.Right.icons[0].textureTransform.size[0], item.navigator.Right.icons[0].textureTransform.size[1]);
                                 Vector3 secondSize = Vector3.zero;
@@ -982,8 +981,8 @@ public partial class msSceneController
                         {
                             if (item.navigator.Ok.icons.Count > 1)
                             {
-                                Texture2D iconTexture = bcw.m_resources.GetTexture2D(item.navigator.Ok.icons[0].srcId);
-                                Texture2D secondTexture = bcw.m_resources.GetTexture2D(item.navigator.Ok.icons[1].srcId);
+                                Texture2D iconTexture = scene.m_resources.GetTexture2D(item.navigator.Ok.icons[0].srcId);
+                                Texture2D secondTexture = scene.m_resources.GetTexture2D(item.navigator.Ok.icons[1].srcId);
                                 Vector3 iconSize = new Vector3(item.navigator.Ok.icons[0].textureTransform.size[0], item.navigator.Ok.icons[0].textureTransform.size[1]);
                                 Vector3 secondSize = new Vector3(item.navigator.Ok.icons[1].textureTransform.size[0], item.navigator.Ok.icons[1].textureTransform.size[1]);
                                 Vector3 iconOffset = new Vector3(item.navigator.Ok.icons[0].textureTransform.offset[0], item.navigator.Ok.icons[0].textureTransform.offset[1]);
@@ -1027,7 +1026,7 @@ public partial class msSceneController
                             }
                             else
                             {
-                                Texture2D iconTexture = bcw.m_resources.GetTexture2D(item.navigator.Ok.icons[0].srcId);
+                                Texture2D iconTexture = scene.m_resources.GetTexture2D(item.navigator.Ok.icons[0].srcId);
                                 Texture2D secondTexture = null;
                                 Vector3 iconSize = new Vector3(item.navigator.Ok.icons[0].textureTransform.size[0], item.navigator.Ok.icons[0].textureTransform.size[1]);
                                 Vector3 secondSize = Vector3.zero;
@@ -1070,8 +1069,8 @@ public partial class msSceneController
                         {
                             if (item.navigator.F1.icons.Count > 1)
                             {
-                                Texture2D iconTexture = bcw.m_resources.GetTexture2D(item.navigator.F1.icons[0].srcId);
-                                Texture2D secondTexture = bcw.m_resources.GetTexture2D(item.navigator.F1.icons[1].srcId);
+                                Texture2D iconTexture = scene.m_resources.GetTexture2D(item.navigator.F1.icons[0].srcId);
+                                Texture2D secondTexture = scene.m_resources.GetTexture2D(item.navigator.F1.icons[1].srcId);
                                 Vector3 iconSize = new Vector3(item.navigator.F1.icons[0].textureTransform.size[0], item.navigator.F1.icons[0].textureTransform.size[1]);
                                 Vector3 secondSize = new Vector3(item.navigator.F1.icons[1].textureTransform.size[0], item.navigator.F1.icons[1].textureTransform.size[1]);
                                 Vector3 iconOffset = new Vector3(item.navigator.F1.icons[0].textureTransform.offset[0], item.navigator.F1.icons[0].textureTransform.offset[1]);
@@ -1115,7 +1114,7 @@ public partial class msSceneController
                             }
                             else
                             {
-                                Texture2D iconTexture = bcw.m_resources.GetTexture2D(item.navigator.F1.icons[0].srcId);
+                                Texture2D iconTexture = scene.m_resources.GetTexture2D(item.navigator.F1.icons[0].srcId);
                                 Texture2D secondTexture = null;
                                 Vector3 iconSize = new Vector3(item.navigator.F1.icons[0].textureTransform.size[0], item.navigator.F1.icons[0].textureTransform.size[1]);
                                 Vector3 secondSize = Vector3.zero;
@@ -1158,8 +1157,8 @@ public partial class msSceneController
                         {
                             if (item.navigator.F2.icons.Count > 1)
                             {
-                                Texture2D iconTexture = bcw.m_resources.GetTexture2D(item.navigator.F2.icons[0].srcId);
-                                Texture2D secondTexture = bcw.m_resources.GetTexture2D(item.navigator.F2.icons[1].srcId);
+                                Texture2D iconTexture = scene.m_resources.GetTexture2D(item.navigator.F2.icons[0].srcId);
+                                Texture2D secondTexture = scene.m_resources.GetTexture2D(item.navigator.F2.icons[1].srcId);
                                 Vector3 iconSize = new Vector3(item.navigator.F2.icons[0].textureTransform.size[0], item.navigator.F2.icons[0].textureTransform.size[1]);
                                 Vector3 secondSize = new Vector3(item.navigator.F2.icons[1].textureTransform.size[0], item.navigator.F2.icons[1].textureTransform.size[1]);
                                 Vector3 iconOffset = new Vector3(item.navigator.F2.icons[0].textureTransform.offset[0], item.navigator.F2.icons[0].textureTransform.offset[1]);
@@ -1203,7 +1202,7 @@ public partial class msSceneController
                             }
                             else
                             {
-                                Texture2D iconTexture = bcw.m_resources.GetTexture2D(item.navigator.F2.icons[0].srcId);
+                                Texture2D iconTexture = scene.m_resources.GetTexture2D(item.navigator.F2.icons[0].srcId);
                                 Texture2D secondTexture = null;
                                 Vector3 iconSize = new Vector3(item.navigator.F2.icons[0].textureTransform.size[0], item.navigator.F2.icons[0].textureTransform.size[1]);
                                 Vector3 secondSize = Vector3.zero;
@@ -1246,8 +1245,8 @@ public partial class msSceneController
                         {
                             if (item.navigator.F3.icons.Count > 1)
                             {
-                                Texture2D iconTexture = bcw.m_resources.GetTexture2D(item.navigator.F3.icons[0].srcId);
-                                Texture2D secondTexture = bcw.m_resources.GetTexture2D(item.navigator.F3.icons[1].srcId);
+                                Texture2D iconTexture = scene.m_resources.GetTexture2D(item.navigator.F3.icons[0].srcId);
+                                Texture2D secondTexture = scene.m_resources.GetTexture2D(item.navigator.F3.icons[1].srcId);
                                 Vector3 iconSize = new Vector3(item.navigator.F3.icons[0].textureTransform.size[0], item.navigator.F3.icons[0].textureTransform.size[1]);
                                 Vector3 secondSize = new Vector3(item.navigator.F3.icons[1].textureTransform.size[0], item.navigator.F3.icons[1].textureTransform.size[1]);
                                 Vector3 iconOffset = new Vector3(item.navigator.F3.icons[0].textureTransform.offset[0], item.navigator.F3.icons[0].textureTransform.offset[1]);
@@ -1291,7 +1290,7 @@ public partial class msSceneController
                             }
                             else
                             {
-                                Texture2D iconTexture = bcw.m_resources.GetTexture2D(item.navigator.F3.icons[0].srcId);
+                                Texture2D iconTexture = scene.m_resources.GetTexture2D(item.navigator.F3.icons[0].srcId);
                                 Texture2D secondTexture = null;
                                 Vector3 iconSize = new Vector3(item.navigator.F3.icons[0].textureTransform.size[0], item.navigator.F3.icons[0].textureTransform.size[1]);
                                 Vector3 secondSize = Vector3.zero;
@@ -1334,8 +1333,8 @@ public partial class msSceneController
                         {
                             if (item.navigator.F4.icons.Count > 1)
                             {
-                                Texture2D iconTexture = bcw.m_resources.GetTexture2D(item.navigator.F4.icons[0].srcId);
-                                Texture2D secondTexture = bcw.m_resources.GetTexture2D(item.navigator.F4.icons[1].srcId);
+                                Texture2D iconTexture = scene.m_resources.GetTexture2D(item.navigator.F4.icons[0].srcId);
+                                Texture2D secondTexture = scene.m_resources.GetTexture2D(item.navigator.F4.icons[1].srcId);
                                 Vector3 iconSize = new Vector3(item.navigator.F4.icons[0].textureTransform.size[0], item.navigator.F4.icons[0].textureTransform.size[1]);
                                 Vector3 secondSize = new Vector3(item.navigator.F4.icons[1].textureTransform.size[0], item.navigator.F4.icons[1].textureTransform.size[1]);
                                 Vector3 iconOffset = new Vector3(item.navigator.F4.icons[0].textureTransform.offset[0], item.navigator.F4.icons[0].textureTransform.offset[1]);
@@ -1379,7 +1378,7 @@ public partial class msSceneController
                             }
                             else
                             {
-                                Texture2D iconTexture = bcw.m_resources.GetTexture2D(item.navigator.F4.icons[0].srcId);
+                                Texture2D iconTexture = scene.m_resources.GetTexture2D(item.navigator.F4.icons[0].srcId);
                                 Texture2D secondTexture = null;
                                 Vector3 iconSize = new Vector3(item.navigator.F4.icons[0].textureTransform.size[0], item.navigator.F4.icons[0].textureTransform.size[1]);
                                 Vector3 secondSize = Vector3.zero;
@@ -1429,7 +1428,7 @@ public partial class msSceneController
                     if (item.keyPad != null)
                     {
                         IconModel keyPadIcon = new IconModel();
-                        keyPadIcon.Icon = bcw.m_resources.GetTexture2D(item.keyPad.icons[0].srcId);
+                        keyPadIcon.Icon = scene.m_resources.GetTexture2D(item.keyPad.icons[0].srcId);
                         keyPadIcon.IconTextureSize = new Vector3(item.keyPad.icons[0].textureTransform.size[0], item.keyPad.icons[0].textureTransform.size[1]);
                         keyPadIcon.IconTextureOffset = new Vector3(item.keyPad.icons[0].textureTransform.offset[0], item.keyPad.icons[0].textureTransform.offset[1]);
                         if (item.keyPad.icons[0].enableColors)
@@ -1454,8 +1453,8 @@ public partial class msSceneController
                                 {
                                     if (keyItem.icons.Count > 1)
                                     {
-                                        Texture2D iconTexture = bcw.m_resources.GetTexture2D(keyItem.icons[0].srcId);
-                                        Texture2D secondTexture = bcw.m_resources.GetTexture2D(keyItem.icons[1].srcId);
+                                        Texture2D iconTexture = scene.m_resources.GetTexture2D(keyItem.icons[0].srcId);
+                                        Texture2D secondTexture = scene.m_resources.GetTexture2D(keyItem.icons[1].srcId);
                                         Vector3 iconSize = new Vector3(keyItem.icons[0].textureTransform.size[0], keyItem.icons[0].textureTransform.size[1]);
                                         Vector3 secondSize = new Vector3(keyItem.icons[1].textureTransform.size[0], keyItem.icons[1].textureTransform.size[1]);
                                         Vector3 iconOffset = new Vector3(keyItem.icons[0].textureTransform.offset[0], keyItem.icons[0].textureTransform.offset[1]);
@@ -1499,7 +1498,7 @@ public partial class msSceneController
                                     }
                                     else
                                     {
-                                        Texture2D iconTexture = bcw.m_resources.GetTexture2D(keyItem.icons[0].srcId);
+                                        Texture2D iconTexture = scene.m_resources.GetTexture2D(keyItem.icons[0].srcId);
                                         Texture2D secondTexture = null;
 
                                         Vector3 iconSize = new Vector3(keyItem.icons[0].textureTransform.size[0], keyItem.icons[0].textureTransform.size[1]);
@@ -1550,7 +1549,7 @@ public partial class msSceneController
                     {
                         KeyPad morePad = item.more as KeyPad;
                         IconModel morePadIcon = new IconModel();
-                        morePadIcon.Icon = bcw.m_resources.GetTexture2D(morePad.icons[0].srcId);
+                        morePadIcon.Icon = scene.m_resources.GetTexture2D(morePad.icons[0].srcId);
                         morePadIcon.IconTextureSize = new Vector3(morePad.icons[0].textureTransform.size[0], morePad.icons[0].textureTransform.size[1]);
                         morePadIcon.IconTextureOffset = new Vector3(morePad.icons[0].textureTransform.offset[0], morePad.icons[0].textureTransform.offset[1]);
                         if (morePad.icons[0].enableColors)
@@ -1575,8 +1574,8 @@ public partial class msSceneController
                                 {
                                     if (moreKeyItem.icons.Count > 1)
                                     {
-                                        Texture2D iconTexture = bcw.m_resources.GetTexture2D(moreKeyItem.icons[0].srcId);
-                                        Texture2D secondTexture = bcw.m_resources.GetTexture2D(moreKeyItem.icons[1].srcId);
+                                        Texture2D iconTexture = scene.m_resources.GetTexture2D(moreKeyItem.icons[0].srcId);
+                                        Texture2D secondTexture = scene.m_resources.GetTexture2D(moreKeyItem.icons[1].srcId);
                                         Vector3 iconSize = new Vector3(moreKeyItem.icons[0].textureTransform.size[0], moreKeyItem.icons[0].textureTransform.size[1]);
                                         Vector3 secondSize = new Vector3(moreKeyItem.icons[1].textureTransform.size[0], moreKeyItem.icons[1].textureTransform.size[1]);
                                         Vector3 iconOffset = new Vector3(moreKeyItem.icons[0].textureTransform.offset[0], moreKeyItem.icons[0].textureTransform.offset[1]);
@@ -1620,7 +1619,7 @@ public partial class msSceneController
                                     }
                                     else
                                     {
-                                        Texture2D iconTexture = bcw.m_resources.GetTexture2D(moreKeyItem.icons[0].srcId);
+                                        Texture2D iconTexture = scene.m_resources.GetTexture2D(moreKeyItem.icons[0].srcId);
                                         Texture2D secondTexture = null;
 
                                         Vector3 iconSize = new Vector3(moreKeyItem.icons[0].textureTransform.size[0], moreKeyItem.icons[0].textureTransform.size[1]);
@@ -1672,7 +1671,7 @@ public partial class msSceneController
                     {
                         ListView listView = item.more as ListView;
                         IconModel listIcon = new IconModel();
-                        listIcon.Icon = bcw.m_resources.GetTexture2D(listView.icons[0].srcId);
+                        listIcon.Icon = scene.m_resources.GetTexture2D(listView.icons[0].srcId);
                         listIcon.IconTextureSize = new Vector3(listView.icons[0].textureTransform.size[0], listView.icons[0].textureTransform.size[1]);
                         listIcon.IconTextureOffset = new Vector3(listView.icons[0].textureTransform.offset[0], listView.icons[0].textureTransform.offset[1]);
                         if (listView.icons[0].enableColors)
@@ -1699,8 +1698,8 @@ public partial class msSceneController
                                 {
                                     if (component.icons.Count > 1)
                                     {
-                                        Texture2D iconTexture = bcw.m_resources.GetTexture2D(component.icons[0].srcId);
-                                        Texture2D secondTexture = bcw.m_resources.GetTexture2D(component.icons[1].srcId);
+                                        Texture2D iconTexture = scene.m_resources.GetTexture2D(component.icons[0].srcId);
+                                        Texture2D secondTexture = scene.m_resources.GetTexture2D(component.icons[1].srcId);
                                         Vector3 iconSize = new Vector3(component.icons[0].textureTransform.size[0], component.icons[0].textureTransform.size[1]);
                                         Vector3 secondSize = new Vector3(component.icons[1].textureTransform.size[0], component.icons[1].textureTransform.size[1]);
                                         Vector3 iconOffset = new Vector3(component.icons[0].textureTransform.offset[0], component.icons[0].textureTransform.offset[1]);
@@ -1745,7 +1744,7 @@ public partial class msSceneController
                                     }
                                     else
                                     {
-                                        Texture2D iconTexture = bcw.m_resources.GetTexture2D(component.icons[0].srcId);
+                                        Texture2D iconTexture = scene.m_resources.GetTexture2D(component.icons[0].srcId);
                                         Texture2D secondTexture = null;
 
                                         Vector3 iconSize = new Vector3(component.icons[0].textureTransform.size[0], component.icons[0].textureTransform.size[1]);
@@ -1800,7 +1799,7 @@ public partial class msSceneController
                         deviceColor = new Color32(item.icons[0].color.r, item.icons[0].color.g, item.icons[0].color.b, item.icons[0].color.a);
                     }
                     deviceIcon.Init(
-                        bcw.m_resources.GetTexture2D(item.icons[0].srcId),
+                        scene.m_resources.GetTexture2D(item.icons[0].srcId),
                         new Vector3(item.icons[0].textureTransform.size[0], item.icons[0].textureTransform.size[1]),
                         new Vector3(item.icons[0].textureTransform.offset[0], item.icons[0].textureTransform.offset[1]),
                         deviceColor,
@@ -1819,23 +1818,23 @@ public partial class msSceneController
             }
             if (remoteModel.multimediaDevices.Count > 0)
             {
-                bcx.popup = msTest.create_popUp();
-                bcx.popup.iconTexture = bcw.m_resources.GetTexture2D(bcx.tmpIcon.srcId);
-                if (bcx.tmpIcon.enableColors)
+                scene.popup = msTest.create_popUp();
+                scene.popup.iconTexture = scene.m_resources.GetTexture2D(scene.tmpIcon.srcId);
+                if (scene.tmpIcon.enableColors)
                 {
-                    bcx.popup.iconColor = new Color32(bcx.tmpIcon.color.r, bcx.tmpIcon.color.g, bcx.tmpIcon.color.b, bcx.tmpIcon.color.a);
+                    scene.popup.iconColor = new Color32(scene.tmpIcon.color.r, scene.tmpIcon.color.g, scene.tmpIcon.color.b, scene.tmpIcon.color.a);
                 }
                 else
                 {
-                    bcx.popup.iconColor = Color.white;
+                    scene.popup.iconColor = Color.white;
                 }
-                bcx.popup.iconTextureOffset = new Vector2(bcx.tmpIcon.textureTransform.offset[0], bcx.tmpIcon.textureTransform.offset[1]);
-                bcx.popup.iconTextureSize = new Vector2(bcx.tmpIcon.textureTransform.size[0], bcx.tmpIcon.textureTransform.size[1]);
-                bcx.popup.title = remote.name;
+                scene.popup.iconTextureOffset = new Vector2(scene.tmpIcon.textureTransform.offset[0], scene.tmpIcon.textureTransform.offset[1]);
+                scene.popup.iconTextureSize = new Vector2(scene.tmpIcon.textureTransform.size[0], scene.tmpIcon.textureTransform.size[1]);
+                scene.popup.title = remote.name;
                 remotePopUp = msTest.create_remoteControl(remoteModel);
-                remotePopUp.item.size = new Vector3(bcx.popup.item.size.x, bcx.popup.item.size.y - msUtility.CalculateHeightRow(0));
-                remotePopUp.item.transform.localPosition = new Vector3(bcx.popup.item.transform.localPosition.x, bcx.popup.item.transform.localPosition.y - msUtility.CalculateHeightRow(0), bcx.popup.item.transform.localPosition.z - .001f);
-                bcx.popup.list.AddItem(remotePopUp, null);
+                remotePopUp.item.size = new Vector3(scene.popup.item.size.x, scene.popup.item.size.y - msUtility.CalculateHeightRow(0));
+                remotePopUp.item.transform.localPosition = new Vector3(scene.popup.item.transform.localPosition.x, scene.popup.item.transform.localPosition.y - msUtility.CalculateHeightRow(0), scene.popup.item.transform.localPosition.z - .001f);
+                scene.popup.list.AddItem(remotePopUp, null);
                 remotePopUp.onNavigatorDownEvent = (syvelinGui3dEveRemoteControlNavigatorProEvent)Delegate.Combine(remotePopUp.onNavigatorDownEvent, new syvelinGui3dEveRemoteControlNavigatorProEvent((senders, sourceID, command) =>
                 {
                     switch (command)
@@ -2585,8 +2584,8 @@ public partial class msSceneController
 
                 }));
 
-                syvelin.Unity.Gui.System.ShowLayerPopUp(bcx.popup);
-                bcx.popup.onClosePopUp = delegate (syvelinIGui3dEvePopUpProController s)
+                syvelin.Unity.Gui.System.ShowLayerPopUp(scene.popup);
+                scene.popup.onClosePopUp = delegate (syvelinIGui3dEvePopUpProController s)
                 {
                     foreach (MultimediaDevice closingDevice in remote.multimediaDevice)
                     {
