@@ -50,17 +50,17 @@ public partial class msSceneController {
 
                 this.popup = msTest.create_popUp();
 
-                this.popup.iconTexture = m_resources.GetTexture2D(tmpIcon.srcId);
-                if (tmpIcon.enableColors)
+                this.popup.iconTexture = m_resources.GetTexture2D(selectedIcon.srcId);
+                if (selectedIcon.enableColors)
                 {
-                    this.popup.iconColor = new Color32(tmpIcon.color.r, tmpIcon.color.g, tmpIcon.color.b, tmpIcon.color.a);
+                    this.popup.iconColor = new Color32(selectedIcon.color.r, selectedIcon.color.g, selectedIcon.color.b, selectedIcon.color.a);
                 }
                 else
                 {
                     this.popup.iconColor = Color.white;
                 }
-                this.popup.iconTextureOffset = new Vector2(tmpIcon.textureTransform.offset[0], tmpIcon.textureTransform.offset[1]);
-                this.popup.iconTextureSize = new Vector2(tmpIcon.textureTransform.size[0], tmpIcon.textureTransform.size[1]);
+                this.popup.iconTextureOffset = new Vector2(selectedIcon.textureTransform.offset[0], selectedIcon.textureTransform.offset[1]);
+                this.popup.iconTextureSize = new Vector2(selectedIcon.textureTransform.size[0], selectedIcon.textureTransform.size[1]);
 
                 this.popup.title = rgb.name;
                 rgbPopUp = msTest.create_color(this.popup.title);
@@ -247,17 +247,17 @@ delegate(Base sender, EChanger eChanger)
 
                     this.popup = msTest.create_popUp();
 
-                    this.popup.iconTexture = m_resources.GetTexture2D(tmpIcon.srcId);
-                    if (tmpIcon.enableColors)
+                    this.popup.iconTexture = m_resources.GetTexture2D(selectedIcon.srcId);
+                    if (selectedIcon.enableColors)
                     {
-                        this.popup.iconColor = new Color32(tmpIcon.color.r, tmpIcon.color.g, tmpIcon.color.b, tmpIcon.color.a);
+                        this.popup.iconColor = new Color32(selectedIcon.color.r, selectedIcon.color.g, selectedIcon.color.b, selectedIcon.color.a);
                     }
                     else
                     {
                         this.popup.iconColor = Color.white;
                     }
-                    this.popup.iconTextureOffset = new Vector2(tmpIcon.textureTransform.offset[0], tmpIcon.textureTransform.offset[1]);
-                    this.popup.iconTextureSize = new Vector2(tmpIcon.textureTransform.size[0], tmpIcon.textureTransform.size[1]);
+                    this.popup.iconTextureOffset = new Vector2(selectedIcon.textureTransform.offset[0], selectedIcon.textureTransform.offset[1]);
+                    this.popup.iconTextureSize = new Vector2(selectedIcon.textureTransform.size[0], selectedIcon.textureTransform.size[1]);
 
                     popup.title = remote.name;
 

@@ -502,17 +502,17 @@ public partial class msSceneController
 		cnt.onClickSettingCallback = delegate(syvelinIGui3dEveChronothermostatRowProController sender)
 		{
             popup = msTest.create_popUp();
-            popup.iconTexture = m_resources.GetTexture2D(tmpIcon.srcId);
-            if(tmpIcon.enableColors)
+            popup.iconTexture = m_resources.GetTexture2D(selectedIcon.srcId);
+            if(selectedIcon.enableColors)
             {
-                popup.iconColor = new Color32(tmpIcon.color.r, tmpIcon.color.g, tmpIcon.color.b, tmpIcon.color.a);
+                popup.iconColor = new Color32(selectedIcon.color.r, selectedIcon.color.g, selectedIcon.color.b, selectedIcon.color.a);
             }
             else
             {
                 popup.iconColor = Color.white;
             }
-            popup.iconTextureOffset = new Vector2(tmpIcon.textureTransform.offset[0], tmpIcon.textureTransform.offset[1]);
-            popup.iconTextureSize = new Vector2(tmpIcon.textureTransform.size[0], tmpIcon.textureTransform.size[1]);
+            popup.iconTextureOffset = new Vector2(selectedIcon.textureTransform.offset[0], selectedIcon.textureTransform.offset[1]);
+            popup.iconTextureSize = new Vector2(selectedIcon.textureTransform.size[0], selectedIcon.textureTransform.size[1]);
             popup.title = chronothermostat.name;
 			//chronothermostat list popup 정의
 			ChronothermostatPopUp = msTest.create_eveChronothermostat(popup.title);
@@ -631,17 +631,17 @@ public partial class msSceneController
         cnt.onPopUpClickCallback = delegate (syvelinIGui3dEveRGBRowProController row)
         {
             popup = msTest.create_popUp();
-            popup.iconTexture = m_resources.GetTexture2D(tmpIcon.srcId);
-            if (tmpIcon.enableColors)
+            popup.iconTexture = m_resources.GetTexture2D(selectedIcon.srcId);
+            if (selectedIcon.enableColors)
             {
-                popup.iconColor = new Color32(tmpIcon.color.r, tmpIcon.color.g, tmpIcon.color.b, tmpIcon.color.a);
+                popup.iconColor = new Color32(selectedIcon.color.r, selectedIcon.color.g, selectedIcon.color.b, selectedIcon.color.a);
             }
             else
             {
                 popup.iconColor = Color.white;
             }
-            popup.iconTextureOffset = new Vector2(tmpIcon.textureTransform.offset[0], tmpIcon.textureTransform.offset[1]);
-            popup.iconTextureSize = new Vector2(tmpIcon.textureTransform.size[0], tmpIcon.textureTransform.size[1]);
+            popup.iconTextureOffset = new Vector2(selectedIcon.textureTransform.offset[0], selectedIcon.textureTransform.offset[1]);
+            popup.iconTextureSize = new Vector2(selectedIcon.textureTransform.size[0], selectedIcon.textureTransform.size[1]);
             popup.title = rgb.name;      
             rgbPopUp = msTest.create_color(rgb.name);
             rgbPopUp.item.size = new Vector3(popup.item.size.x, popup.item.size.y - msUtility.CalculateHeightRow(0));

@@ -44,17 +44,17 @@ public partial class msSceneController
 	/// </summary>
 	private Base prevModel = null;
 	/// <summary>
-	/// The tmp icon.
+	/// The icon of the main bar or tab entry last opened.
 	/// </summary>
-	private Icon tmpIcon = null;
+	private Icon selectedIcon = null;
 	/// <summary>
 	/// Used to pass events beyond this class
 	/// </summary>
 	private msButtonProEvent _onClickedCallback;
 	/// <summary>
-	/// [[Read-Only]] _glnode
+	/// [[Read-Only]] _currentNode
 	/// </summary>
-	private Base _glnode;
+	private Base _currentNode;
 	/// <summary>
 	/// Alternating row background flag
 	/// </summary>
@@ -120,9 +120,9 @@ public partial class msSceneController
 	}
 	
 	/// <summary>
-	/// [[Read-Only]] Gets _glnode (The selected row)
+	/// [[Read-Only]] Gets _currentNode (The selected row)
 	/// </summary>
-	public syvelin.Eden.SceneGraph.Base CurrentNode { get { return _glnode; } }
+	public syvelin.Eden.SceneGraph.Base CurrentNode { get { return _currentNode; } }
 	/// <summary>
 	/// [[Read-Only]] Gets prevModel (the previously selected row)
 	/// </summary>
@@ -206,11 +206,11 @@ public partial class msSceneController
 			{
 				if(((model.parent.children[0] as Base).eType == EType.MainBar) || ((model.parent.children[0] as Base).eType == EType.TabBar))
 				{
-					tmpIcon = model.icons[0];
+					selectedIcon = model.icons[0];
 				}
 			}
 			
-			_glnode = model;
+			_currentNode = model;
 			rowBkgColorA = true;
 			
 			try 
@@ -346,13 +346,13 @@ public partial class msSceneController
 				// Set the icon
 				if((model.children[0] as Base).eType != EType.MainBar && (model.children[0] as Base).eType != EType.TabBar)
 				{
-					rowList.icon.texture = m_resources.GetTexture2D(tmpIcon.srcId);
-					rowList.icon.textureOffset = new Vector2(tmpIcon.textureTransform.offset[0], tmpIcon.textureTransform.offset[1]);
-					rowList.icon.textureSize = new Vector2(tmpIcon.textureTransform.size[0], tmpIcon.textureTransform.size[1]);
+					rowList.icon.texture = m_resources.GetTexture2D(selectedIcon.srcId);
+					rowList.icon.textureOffset = new Vector2(selectedIcon.textureTransform.offset[0], selectedIcon.textureTransform.offset[1]);
+					rowList.icon.textureSize = new Vector2(selectedIcon.textureTransform.size[0], selectedIcon.textureTransform.size[1]);
 					
-					if(tmpIcon.enableColors)
+					if(selectedIcon.enableColors)
 					{	
-						rowList.icon.color = new Color32( tmpIcon.color.r, tmpIcon.color.g, tmpIcon.color.b, tmpIcon.color.a );
+						rowList.icon.color = new Color32( selectedIcon.color.r, selectedIcon.color.g, selectedIcon.color.b, selectedIcon.color.a );
 					}
 					else
 					{

@@ -1819,17 +1819,17 @@ public partial class msSceneController
             if (remoteModel.multimediaDevices.Count > 0)
             {
                 scene.popup = msTest.create_popUp();
-                scene.popup.iconTexture = scene.m_resources.GetTexture2D(scene.tmpIcon.srcId);
-                if (scene.tmpIcon.enableColors)
+                scene.popup.iconTexture = scene.m_resources.GetTexture2D(scene.selectedIcon.srcId);
+                if (scene.selectedIcon.enableColors)
                 {
-                    scene.popup.iconColor = new Color32(scene.tmpIcon.color.r, scene.tmpIcon.color.g, scene.tmpIcon.color.b, scene.tmpIcon.color.a);
+                    scene.popup.iconColor = new Color32(scene.selectedIcon.color.r, scene.selectedIcon.color.g, scene.selectedIcon.color.b, scene.selectedIcon.color.a);
                 }
                 else
                 {
                     scene.popup.iconColor = Color.white;
                 }
-                scene.popup.iconTextureOffset = new Vector2(scene.tmpIcon.textureTransform.offset[0], scene.tmpIcon.textureTransform.offset[1]);
-                scene.popup.iconTextureSize = new Vector2(scene.tmpIcon.textureTransform.size[0], scene.tmpIcon.textureTransform.size[1]);
+                scene.popup.iconTextureOffset = new Vector2(scene.selectedIcon.textureTransform.offset[0], scene.selectedIcon.textureTransform.offset[1]);
+                scene.popup.iconTextureSize = new Vector2(scene.selectedIcon.textureTransform.size[0], scene.selectedIcon.textureTransform.size[1]);
                 scene.popup.title = remote.name;
                 remotePopUp = msTest.create_remoteControl(remoteModel);
                 remotePopUp.item.size = new Vector3(scene.popup.item.size.x, scene.popup.item.size.y - msUtility.CalculateHeightRow(0));
