@@ -163,8 +163,7 @@ public partial class msSceneController {
         rgb.onValueChangeCallback = rgb.onValueChangeCallback +
 delegate(Base sender, EChanger eChanger)
 {
-    EChanger edislikes = eChanger;
-    switch (edislikes)
+    switch (eChanger)
     {
         case EChanger.Model:
             {
@@ -283,8 +282,7 @@ delegate(Base sender, EChanger eChanger)
                         delegate(syvelin.Eden.SceneGraph.Base sender, EChanger eChanger)
                         {
 
-                            EChanger edislikes = eChanger;
-                            switch (edislikes)
+                            switch (eChanger)
                             {
                                 case EChanger.Model:
                                     {

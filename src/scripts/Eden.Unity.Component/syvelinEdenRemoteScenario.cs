@@ -338,11 +338,11 @@ public class syvelinEdenRemoteScenario : MonoBehaviour
 	
 	private void refresh_gui()
 	{
-		int croppingState = _value;
-		syvelinGui3dMeshGraphicState gs = _btn.item.mesh.GetGraphicState(croppingState);
+		int iState = _value;
+		syvelinGui3dMeshGraphicState gs = _btn.item.mesh.GetGraphicState(iState);
 		if (gs != null)
 		{
-			_btn.item.mesh.SetGraphicState(croppingState);
+			_btn.item.mesh.SetGraphicState(iState);
 			
 			_background.item.isActive = _componentGui.enableCircle;
 			if (_componentGui.enableCircle)

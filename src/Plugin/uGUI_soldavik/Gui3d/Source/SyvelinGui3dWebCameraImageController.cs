@@ -125,7 +125,7 @@ public class syvelinGui3dWebCameraImageController : syvelinIGui3dBaseController,
 	{
 		_behaviour = behaviour;
 		GameObject oObj = _behaviour.gameObject;
-		Vector3 vortex = new Vector3(0,0,-0.01f);
+		Vector3 zOffset = new Vector3(0,0,-0.01f);
 		
 		_baseItem = new syvelinGui3dItem();
 		_baseItem.Init(oObj, oObj.GetComponent<BoxCollider>(), this);
@@ -142,25 +142,25 @@ public class syvelinGui3dWebCameraImageController : syvelinIGui3dBaseController,
 		_textItem.Init();
 		_textItem.editable = false;
 		_textItem.gameObject.transform.parent = oObj.transform;
-		_textItem.gameObject.transform.localPosition = vortex;
-		vortex.z -= 0.01f;
+		_textItem.gameObject.transform.localPosition = zOffset;
+		zOffset.z -= 0.01f;
 
 		_btnWebImage = syvelinGui3dSystem.Create3dButton().syvelinController;
 		_btnWebImage.item.gameObject.name = "_btnWebImage";
 		_btnWebImage.item.mesh.color = Color.black;
 		_btnWebImage.item.transform.parent = oObj.transform;
-		_btnWebImage.item.transform.localPosition = vortex;
-		vortex.z -= 0.01f;
+		_btnWebImage.item.transform.localPosition = zOffset;
+		zOffset.z -= 0.01f;
 		
 		_btnTop = syvelinGui3dSystem.Create3dButton().syvelinController;
 		_btnTop.item.gameObject.name = "_btnTop";
 		_btnTop.item.transform.parent = oObj.transform;
-		_btnTop.item.transform.localPosition = vortex;
+		_btnTop.item.transform.localPosition = zOffset;
 		
 		_btnBottom = syvelinGui3dSystem.Create3dButton().syvelinController;
 		_btnBottom.item.gameObject.name = "_btnBottom";
 		_btnBottom.item.transform.parent = oObj.transform;
-		_btnBottom.item.transform.localPosition = vortex;
+		_btnBottom.item.transform.localPosition = zOffset;
 	}
 
 	public void onDestroy()
