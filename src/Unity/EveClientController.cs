@@ -1045,13 +1045,13 @@ namespace syvelin.Unity
 	        {
                 switch (iFrame.parameterID)
                 {
-                    case 1010009:
+                    case (uint)EEveCommand.CmdQueryClientLevel:
                         if (iFrame.scope == EProtocolDataFrameScope.Response)
                         {
                             m_clientPriority = (EPriorityLevel)iFrame.GetAsUChar();
                         }
                         break;
-                    case 1010007:
+                    case (uint)EEveCommand.CmdQueryDbMd5:
                         if (iFrame.scope == EProtocolDataFrameScope.Response)
                         {
                             string strDbMd5 = iFrame.GetAsString();
@@ -1062,13 +1062,13 @@ namespace syvelin.Unity
                             }
                         }
                         break;
-                    case 1010021:
+                    case (uint)EEveCommand.CmdQueryServerTimeStamp:
                         if (iFrame.scope == EProtocolDataFrameScope.Response)
                         {
                             m_serverTimeStamp = iFrame.GetAsString();
                         }
                         break;
-                    case 1010017:
+                    case (uint)EEveCommand.CmdQueryServerSerial:
                         if (iFrame.scope == EProtocolDataFrameScope.Response)
                         {
                             string strSerial = iFrame.GetAsString();
@@ -1084,16 +1084,16 @@ namespace syvelin.Unity
                             }
                         }
                         break;
-                    case 1010028:
+                    case (uint)EEveCommand.CmdQueryServerVersion:
                         if (iFrame.scope == EProtocolDataFrameScope.Response)
                         {
                             m_serverVersion = iFrame.GetAsString();   
                         }
                         break;
-                    case 1010018:
+                    case (uint)EEveCommand.CmdQueryParameterReady:
                         onParameterReady(iFrame.GetAsString());
                         break;
-                    case 1010003:
+                    case (uint)EEveCommand.CmdSystemReload:
                         m_eve.QueryDbMd5();
                         break;
                     default:

@@ -17,8 +17,8 @@ public class syvelinEdenScenePlantController : syvelinIEdenScenePlantController 
 
 	#region Constants and Properties
 
-	private const uint		SID_SYSTEM_MESSAGE		= 1010022;
-	private const uint		SID_RUNTIME_STATE		= 1010031;
+	private const uint		SID_SYSTEM_MESSAGE		= (uint)EEveCommand.CmdEdenMessage;
+	private const uint		SID_RUNTIME_STATE		= (uint)EEveCommand.CmdRuntimeChange;
 
 	public delegate void	PtrOnStartBuildCallback(syvelinIEdenScenePlantController scene);
 	public PtrOnStartBuildCallback onStartBuildCallback {

@@ -116,9 +116,9 @@ namespace syvelin.Eden
             string dumpString = "[" + ((!isSmall) ? "Big" : "Small") + "][" + scope + "][" + typeValue + "]";
 
             uint pid = parameterID;
-            if (pid > 1000000 && pid < 1010000)
+            if (pid > (uint)EEdenSystemParameters.Application && pid < (uint)EEdenSystemParameters.UserData)
                 dumpString += "[" + (EEdenSystemParameters)pid + "]";
-            else if (pid > 1010000)
+            else if (pid > (uint)EEdenSystemParameters.UserData)
                 dumpString += "[" + (EEveCommand)pid + "]";
             else
                 dumpString += "[id][" + pid + "]";
