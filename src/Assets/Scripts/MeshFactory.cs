@@ -115,7 +115,7 @@ namespace syvelin.Unity
 			return CreateLine (w, h, 2, refMesh);
 		}
 
-		public static Mesh CreateRectangle (float w, float h, float radius, int steps = 2, int corners = (1 | 2 | 4 | 8), Mesh refMesh = null)
+		public static Mesh CreateRectangle (float w, float h, float radius, int steps = 2, int corners = (syvelinGui3dMesh.Corners.TopLeft | syvelinGui3dMesh.Corners.TopRight | syvelinGui3dMesh.Corners.BottomRight | syvelinGui3dMesh.Corners.BottomLeft), Mesh refMesh = null)
 		{
 
 			if (radius == 0 || corners == 0 || steps < 2)
@@ -368,7 +368,7 @@ namespace syvelin.Unity
 		                           bool bInner = false,
 		                           float radius = 0.0f,
 		                           int steps = 2,
-		                           int corners = (1 | 2 | 4 | 8),
+		                           int corners = (syvelinGui3dMesh.Corners.TopLeft | syvelinGui3dMesh.Corners.TopRight | syvelinGui3dMesh.Corners.BottomRight | syvelinGui3dMesh.Corners.BottomLeft),
 		                           int fade = 0,
 		                           Mesh refMesh=null)
 		{

@@ -601,7 +601,7 @@ public class syvelinGui3dTunerWeekController : syvelinIGui3dBaseController, syve
 	{
 		syvelinIGui3dButtonController[] array = new syvelinIGui3dButtonController[7];
 		array[0] = init_btn(oParent, "_monday", "Mon");
-		array[0].item.mesh.cornerMask = 8;
+		array[0].item.mesh.cornerMask = syvelinGui3dMesh.Corners.BottomLeft;
 		array[0].item.mesh.cornerResolution = syvelinGui3dSystem.cornerResolutionWidget;
 		array[0].item.mesh.cornerRadius = syvelinGui3dSystem.cornerRadiusWidget;
 		array[0].item.selectionCallbacks.onClickedCallback += on_monday_clicked;
@@ -617,7 +617,7 @@ public class syvelinGui3dTunerWeekController : syvelinIGui3dBaseController, syve
 		array[5].item.selectionCallbacks.onClickedCallback += on_saturday_clicked;
 		array[6] = init_btn(oParent, "_sunday", "Sun");
 		array[6].item.selectionCallbacks.onClickedCallback += on_sunday_clicked;
-		array[6].item.mesh.cornerMask = 4;
+		array[6].item.mesh.cornerMask = syvelinGui3dMesh.Corners.BottomRight;
 		array[6].item.mesh.cornerResolution = syvelinGui3dSystem.cornerResolutionWidget;
 		array[6].item.mesh.cornerRadius = syvelinGui3dSystem.cornerRadiusWidget;
 		return array;
