@@ -58,21 +58,13 @@ public class syvelinGui3dEveRowSwitchProController : syvelinIGui3dBaseController
 
 		_baseItem.onAwake(behaviour);
 
-		_baseItem.item.onScreenChangedCallback =
-			(syvelinOnScreenChangedCallback)Delegate.Combine(_baseItem.item.onScreenChangedCallback,
-				new syvelinOnScreenChangedCallback(onScreenChanged));
+		_baseItem.item.onScreenChangedCallback += new syvelinOnScreenChangedCallback(onScreenChanged);
 
-		_baseItem.item.onLayerChangedCallback =
-			(syvelinOnLayerChangedCallback)Delegate.Combine(_baseItem.item.onLayerChangedCallback,
-				new syvelinOnLayerChangedCallback(onLayerChanged));
+		_baseItem.item.onLayerChangedCallback += new syvelinOnLayerChangedCallback(onLayerChanged);
 
-		_baseItem.item.onSizeChangedCallback =
-			(syvelinOnSizeChangedCallback)Delegate.Combine(_baseItem.item.onSizeChangedCallback,
-				new syvelinOnSizeChangedCallback(onSizeChanged));
+		_baseItem.item.onSizeChangedCallback += new syvelinOnSizeChangedCallback(onSizeChanged);
 
-		_baseItem.item.onTransparencyCallback =
-			(syvelinOnTransparencyCallback)Delegate.Combine(_baseItem.item.onTransparencyCallback,
-				new syvelinOnTransparencyCallback(onTransparencyChanged));
+		_baseItem.item.onTransparencyCallback += new syvelinOnTransparencyCallback(onTransparencyChanged);
 
 		Vector3 transformLocalOffset = new Vector3(0.0f, 0.0f, -0.001f);
 

@@ -78,21 +78,13 @@ public class syvelinGui3dEveRowTunerProController : syvelinIGui3dBaseController,
 
 		_baseItem.onAwake(behaviour);
 
-		_baseItem.item.onScreenChangedCallback =
-			(syvelinOnScreenChangedCallback)Delegate.Combine(_baseItem.item.onScreenChangedCallback,
-				new syvelinOnScreenChangedCallback(onScreenChanged));
+		_baseItem.item.onScreenChangedCallback += new syvelinOnScreenChangedCallback(onScreenChanged);
 
-		_baseItem.item.onLayerChangedCallback =
-			(syvelinOnLayerChangedCallback)Delegate.Combine(_baseItem.item.onLayerChangedCallback,
-				new syvelinOnLayerChangedCallback(onLayerChanged));
+		_baseItem.item.onLayerChangedCallback += new syvelinOnLayerChangedCallback(onLayerChanged);
 
-		_baseItem.item.onSizeChangedCallback =
-			(syvelinOnSizeChangedCallback)Delegate.Combine(_baseItem.item.onSizeChangedCallback,
-				new syvelinOnSizeChangedCallback(onSizeChanged));
+		_baseItem.item.onSizeChangedCallback += new syvelinOnSizeChangedCallback(onSizeChanged);
 
-		_baseItem.item.onTransparencyCallback =
-			(syvelinOnTransparencyCallback)Delegate.Combine(_baseItem.item.onTransparencyCallback,
-				new syvelinOnTransparencyCallback(onTransparencyChanged));
+		_baseItem.item.onTransparencyCallback += new syvelinOnTransparencyCallback(onTransparencyChanged);
 
 		Vector3 transformLocalOffset = new Vector3(0.0f, 0.0f, -0.001f);
 
@@ -367,10 +359,10 @@ public class syvelinGui3dEveRowTunerPro : MonoBehaviour
 		useGUILayout = false;
 		_controller.onAwake(this);
 		
-		_controller.onMouseDownMinusCallback = (syvelinGui3dEveMinusTunerProEvent)Delegate.Combine(_controller.onMouseDownMinusCallback, new syvelinGui3dEveMinusTunerProEvent(OnMouseDownMinus));
-		_controller.onMouseDownPlusCallback = (syvelinGui3dEvePlusTunerProEvent)Delegate.Combine(_controller.onMouseDownPlusCallback, new syvelinGui3dEvePlusTunerProEvent(OnMouseDownPlus));
-		_controller.onMouseUpMinusCallback = (syvelinGui3dEveMinusTunerProEvent)Delegate.Combine(_controller.onMouseUpMinusCallback, new syvelinGui3dEveMinusTunerProEvent(OnMouseUp));
-		_controller.onMouseUpPlusCallback = (syvelinGui3dEvePlusTunerProEvent)Delegate.Combine(_controller.onMouseUpPlusCallback, new syvelinGui3dEvePlusTunerProEvent(OnMouseUp));
+		_controller.onMouseDownMinusCallback += new syvelinGui3dEveMinusTunerProEvent(OnMouseDownMinus);
+		_controller.onMouseDownPlusCallback += new syvelinGui3dEvePlusTunerProEvent(OnMouseDownPlus);
+		_controller.onMouseUpMinusCallback += new syvelinGui3dEveMinusTunerProEvent(OnMouseUp);
+		_controller.onMouseUpPlusCallback += new syvelinGui3dEvePlusTunerProEvent(OnMouseUp);
 	}
 
 	private void OnDestroy()

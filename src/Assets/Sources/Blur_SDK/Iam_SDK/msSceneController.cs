@@ -34,7 +34,7 @@ public partial class msSceneController
                             if (device.navigator.Up != null)
                             {
                                 Base upNode = device.navigator.Up;
-                                upNode.onValueChangeCallback = (Base.PtrOnValueChangeCallback)Delegate.Combine(upNode.onValueChangeCallback, new Base.PtrOnValueChangeCallback((sender, eChanger) =>
+                                upNode.onValueChangeCallback += new Base.PtrOnValueChangeCallback((sender, eChanger) =>
                                 {
                                     MultimediaDevice ownerDevice = sender.parent.parent as MultimediaDevice;
                                     Switch switchNode = sender as Switch;
@@ -74,12 +74,12 @@ public partial class msSceneController
                                             }
                                             break;
                                     }
-                                }));
+                                });
                             }
                             if (device.navigator.Down != null)
                             {
                                 Base downNode = device.navigator.Down;
-                                downNode.onValueChangeCallback = (Base.PtrOnValueChangeCallback)Delegate.Combine(downNode.onValueChangeCallback, new Base.PtrOnValueChangeCallback((sender, eChanger) =>
+                                downNode.onValueChangeCallback += new Base.PtrOnValueChangeCallback((sender, eChanger) =>
                                 {
                                     MultimediaDevice ownerDevice = sender.parent.parent as MultimediaDevice;
                                     Switch switchNode = sender as Switch;
@@ -119,12 +119,12 @@ public partial class msSceneController
                                             }
                                             break;
                                     }
-                                }));
+                                });
                             }
                             if (device.navigator.Left != null)
                             {
                                 Base leftNode = device.navigator.Left;
-                                leftNode.onValueChangeCallback = (Base.PtrOnValueChangeCallback)Delegate.Combine(leftNode.onValueChangeCallback, new Base.PtrOnValueChangeCallback((sender, eChanger) =>
+                                leftNode.onValueChangeCallback += new Base.PtrOnValueChangeCallback((sender, eChanger) =>
                                 {
                                     MultimediaDevice ownerDevice = sender.parent.parent as MultimediaDevice;
                                     Switch switchNode = sender as Switch;
@@ -164,12 +164,12 @@ public partial class msSceneController
                                             }
                                             break;
                                     }
-                                }));
+                                });
                             }
                             if (device.navigator.Right != null)
                             {
                                 Base rightNode = device.navigator.Right;
-                                rightNode.onValueChangeCallback = (Base.PtrOnValueChangeCallback)Delegate.Combine(rightNode.onValueChangeCallback, new Base.PtrOnValueChangeCallback((sender, eChanger) =>
+                                rightNode.onValueChangeCallback += new Base.PtrOnValueChangeCallback((sender, eChanger) =>
                                 {
                                     MultimediaDevice ownerDevice = sender.parent.parent as MultimediaDevice;
                                     Switch switchNode = sender as Switch;
@@ -209,12 +209,12 @@ public partial class msSceneController
                                             }
                                             break;
                                     }
-                                }));
+                                });
                             }
                             if (device.navigator.Ok != null)
                             {
                                 Base okNode = device.navigator.Ok;
-                                okNode.onValueChangeCallback = (Base.PtrOnValueChangeCallback)Delegate.Combine(okNode.onValueChangeCallback, new Base.PtrOnValueChangeCallback((sender, eChanger) =>
+                                okNode.onValueChangeCallback += new Base.PtrOnValueChangeCallback((sender, eChanger) =>
                                 {
                                     MultimediaDevice ownerDevice = sender.parent.parent as MultimediaDevice;
                                     Switch switchNode = sender as Switch;
@@ -254,12 +254,12 @@ public partial class msSceneController
                                             }
                                             break;
                                     }
-                                }));
+                                });
                             }
                             if (device.navigator.F1 != null)
                             {
                                 Base f1Node = device.navigator.F1;
-                                f1Node.onValueChangeCallback = (Base.PtrOnValueChangeCallback)Delegate.Combine(f1Node.onValueChangeCallback, new Base.PtrOnValueChangeCallback((sender, eChanger) =>
+                                f1Node.onValueChangeCallback += new Base.PtrOnValueChangeCallback((sender, eChanger) =>
                                 {
                                     MultimediaDevice ownerDevice = sender.parent.parent as MultimediaDevice;
                                     Switch switchNode = sender as Switch;
@@ -299,12 +299,12 @@ public partial class msSceneController
                                             }
                                             break;
                                     }
-                                }));
+                                });
                             }
                             if (device.navigator.F2 != null)
                             {
                                 Base f2Node = device.navigator.F2;
-                                f2Node.onValueChangeCallback = (Base.PtrOnValueChangeCallback)Delegate.Combine(f2Node.onValueChangeCallback, new Base.PtrOnValueChangeCallback((sender, eChanger) =>
+                                f2Node.onValueChangeCallback += new Base.PtrOnValueChangeCallback((sender, eChanger) =>
                                 {
                                     MultimediaDevice ownerDevice = sender.parent.parent as MultimediaDevice;
                                     Switch switchNode = sender as Switch;
@@ -344,12 +344,12 @@ public partial class msSceneController
                                             }
                                             break;
                                     }
-                                }));
+                                });
                             }
                             if (device.navigator.F3 != null)
                             {
                                 Base f3Node = device.navigator.F3;
-                                f3Node.onValueChangeCallback = (Base.PtrOnValueChangeCallback)Delegate.Combine(f3Node.onValueChangeCallback, new Base.PtrOnValueChangeCallback((sender, eChanger) =>
+                                f3Node.onValueChangeCallback += new Base.PtrOnValueChangeCallback((sender, eChanger) =>
                                 {
                                     MultimediaDevice ownerDevice = sender.parent.parent as MultimediaDevice;
                                     Switch switchNode = sender as Switch;
@@ -389,12 +389,12 @@ public partial class msSceneController
                                             }
                                             break;
                                     }
-                                }));
+                                });
                             }
                             if (device.navigator.F4 != null)
                             {
                                 Base f4Node = device.navigator.F4;
-                                f4Node.onValueChangeCallback = (Base.PtrOnValueChangeCallback)Delegate.Combine(f4Node.onValueChangeCallback, new Base.PtrOnValueChangeCallback((sender, eChanger) =>
+                                f4Node.onValueChangeCallback += new Base.PtrOnValueChangeCallback((sender, eChanger) =>
                                 {
                                     MultimediaDevice ownerDevice = sender.parent.parent as MultimediaDevice;
                                     Switch switchNode = sender as Switch;
@@ -434,7 +434,7 @@ public partial class msSceneController
                                             }
                                             break;
                                     }
-                                }));
+                                });
                             }
                         }
                         if (device.keyPad != null)
@@ -447,7 +447,7 @@ public partial class msSceneController
                                     key = keyEnumerator.Current;
                                     if (key != null)
                                     {
-                                        key.onValueChangeCallback = (Base.PtrOnValueChangeCallback)Delegate.Combine(key.onValueChangeCallback, new Base.PtrOnValueChangeCallback((sender, eChanger) =>
+                                        key.onValueChangeCallback += new Base.PtrOnValueChangeCallback((sender, eChanger) =>
                                         {
                                             MultimediaDevice ownerDevice = sender.parent.parent as MultimediaDevice;
                                             Switch switchNode = sender as Switch;
@@ -499,7 +499,7 @@ public partial class msSceneController
                                                     }
                                                     break;
                                             }
-                                        }));
+                                        });
                                     }
                                 }
                             }
@@ -523,7 +523,7 @@ public partial class msSceneController
                                             moreKey = moreKeyEnumerator.Current;
                                             if (moreKey != null)
                                             {
-                                                moreKey.onValueChangeCallback = (Base.PtrOnValueChangeCallback)Delegate.Combine(moreKey.onValueChangeCallback, new Base.PtrOnValueChangeCallback((sender, eChanger) =>
+                                                moreKey.onValueChangeCallback += new Base.PtrOnValueChangeCallback((sender, eChanger) =>
                                                 {
                                                     MultimediaDevice ownerDevice = sender.parent.parent as MultimediaDevice;
                                                     Switch switchNode = sender as Switch;
@@ -573,7 +573,7 @@ public partial class msSceneController
                                                             }
                                                             break;
                                                     }
-                                                }));
+                                                });
                                             }
                                         }
                                     }
@@ -1835,7 +1835,7 @@ public partial class msSceneController
                 remotePopUp.item.size = new Vector3(scene.popup.item.size.x, scene.popup.item.size.y - msUtility.CalculateHeightRow(0));
                 remotePopUp.item.transform.localPosition = new Vector3(scene.popup.item.transform.localPosition.x, scene.popup.item.transform.localPosition.y - msUtility.CalculateHeightRow(0), scene.popup.item.transform.localPosition.z - .001f);
                 scene.popup.list.AddItem(remotePopUp, null);
-                remotePopUp.onNavigatorDownEvent = (syvelinGui3dEveRemoteControlNavigatorProEvent)Delegate.Combine(remotePopUp.onNavigatorDownEvent, new syvelinGui3dEveRemoteControlNavigatorProEvent((senders, sourceID, command) =>
+                remotePopUp.onNavigatorDownEvent += new syvelinGui3dEveRemoteControlNavigatorProEvent((senders, sourceID, command) =>
                 {
                     switch (command)
                     {
@@ -1968,8 +1968,8 @@ public partial class msSceneController
                             break;
                     }
 
-                }));
-                remotePopUp.onNavigatorEvent = (syvelinGui3dEveRemoteControlNavigatorProEvent)Delegate.Combine(remotePopUp.onNavigatorEvent, new syvelinGui3dEveRemoteControlNavigatorProEvent((senders, sourceID, command) =>
+                });
+                remotePopUp.onNavigatorEvent += new syvelinGui3dEveRemoteControlNavigatorProEvent((senders, sourceID, command) =>
                 {
                     switch (command)
                     {
@@ -2283,8 +2283,8 @@ public partial class msSceneController
 
                             break;
                     }
-                }));
-                remotePopUp.onNavigatorUpEvent = (syvelinGui3dEveRemoteControlNavigatorProEvent)Delegate.Combine(remotePopUp.onNavigatorUpEvent, new syvelinGui3dEveRemoteControlNavigatorProEvent((senders, sourceID, command) =>
+                });
+                remotePopUp.onNavigatorUpEvent += new syvelinGui3dEveRemoteControlNavigatorProEvent((senders, sourceID, command) =>
                 {
                     switch (command)
                     {
@@ -2415,8 +2415,8 @@ public partial class msSceneController
                             break;
                     }
 
-                }));
-                remotePopUp.onNumberCallback = (syvelinGui3dEveRemoteControlNumericPadProEvent)Delegate.Combine(remotePopUp.onNumberCallback, new syvelinGui3dEveRemoteControlNumericPadProEvent((senders, sourceID, number, keyPad) =>
+                });
+                remotePopUp.onNumberCallback += new syvelinGui3dEveRemoteControlNumericPadProEvent((senders, sourceID, number, keyPad) =>
                 {
                     if (keyPad == KeyPadType.KeyPadLeft)
                     {
@@ -2509,9 +2509,9 @@ public partial class msSceneController
                         }
                     }
 
-                }));
+                });
 
-                remotePopUp.onNumberDownCallback = (syvelinGui3dEveRemoteControlNumericPadProEvent)Delegate.Combine(remotePopUp.onNumberDownCallback, new syvelinGui3dEveRemoteControlNumericPadProEvent((senders, sourceID, number, keyPad) =>
+                remotePopUp.onNumberDownCallback += new syvelinGui3dEveRemoteControlNumericPadProEvent((senders, sourceID, number, keyPad) =>
                 {
                     if (keyPad == KeyPadType.KeyPadLeft)
                     {
@@ -2552,8 +2552,8 @@ public partial class msSceneController
                         }
                     }
 
-                }));
-                remotePopUp.onNumberUpCallback = (syvelinGui3dEveRemoteControlNumericPadProEvent)Delegate.Combine(remotePopUp.onNumberUpCallback, new syvelinGui3dEveRemoteControlNumericPadProEvent((senders, sourceID, number, keyPad) =>
+                });
+                remotePopUp.onNumberUpCallback += new syvelinGui3dEveRemoteControlNumericPadProEvent((senders, sourceID, number, keyPad) =>
                 {
                     if (keyPad == KeyPadType.KeyPadLeft)
                     {
@@ -2582,7 +2582,7 @@ public partial class msSceneController
                         }
                     }
 
-                }));
+                });
 
                 syvelin.Unity.Gui.System.ShowLayerPopUp(scene.popup);
                 scene.popup.onClosePopUp = delegate (syvelinIGui3dEvePopUpProController s)

@@ -302,13 +302,13 @@ public class syvelinGui3dListController : syvelinIGui3dBaseController, syvelinIG
 		_list.Add(oItem);
 		_listSelection.Add(oItem.item.gameObject);
 		syvelinSelectionCallbacks sc = oItem.item.selectionCallbacks;
-		sc.onClickedCallback = (syvelinSelectionCallbacks.syvelinOnClickedCallback)Delegate.Combine(sc.onClickedCallback, new syvelinSelectionCallbacks.syvelinOnClickedCallback(onItemClicked));
+		sc.onClickedCallback += new syvelinSelectionCallbacks.syvelinOnClickedCallback(onItemClicked);
 		if (oItem.item.selectable.parentNotify == true)
 		{
-			oItem.item.selectable.onChildrenNotify = (syvelinSelectable.syvelinOnChildrenNotify)Delegate.Combine(oItem.item.selectable.onChildrenNotify, new syvelinSelectable.syvelinOnChildrenNotify(delegate(syvelinSelectionManager.SelectionData oData)
+			oItem.item.selectable.onChildrenNotify += new syvelinSelectable.syvelinOnChildrenNotify(delegate(syvelinSelectionManager.SelectionData oData)
 				{
 					_parent.selectionCallbacks.Parse(oData, _parent.gameObject);
-				}));
+				});
 		}
 
 		driver_position_updated(1);
