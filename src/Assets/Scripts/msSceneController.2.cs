@@ -93,7 +93,7 @@ public partial class msSceneController {
                 rgbPopUp.SetPresetColor(count, syvelinMathUtility.ColorFromUint32(item.value));
                 count++;
             }
-            rgbPopUp.onColorPresetChangeCallback = rgbPopUp.onColorPresetChangeCallback + 
+            rgbPopUp.onColorPresetChangeCallback +=
             delegate(syvelinIGui3dEveRGBProController senderss, int id, Color color)
             {
                 var hsb = new HSBColor(color);
@@ -102,12 +102,12 @@ public partial class msSceneController {
                 presets[id].SetValue(syvelinMathUtility.ColorUint32FromColor(hsb.ToColor()));
             };
 
-            rgbPopUp.onMouseUpCallback = rgbPopUp.onMouseUpCallback +
+            rgbPopUp.onMouseUpCallback +=
                 delegate(syvelinIGui3dEveRGBProController sendersss, UnityEngine.Color color)
                 {
                     rgb.SetValue(syvelinMathUtility.ColorUint32FromColor(color));
                 };
-            rgbPopUp.onColorPresetClickCallback = rgbPopUp.onColorPresetClickCallback +
+            rgbPopUp.onColorPresetClickCallback +=
                 delegate(syvelinIGui3dEveRGBProController senderss, int id, Color color)
                 {
                     rgb.SetValue(syvelinMathUtility.ColorUint32FromColor(color));
@@ -116,7 +116,7 @@ public partial class msSceneController {
             for (int i = 0; i < 12; i++)
             {
                 ColorPreset item = presets[i];
-                item.onValueChangeCallback = item.onValueChangeCallback + delegate(Base senders, EChanger eChanger)
+                item.onValueChangeCallback += delegate(Base senders, EChanger eChanger)
                 {
                     switch (eChanger)
                     {
@@ -160,7 +160,7 @@ public partial class msSceneController {
                 }
                 
             });
-        rgb.onValueChangeCallback = rgb.onValueChangeCallback +
+        rgb.onValueChangeCallback +=
 delegate(Base sender, EChanger eChanger)
 {
     switch (eChanger)
@@ -272,7 +272,7 @@ delegate(Base sender, EChanger eChanger)
                     Base.PtrOnValueChangeCallback popupValueHandler = null;
                     this.popup.onClosePopUp = delegate(syvelinIGui3dEvePopUpProController s)
                     {
-                        remote.onValueChangeCallback = remote.onValueChangeCallback - popupValueHandler;
+                        remote.onValueChangeCallback -= popupValueHandler;
                         remotePopUp.onSwitchValueChangeCallback = null;
                         s.onTimeExpiredCallback = null;
                         remotePopUp = null;
@@ -298,8 +298,8 @@ delegate(Base sender, EChanger eChanger)
                                     }
                             }
                         };
-                    remote.onValueChangeCallback = remote.onValueChangeCallback + popupValueHandler;
-                    remotePopUp.onSwitchValueChangeCallback = remotePopUp.onSwitchValueChangeCallback +
+                    remote.onValueChangeCallback += popupValueHandler;
+                    remotePopUp.onSwitchValueChangeCallback +=
                         delegate(syvelinIGui3dEveRowProController senders)
                         {
                             remote.SetValue(senders.Index, 0, senders.Value >= 0.5f ? 1 : 0);
