@@ -2,201 +2,101 @@ using System.Collections.Generic;
 using System;
 using syvelin;
 
-public class syvelinTimerWeekCollection
+// A week timer: the events (days mask, time, value) of one timer, as read and written over the logic layer
+public class syvelinTimerWeek
 {
-    public syvelinTimerWeekCollection()
+    public class Event
     {
-    }
-    public syvelinTimerWeekCollection(syvelinTimerWeekCollection source)
-    {
-        // copy content
-        foreach (var strTimer in source.m_timers)
+        public Event(byte hour, byte minutes, byte seconds, byte daysMask, string value)
         {
-            m_timers.Add(strTimer.Key, new syvelinTimerWeek(strTimer.Value));
+            this.hour = hour;
+            this.minutes = minutes;
+            this.seconds = seconds;
+            this.daysMask = daysMask;
+            this.value = value;
         }
-        m_defaultTimer = source.m_defaultTimer;
-        m_defaultTimerID = source.m_defaultTimerID;
+        public byte hour;
+        public byte minutes;
+        public byte seconds;
+        // bits 0..6: the days of the week, bit 7: the event is enabled
+        public byte daysMask;
+        public string value;
+
+        public override string ToString()
+        {
+            return "{\"days\":" + daysMask + ",\"hour\":" + hour + ",\"minutes\":" + minutes +
+                ",\"seconds\":" + seconds + ",\"value\":\"" + value + "\"}";
+        }
     }
-    ~syvelinTimerWeekCollection()
+
+    public syvelinTimerWeek()
     {
-        // delete all entries
-        DeleteAllTimersWeek();
     }
+    public syvelinTimerWeek(syvelinTimerWeek source)
+    {
+        name = source.name;
+        tid = source.tid;
+        pid = source.pid;
+        enable = source.enable;
+        foreach (Event evt in source.m_events)
+        {
+            m_events.Add(new Event(evt.hour, evt.minutes, evt.seconds, evt.daysMask, evt.value));
+        }
+    }
+    public syvelinTimerWeek(string strUniqueName, uint timerID, bool bEnable)
+    {
+        name = strUniqueName;
+        tid = timerID;
+        enable = bEnable;
+    }
+
+    public string name = string.Empty;
+    public uint tid;
+    public uint pid;
+    public bool enable;
+
     public void BuildFromJsonData(string strJsonData)
     {
-        try
+        JSONNode jsnTimer = JSON.Parse(strJsonData);
+        name = jsnTimer["name"];
+        tid = (uint)jsnTimer["tid"].AsInt;
+        pid = (uint)jsnTimer["pid"].AsInt;
+        enable = jsnTimer["enable"].AsInt > 0;
+        BuildEventsFromJson(jsnTimer["events"].AsArray);
+    }
+    public void BuildEventsFromJson(JSONArray arrEvents)
+    {
+        DeleteAllEvents();
+        for (int i = 0; i < arrEvents.Count; i++)
         {
-            DeleteAllTimersWeek();
-            JSONNode jsnTimers = JSON.Parse(strJsonData);
-            if (jsnTimers != null)
-            {
-                JSONArray arrTimers = jsnTimers["timers"].AsArray;
-                for (int i = 0; i < arrTimers.Count; i++)
-                {
-                    JSONNode jsnTimer = arrTimers[i];
-                    syvelinTimerWeek timerWeek = new syvelinTimerWeek();
-                    timerWeek.BuildFromJsonData(jsnTimer.ToString());
-                    m_timers.Add(timerWeek.name, timerWeek);
-                }
-            }
-        }
-        catch(System.Exception e)
-        {
-            DeleteAllTimersWeek();
-            syvelin.Console.WriteLine(e);
+            JSONNode jsnEvent = arrEvents[i];
+            AddEvent((byte)jsnEvent["hour"].AsInt, (byte)jsnEvent["minutes"].AsInt, (byte)jsnEvent["seconds"].AsInt,
+                (byte)jsnEvent["days"].AsInt, jsnEvent["value"]);
         }
     }
-
-    public int TimerWeekCount { get { return m_timers.Count; } }
-    public void SetParameterID(uint paramterID)
+    public List<Event> GetEventsByDaysMask(byte daysMask)
     {
-        foreach (var entry in m_timers)
-        {
-            syvelinTimerWeek timerWeek = entry.Value;
-            timerWeek.pid = paramterID;
-        }   
+        return m_events.FindAll(evt => (evt.daysMask & daysMask & 0x7F) != 0);
     }
-    public syvelinTimerWeek AddTimerWeek(string strUniqueName, uint timerID, bool bDefault = false)
+    public Event AddEvent(byte hour, byte minutes, byte seconds, byte daysMask, string value)
     {
-        syvelinTimerWeek newTimerWeek = null;
-        // create new timer week only if it doesn't exist
-        if (!m_timers.ContainsKey(strUniqueName))
-        {
-            newTimerWeek = new syvelinTimerWeek(strUniqueName,timerID,true);
-            m_timers.Add(strUniqueName, newTimerWeek);
-            if (bDefault)
-            {
-                m_defaultTimer = strUniqueName;
-                m_defaultTimerID = timerID;
-            }
-        }
-        return newTimerWeek;
+        Event evt = new Event(hour, minutes, seconds, daysMask, value);
+        m_events.Add(evt);
+        return evt;
     }
-    public bool IsDefaultTimerWeek(string strUniqueName)
+    public void RemoveEvent(Event evt)
     {
-        return m_defaultTimer == strUniqueName;
+        m_events.Remove(evt);
     }
-    public bool IsDefaultTimerWeek(syvelinTimerWeek timerWeek)
+    public void DeleteAllEvents()
     {
-        return m_defaultTimer == timerWeek.name;
-    }
-    public bool IsDefaultTimerWeek(int index)
-    {
-        syvelinTimerWeek timerWeek = GetTimerWeekByIndex(index);
-        return timerWeek != null && m_defaultTimer == timerWeek.name;
-    }
-    public uint GetDefaultTimerID()
-    {
-        return m_defaultTimerID;
-    }
-    public syvelinTimerWeek GetTimerWeekByName(string strUniqueName)
-    {
-        syvelinTimerWeek timerWeek = null;
-        if (m_timers.ContainsKey(strUniqueName))
-        {
-            timerWeek = m_timers[strUniqueName];
-        }
-        return timerWeek;
-    }
-    public syvelinTimerWeek GetTimerWeekByIndex(int index)
-    {
-        syvelinTimerWeek timerWeek = null;
-        if(index >= 0 && index < m_timers.Count)
-        {
-            int i = 0;
-            foreach (var entry in m_timers)
-            {
-                if (i == index)
-                {
-                    return entry.Value;
-                }
-                i++;
-            }
-        }
-        return timerWeek;
-    }
-    public syvelinTimerWeek GetTimerWeekByID(uint tid)
-    {
-        syvelinTimerWeek timerWeek = null;
-        foreach (var entry in m_timers)
-        {
-            if (entry.Value.tid == tid)
-            {
-                return entry.Value;
-            }
-        }
-        return timerWeek;
-    }
-    public uint[] GetAllTimersWeekIDs()
-    {
-        uint[] timersIDs = new uint[m_timers.Count];
-        int i = 0;
-        foreach (var entry in m_timers)
-        {
-            timersIDs[i] = entry.Value.tid;
-            i++;
-        }
-        return timersIDs;
-    }
-    public string[] GetAllTimersWeekNames()
-    {
-        string[] timerNames = new string[m_timers.Count];
-        int i = 0;
-        foreach (var entry in m_timers)
-        {
-            timerNames[i] = entry.Key;
-            i++;
-        }
-        return timerNames;
-    }
-    public void RemoveTimerWeek(string strUniqueName)
-    {
-        // check if timer week exists
-        if (m_timers.ContainsKey(strUniqueName))
-        {
-            syvelinTimerWeek timerWeek = m_timers[strUniqueName];
-            // delete all timers weeks events
-            timerWeek.DeleteAllEvents();
-            // remove timer from timers
-            m_timers.Remove(strUniqueName);
-        }
-    }
-    public void DeleteAllTimersWeek()
-    {
-        // go thru all timer weeks and delete there events
-        foreach (var entry in m_timers)
-        {
-            syvelinTimerWeek timerWeek = entry.Value;
-            timerWeek.DeleteAllEvents();
-
-        }
-        // remove all timers from timers
-        m_timers.Clear();
+        m_events.Clear();
     }
     public override string ToString()
     {
-        string strResult = "{\"timers\":[";
-
-        int iLast = m_timers.Count - 1;
-        int i = 0;
-        foreach (var entry in m_timers)
-        {
-            syvelinTimerWeek timerWeek = entry.Value;
-            if (i == iLast)
-            {
-                strResult += timerWeek;
-            }
-            else
-            {
-                strResult += timerWeek + ",";
-            }
-            i++;
-        }
-        strResult += "]}";
-        return strResult;
+        return "{\"name\":\"" + name + "\",\"tid\":" + tid + ",\"pid\":" + pid + ",\"enable\":" + (enable ? 1 : 0) +
+            ",\"events\":[" + string.Join(",", m_events) + "]}";
     }
 
-    private uint m_defaultTimerID;
-    private Dictionary<string, syvelinTimerWeek> m_timers = new Dictionary<string, syvelinTimerWeek>();
-    private string m_defaultTimer = string.Empty;
+    private List<Event> m_events = new List<Event>();
 }
