@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using Gui = syvelin.Unity.Gui.System;
 
-// The basic widgets as msTest and System create them, driven through the Unity stand-in's input (J19, J23, J27, J28).
+// The basic widgets as msTest and System create them, driven through the Unity stand-in's input.
 public class BasicWidgetTests
 {
 	// runs one of msTest's demos and returns what it wrote on the console

@@ -5,7 +5,7 @@ using syvelin;
 using UnityEngine;
 using Xunit;
 
-// J25: the year calendar, the days widget and the week timers behind them.
+// The year calendar, the days widget and the week timers behind them.
 public class CalendarTimerTests
 {
 	[Fact]

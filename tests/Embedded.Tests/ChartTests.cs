@@ -3,7 +3,7 @@ using syvelin;
 using UnityEngine;
 using Xunit;
 
-// J24: charts built from their JSON and bar graphs, made as the plant's chart and bar graph components make them.
+// Charts built from their JSON and bar graphs, made as the plant's chart and bar graph components make them.
 public class ChartTests
 {
 	static syvelinIGui3dChartController NewChart()

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J26: the colour pickers of the plant (Color, as syvelinEdenColor makes it) and of the widget set (ColorPro).
+// The colour pickers of the plant (Color, as syvelinEdenColor makes it) and of the widget set (ColorPro).
 public class ColourTests
 {
 	[Fact]

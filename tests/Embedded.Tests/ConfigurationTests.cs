@@ -38,7 +38,7 @@ public class ConfigurationTests : IDisposable
 			m_eve.onSceneReadyCallback += sender => m_ready++;
 		}
 		int ready = m_ready;
-		m_eve.Start("127.0.0.1", (ushort)m_gateway.port, "demo", "demo", "J");
+		m_eve.Start("127.0.0.1", (ushort)m_gateway.port, "demo", "demo", "test");
 		Assert.True(EveHarness.Until(() => m_ready > ready));
 		return m_eve;
 	}
@@ -48,7 +48,6 @@ public class ConfigurationTests : IDisposable
 		return eve.scene.components[uid].OfType<T>().First();
 	}
 
-	// J4
 	[Fact]
 	public void AFirstLoginDownloadsWithProgressASecondDownloadsNothing()
 	{
@@ -64,7 +63,6 @@ public class ConfigurationTests : IDisposable
 		Assert.Equal(2, m_ready);
 	}
 
-	// J5
 	[Fact]
 	public void ParsesTheListAndTheMapUsersOfTheFixture()
 	{
@@ -113,7 +111,6 @@ public class ConfigurationTests : IDisposable
 		File.Delete(eden);
 	}
 
-	// J6
 	[Fact]
 	public void AGatewayPushChangesANodeAndCallsItsCallbackFromEve()
 	{
@@ -126,7 +123,6 @@ public class ConfigurationTests : IDisposable
 		Assert.Equal(SceneGraph.EChanger.Eve, changer);
 	}
 
-	// J7
 	[Fact]
 	public void ANodeSetValueSendsATypedWriteThatTheGatewayStores()
 	{
@@ -151,7 +147,6 @@ public class ConfigurationTests : IDisposable
 		Assert.Equal(673u, m_gateway.Value(111).dataSize);
 	}
 
-	// J13
 	[Fact]
 	public void ATimerSetIsReadBackAndAnUnansweredRequestExpires()
 	{
@@ -174,7 +169,6 @@ public class ConfigurationTests : IDisposable
 		Assert.True(EveHarness.Until(() => eve.logic.framesCount == 0));
 	}
 
-	// J14
 	[Fact]
 	public void ARemoteScenarioValueSetIsReadBack()
 	{

@@ -85,7 +85,6 @@ public class EveModelTests : IDisposable
 
 	static string Text(string row, string child) { return Find(row).Find(child).GetComponent<TextMesh>().text; }
 
-	// J8
 	[Fact]
 	public void LogsInWithADownloadNavigatesLogsOutAndLogsInAgainWithoutOne()
 	{
@@ -121,7 +120,6 @@ public class EveModelTests : IDisposable
 		Assert.Null(GameObject.Find("Home"));
 	}
 
-	// J7
 	[Fact]
 	public void ASwitchClickAndASliderMoveSendTheirWrites()
 	{
@@ -134,7 +132,6 @@ public class EveModelTests : IDisposable
 		Assert.Equal(EValue.Float, Written(108, () => GuiHarness.Drag(Center(handle), Center(handle) - new Vector3(300, 0, 0))).typeValue);
 	}
 
-	// J6
 	[Fact]
 	public void AValuePushedByTheGatewayChangesTheRowShown()
 	{
@@ -144,7 +141,6 @@ public class EveModelTests : IDisposable
 		Assert.True(EveHarness.Until(() => Text("Power", "info") == "900 W"));
 	}
 
-	// J9
 	[Fact]
 	public void TheRemoteControlRowOpensItsPopupAndTheNavigatorSendsItsKeys()
 	{
@@ -155,7 +151,6 @@ public class EveModelTests : IDisposable
 		Assert.Null(m_gateway.Value(140));
 	}
 
-	// J10
 	[Fact]
 	public void TheIPCameraRowShowsTheFramesOfTheStream()
 	{
@@ -177,7 +172,6 @@ public class EveModelTests : IDisposable
 		camera.Stop();
 	}
 
-	// J12
 	[Fact]
 	public void PauseAndResumeKeepTheSession()
 	{

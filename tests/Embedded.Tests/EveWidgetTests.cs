@@ -22,7 +22,7 @@ public static class Widgets
 	}
 }
 
-// J7, widget half: each Eve row made by msTest's factories changes its value on input and fires its callback.
+// Each Eve row made by msTest's factories changes its value on input and fires its callback.
 public class EveRowTests
 {
 	[Fact]
@@ -171,7 +171,7 @@ public class EveRowTests
 	}
 }
 
-// J26: the RGB picker, the RGB row and the presets give the colour picked, as the uint the gateway gets.
+// The RGB picker, the RGB row and the presets give the colour picked, as the uint the gateway gets.
 public class EveColourTests
 {
 	[Fact]
@@ -224,7 +224,7 @@ public class EveColourTests
 	}
 }
 
-// J9: the remote-control popup of a device with a navigator and a keypad, as msSceneController builds it.
+// The remote-control popup of a device with a navigator and a keypad, as msSceneController builds it.
 public class RemoteControlTests
 {
 	static IconModel Icon(string text)
@@ -275,7 +275,7 @@ public class RemoteControlTests
 	}
 }
 
-// J10: an IP camera row fed by MediaStreamManager from the stand-in's MJPEG stream.
+// An IP camera row fed by MediaStreamManager from the stand-in's MJPEG stream.
 public class IPCameraTests
 {
 	static int FrameNumber(Texture2D texture)

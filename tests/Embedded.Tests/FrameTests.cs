@@ -2,7 +2,7 @@ using syvelin;
 using syvelin.Eden;
 using Xunit;
 
-// J1: the gateway frame, decoded from bytes made by hand and encoded back.
+// The gateway frame, decoded from bytes made by hand and encoded back.
 public class FrameTests
 {
 	static byte[] Header(byte scope, byte type, uint pid, uint value)

@@ -92,14 +92,13 @@ public class GatewayClientTests : IDisposable
 		if (m_gateway != null) m_gateway.Stop();
 	}
 
-	IEveClientController LogIn(string password = "demo", string name = "J")
+	IEveClientController LogIn(string password = "demo", string name = "test")
 	{
 		var eve = EveHarness.Client(m_errors);
 		eve.Start("127.0.0.1", (ushort)m_gateway.port, "demo", password, name);
 		return eve;
 	}
 
-	// J2
 	[Fact]
 	public void LogsInRightAndIsRefusedForAWrongPasswordAFullServerOrNoServer()
 	{
@@ -150,7 +149,6 @@ public class GatewayClientTests : IDisposable
 		Assert.True(EveHarness.Until(() => eve.currentAddress == "127.0.0.2"));
 	}
 
-	// J3
 	[Fact]
 	public void ReadsTheServerInfoOnceOpened()
 	{
@@ -163,13 +161,12 @@ public class GatewayClientTests : IDisposable
 		Assert.True(DateTime.TryParse(eve.serverTimeStamp, out _));
 	}
 
-	// J6, first half
 	[Fact]
 	public void APushedValueArrivesAsATypedFrame()
 	{
 		m_gateway = EveHarness.StartGateway();
 		var eve = new TcpClientEve(true, true);
-		eve.Start("127.0.0.1", (ushort)m_gateway.port, "demo", "demo", "J6");
+		eve.Start("127.0.0.1", (ushort)m_gateway.port, "demo", "demo", "values");
 		Assert.True(EveHarness.Until(() => eve.isReady));
 		m_gateway.Command("value 120 float 21.5");
 		IFrame frame = EveHarness.NextFrame(eve, 120);
@@ -180,7 +177,6 @@ public class GatewayClientTests : IDisposable
 		eve.Stop();
 	}
 
-	// J7, first half
 	[Fact]
 	public void ATypedWriteIsStoredAndBroadcastToASecondClient()
 	{
@@ -200,7 +196,6 @@ public class GatewayClientTests : IDisposable
 		second.Stop();
 	}
 
-	// J11
 	[Fact]
 	public void ReconnectsAfterTheGatewayDropsIt()
 	{
@@ -212,7 +207,6 @@ public class GatewayClientTests : IDisposable
 		Assert.True(EveHarness.Until(() => eve.isReady && m_gateway.clientsCount == 1));
 	}
 
-	// J12
 	[Fact]
 	public void PauseStopsTheTrafficAndResumeBringsItBack()
 	{

@@ -4,7 +4,7 @@ using Xunit;
 using Gui = syvelin.Unity.Gui.System;
 
 // The Gui3d core as msTest starts it: System.Init, the input path (HID manager > selection manager > Physics.Raycast
-// > the item's selection callbacks), the overlays and the skins (J27, J29, J30).
+// > the item's selection callbacks), the overlays and the skins.
 public class GuiCoreTests
 {
 	static syvelinIGui3dButtonProController TopLeftButton()

@@ -55,7 +55,6 @@ public class PlantAppTests : IDisposable
 		GuiHarness.Frames(30); // the map slides in
 	}
 
-	// J15
 	[Fact]
 	public void ALoginFromTheListOpensTheMapWhoseComponentsFollowAndWriteTheGateway()
 	{
@@ -92,7 +91,6 @@ public class PlantAppTests : IDisposable
 		Assert.Equal(map, GameObject.Find("Ground floor_image").transform.position);
 	}
 
-	// J16
 	[Fact]
 	public void TheDemoSceneBuildsTheMapOfALocalProjectWithNoGateway()
 	{
@@ -116,7 +114,6 @@ public class PlantAppTests : IDisposable
 		File.Delete(project);
 	}
 
-	// J17
 	[Fact]
 	public void AnAlertShowsAModalBoxAndStopsTimeUntilOkAndARuntimeMessageIsLogged()
 	{
@@ -139,7 +136,6 @@ public class PlantAppTests : IDisposable
 		finally { System.Console.SetOut(console); }
 	}
 
-	// J18
 	[Fact]
 	public void NavigatorValuesMoveTheTabsAndATabChoiceIsSent()
 	{
@@ -151,7 +147,6 @@ public class PlantAppTests : IDisposable
 		Assert.NotNull(GameObject.Find("Garden_image"));
 	}
 
-	// J13
 	[Fact]
 	public void ASwitchReadsItsWeekTimerAndWritesItBackFromTheTimerView()
 	{
@@ -169,7 +164,6 @@ public class PlantAppTests : IDisposable
 		Assert.True(EveHarness.Until(() => m_printed.Any(l => l.StartsWith("logic 126 timer_set {\"name\":\"Week timer\"") && l.Contains("\"hour\":7,\"minutes\":30"))));
 	}
 
-	// J14
 	[Fact]
 	public void ARemoteScenarioRecordsInRecModeAndPlaysBack()
 	{

@@ -6,8 +6,8 @@ using syvelin.Unity;
 using UnityEngine;
 using Xunit;
 
-// The smaller starts as the player starts them, against the gateway stand-in: tecno_main (J21), EveScene (J20),
-// external_bridge (J22).
+// The smaller starts as the player starts them, against the gateway stand-in: tecno_main, EveScene,
+// external_bridge.
 [Collection("UnityHost")]
 public class SmallStartsTests : IDisposable
 {
@@ -36,7 +36,6 @@ public class SmallStartsTests : IDisposable
 		return action + " " + (d.x / Screen.width).ToString(CultureInfo.InvariantCulture) + " " + (-(d.y / Screen.height)).ToString(CultureInfo.InvariantCulture);
 	}
 
-	// J21
 	[Fact]
 	public void ThePadSendsMouseAndKeyboardActionsToTheDeviceInputPort()
 	{
@@ -59,7 +58,6 @@ public class SmallStartsTests : IDisposable
 		Assert.Equal(expected, seen);
 	}
 
-	// J20
 	[Fact]
 	public void EveSceneReachesSceneReadyAndBuildsItsMenu()
 	{
@@ -80,7 +78,6 @@ public class SmallStartsTests : IDisposable
 		Assert.Contains("Home", Array.ConvertAll(buttons, b => b.syvelinController.text.text));
 	}
 
-	// J22
 	[Fact]
 	public void ExternalBridgeWritesOneToParameter11OnceConnected()
 	{

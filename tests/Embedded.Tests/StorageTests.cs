@@ -3,7 +3,7 @@ using SQLite;
 using syvelin.Storage.Data;
 using Xunit;
 
-// J19: the settings database; J5: a .eden project file.
+// The settings database and a .eden project file.
 public class StorageTests
 {
 	[Fact]
