@@ -94,21 +94,21 @@ public partial class msSceneController {
                 count++;
             }
             rgbPopUp.onColorPresetChangeCallback +=
-            delegate(syvelinIGui3dEveRGBProController senderss, int id, Color color)
+            delegate(syvelinIGui3dEveRGBProController picker, int id, Color color)
             {
                 var hsb = new HSBColor(color);
-                hsb.b = senderss.GetPresetButton(id).shadeAlpha;
+                hsb.b = picker.GetPresetButton(id).shadeAlpha;
                
                 presets[id].SetValue(syvelinMathUtility.ColorUint32FromColor(hsb.ToColor()));
             };
 
             rgbPopUp.onMouseUpCallback +=
-                delegate(syvelinIGui3dEveRGBProController sendersss, UnityEngine.Color color)
+                delegate(syvelinIGui3dEveRGBProController picker, UnityEngine.Color color)
                 {
                     rgb.SetValue(syvelinMathUtility.ColorUint32FromColor(color));
                 };
             rgbPopUp.onColorPresetClickCallback +=
-                delegate(syvelinIGui3dEveRGBProController senderss, int id, Color color)
+                delegate(syvelinIGui3dEveRGBProController picker, int id, Color color)
                 {
                     rgb.SetValue(syvelinMathUtility.ColorUint32FromColor(color));
                 };
@@ -209,9 +209,9 @@ delegate(Base sender, EChanger eChanger)
         }
     
     cnt.onSwitchClickCallback = new syvelinGui3dEveRowProEvent(
-    delegate(syvelinIGui3dEveRowProController senderss)
+    delegate(syvelinIGui3dEveRowProController row)
     {
-        remote.SetValue(senderss.Index, 0, senderss.Value >= 0.5f ? 1 : 0);
+        remote.SetValue(row.Index, 0, row.Value >= 0.5f ? 1 : 0);
     }
 );
 
@@ -238,7 +238,7 @@ delegate(Base sender, EChanger eChanger)
         {
             syvelinIGui3dEveRemoteControlProController remotePopUp = null;
             cnt.onPickClickCallback = new syvelinGui3dEveRowProEvent(
-            delegate(syvelinIGui3dEveRowProController senderss)
+            delegate(syvelinIGui3dEveRowProController row)
             {
 
                 if (remotePopUp == null)

@@ -547,9 +547,9 @@ public partial class msSceneController
 					cnt.setValue(true);
 				}
 			};
-			ChronothermostatPopUp.onStateChangeCallback = delegate (syvelinIGui3dEveChronothermostatProController sende)
+			ChronothermostatPopUp.onStateChangeCallback = delegate (syvelinIGui3dEveChronothermostatProController chronoPopUp)
             {
-                if (sende.GetStateValue())
+                if (chronoPopUp.GetStateValue())
                 {
                     chronothermostat.SetValue(1);
                 }
@@ -562,9 +562,9 @@ public partial class msSceneController
             {
                 chronothermostat.SetValue(day, hour, value);
             };
-            ChronothermostatPopUp.onTemperaturesChangeCallback = delegate (syvelinIGui3dEveChronothermostatProController sen)
+            ChronothermostatPopUp.onTemperaturesChangeCallback = delegate (syvelinIGui3dEveChronothermostatProController chronoPopUp)
             {
-                chronothermostat.SetValue(sen.GetTemperaturesValue());
+                chronothermostat.SetValue(chronoPopUp.GetTemperaturesValue());
             };
             if (chronoPopUpHandlerAdded)
             {
