@@ -177,14 +177,14 @@ public class syvelinGui3dTabProController : syvelinIGui3dBaseController, syvelin
         Vector3 world_pos = oData.camera.ScreenToWorldPoint(new Vector3(syvelinHIDManager.position.x, syvelinHIDManager.position.y, screen_pos.z));
         float delta_sign = _startPosition - (world_pos.x - _baseItem.transform.position.x) / _baseItem.size.x;
 
-        int sign = _currentID;
+        int nextID = _currentID;
         _visibleIndices[_resourceID] = _currentID;
         _visibleDeltas[_resourceID] = delta_sign < 0f ? -delta_sign : delta_sign;
         _visibleDeltas[_shadowID] = 1f - _visibleDeltas[_resourceID];
         float angle, m;
         Vector3 unit_circle;
         if (delta_sign > 0f) {
-            sign++;
+            nextID++;
             if (_currentID == _tabs.Count - 1) {
                 _visibleDeltas[_resourceID] = Mathf.Lerp(0.5f, 0f, _visibleDeltas[_shadowID]);
                 if (_mode == EMode.Translate) _visiblePositions[_resourceID] = Mathf.Lerp(_baseItem.transform.position.x, _offsetPosition + world_pos.x, 0.25f);
@@ -192,7 +192,7 @@ public class syvelinGui3dTabProController : syvelinIGui3dBaseController, syvelin
                 _visibleIndices[_shadowID] = -1;
             } else {
                 if (_mode == EMode.Translate) _visiblePositions[_resourceID] = _offsetPosition + world_pos.x;
-                _visibleIndices[_shadowID] = sign;
+                _visibleIndices[_shadowID] = nextID;
             }
 
             if (_mode == EMode.Translate) _visiblePositions[_shadowID] = _visiblePositions[_resourceID] + _baseItem.size.x;
@@ -208,7 +208,7 @@ public class syvelinGui3dTabProController : syvelinIGui3dBaseController, syvelin
             }
             if (delta_sign >= 0.5f) _baseItem.InvalidateGesture();
         } else if (delta_sign < 0f) {
-            sign--;
+            nextID--;
             if (_currentID == 0) {
                 _visibleDeltas[_resourceID] = Mathf.Lerp(0.5f, 0f, _visibleDeltas[_shadowID]);
                 if (_mode == EMode.Translate) _visiblePositions[_resourceID] = Mathf.Lerp(_baseItem.transform.position.x, _offsetPosition + world_pos.x, 0.25f);
@@ -217,7 +217,7 @@ public class syvelinGui3dTabProController : syvelinIGui3dBaseController, syvelin
             } else {
                 if (_mode == EMode.Translate) _visiblePositions[_resourceID] = _offsetPosition + world_pos.x;
                 else _visiblePositions[_resourceID] = _offsetPosition + world_pos.x;
-                _visibleIndices[_shadowID] = sign;
+                _visibleIndices[_shadowID] = nextID;
             }
 
             if (_mode == EMode.Translate) _visiblePositions[_shadowID] = _visiblePositions[_resourceID] - _baseItem.size.x;
@@ -242,10 +242,10 @@ public class syvelinGui3dTabProController : syvelinIGui3dBaseController, syvelin
         Vector3 screen_pos = oData.camera.WorldToScreenPoint(_baseItem.transform.position);
         Vector3 world_pos = oData.camera.ScreenToWorldPoint(new Vector3(syvelinHIDManager.position.x, syvelinHIDManager.position.y, screen_pos.z));
         float delta_sign = _startPosition - (world_pos.x - _baseItem.transform.position.x) / _baseItem.size.x;
-        int tmp, sign = _currentID;
+        int tmp, nextID = _currentID;
         if (delta_sign > 0f) {
             if (delta_sign >= 0.5f) {
-                if (_currentID != _tabs.Count - 1) { sign++; tmp = _resourceID; _resourceID = _shadowID; _shadowID = tmp; }
+                if (_currentID != _tabs.Count - 1) { nextID++; tmp = _resourceID; _resourceID = _shadowID; _shadowID = tmp; }
 
                 if (_mode == EMode.Translate) _visiblePositions[_shadowID] = _baseItem.transform.position.x - _baseItem.size.x;
                 else _visiblePositions[_shadowID] = _baseItem.transform.position.x;
@@ -253,14 +253,14 @@ public class syvelinGui3dTabProController : syvelinIGui3dBaseController, syvelin
             } else _visiblePositions[_shadowID] = _baseItem.transform.position.x + _baseItem.size.x;
         } else if (delta_sign < 0f) {
             if (delta_sign <= -0.5f) {
-                if (_currentID != 0) { sign--; tmp = _resourceID; _resourceID = _shadowID; _shadowID = tmp; }
+                if (_currentID != 0) { nextID--; tmp = _resourceID; _resourceID = _shadowID; _shadowID = tmp; }
 
                 _visiblePositions[_shadowID] = _baseItem.transform.position.x + _baseItem.size.x;
                 _baseItem.InvalidateGesture();
             } else if (_mode == EMode.Translate) _visiblePositions[_shadowID] = _baseItem.transform.position.x - _baseItem.size.x;
             else _visiblePositions[_shadowID] = _baseItem.transform.position.x;
         }
-        currentID = sign;
+        currentID = nextID;
         _visibleIndices[_resourceID] = _currentID;
         _visiblePositions[_resourceID] = _baseItem.transform.position.x;
         _visibleDeltas[_resourceID] = 0f;
@@ -273,7 +273,7 @@ public class syvelinGui3dTabProController : syvelinIGui3dBaseController, syvelin
     }
 
     private void onGesture(syvelinGestureCallbacks sender, syvelinGestureCallbacks.EGesture eGesture) {
-        int tmp, sign = _currentID;
+        int tmp, nextID = _currentID;
         if (sender.duration <= 0.1f) {
             switch (eGesture) {
                 case syvelinGestureCallbacks.EGesture.Right:
@@ -283,9 +283,9 @@ public class syvelinGui3dTabProController : syvelinIGui3dBaseController, syvelin
                     _visiblePositions[_shadowID] = _baseItem.transform.position.x - _baseItem.size.x;
                     if (_currentID == 0) _visiblePositions[_shadowID] = -1f;
                     else {
-                        sign--; tmp = _resourceID; _resourceID = _shadowID; _shadowID = tmp;
+                        nextID--; tmp = _resourceID; _resourceID = _shadowID; _shadowID = tmp;
                         _visiblePositions[_shadowID] = _baseItem.transform.position.x + _baseItem.size.x;
-                        currentID = sign;
+                        currentID = nextID;
                         _visibleIndices[_resourceID] = _currentID;
                         _visiblePositions[_resourceID] = _baseItem.transform.position.x;
                         _visibleDeltas[_resourceID] = 0f;
@@ -304,10 +304,10 @@ public class syvelinGui3dTabProController : syvelinIGui3dBaseController, syvelin
                     _visibleIndices[_shadowID] = _previousID;
                     if (_currentID == _tabs.Count - 1) _visiblePositions[_shadowID] = -1f;
                     else {
-                        sign++; tmp = _resourceID; _resourceID = _shadowID; _shadowID = tmp;
+                        nextID++; tmp = _resourceID; _resourceID = _shadowID; _shadowID = tmp;
                         if (_mode == EMode.Translate) _visiblePositions[_shadowID] = _baseItem.transform.position.x - _baseItem.size.x;
                         else _visiblePositions[_shadowID] = _baseItem.transform.position.x;
-                        currentID = sign;
+                        currentID = nextID;
                         _visibleIndices[_resourceID] = _currentID;
                         _visiblePositions[_resourceID] = _baseItem.transform.position.x;
                         _visibleDeltas[_resourceID] = 0f;
