@@ -132,7 +132,7 @@ public class syvelinGui3dEveChronothermostatProController : syvelinIGui3dBaseCon
 		_base.text.text = string.Empty;
 		_base.item.name = "eveChronothermostat";
 
-		for (int d = chrValues.Count; d < 7; d++) {
+		for (int d = 0; d < 7; d++) {
 			chrValues.Add(new float[24]);
 		}
 
@@ -433,11 +433,6 @@ public class syvelinGui3dEveChronothermostatProController : syvelinIGui3dBaseCon
         if (values.Length < 169)
         {
             int lDay = 0, lHour = 0;
-            //Create list of arrays
-            for (int i = chrValues.Count; i < 7; i++) {
-                //Resize array for 24 values
-                chrValues.Add(new float[24]);
-            }
 
 
             //Distribute values to correct day : hour
