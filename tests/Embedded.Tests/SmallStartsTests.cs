@@ -51,7 +51,7 @@ public class SmallStartsTests : IDisposable
 		Touch(p, q, 2); // two fingers drag
 		Touch(p, q, 3); // three fingers scroll
 		GuiHarness.Type("ab\bc\n");
-		string[] expected = { "MouseLeftDown", "MouseLeftClick", "MouseLeftUp", "MouseLeftUp", Delta("MouseMove", d),
+		string[] expected = { "MouseLeftDown", "MouseLeftClick", "MouseLeftUp", Delta("MouseMove", d), "MouseLeftUp",
 			"MouseLeftDown", Delta("MouseMove", d), "MouseLeftUp", Delta("MouseScroll", d + d + d),
 			"KeyboardString a", "KeyboardString b", "KeyboardVirtualKey Back", "KeyboardString c", "KeyboardVirtualKey Return" };
 		Assert.True(EveHarness.Until(() => { lock (seen) return seen.Count >= expected.Length; }));

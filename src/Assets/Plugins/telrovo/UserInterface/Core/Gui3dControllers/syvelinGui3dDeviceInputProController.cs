@@ -233,14 +233,14 @@ public class syvelinGui3dDeviceInputProController : syvelinIGui3dBaseController,
                     case UnityEngine.TouchPhase.Ended:
                     {
                         // Ended
+
+                        // onMouseLeftUp
+                        onMouseLeftUp(UnityEngine.Input.GetTouch(0).position, UnityEngine.Input.GetTouch(0).deltaPosition);
                         break;
                     }
                     case UnityEngine.TouchPhase.Moved:
                     {
                         // Moved
-
-                        // onMouseLeftUp
-                        onMouseLeftUp(UnityEngine.Input.GetTouch(0).position, UnityEngine.Input.GetTouch(0).deltaPosition);
 
                         // onMouseMove
                         onMouseMove(UnityEngine.Input.GetTouch(0).position, UnityEngine.Input.GetTouch(0).deltaPosition);
