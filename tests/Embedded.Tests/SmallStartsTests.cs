@@ -61,7 +61,9 @@ public class SmallStartsTests : IDisposable
 	[Fact]
 	public void EveSceneReachesSceneReadyAndBuildsItsMenu()
 	{
-		m_gateway = EveHarness.StartGateway(project: Gateway.fixture);
+		string project = Path.Combine(Path.GetTempPath(), "fixture-" + Guid.NewGuid().ToString("N") + ".json");
+		File.Copy(Gateway.fixture, project);
+		m_gateway = EveHarness.StartGateway(project: project);
 		var was = Console.Out;
 		var output = new StringWriter();
 		Console.SetOut(output);
@@ -76,6 +78,15 @@ public class SmallStartsTests : IDisposable
 		Assert.Equal(("eVe", 1), (menu.label, menu.itemsCount));
 		var buttons = menu.item.transform.GetComponentsInChildren<syvelinGui3dButtonPro>();
 		Assert.Contains("Home", Array.ConvertAll(buttons, b => b.syvelinController.text.text));
+
+		// a changed project is downloaded again and the menu built anew, in place of the old one
+		File.WriteAllText(project, File.ReadAllText(project).Replace("\"Home\"", "\"House\""));
+		m_gateway.Command("reload");
+		var scene = UnityEngine.Object.FindObjectOfType<EveScene>().transform;
+		Assert.True(EveHarness.Until(() => Array.Exists(scene.GetComponentsInChildren<syvelinGui3dButtonPro>(), b => b.syvelinController.text.text == "House")));
+		GuiHarness.Frames(1);
+		Assert.Single(scene.GetComponentsInChildren<syvelinGui3dMenuPro>());
+		File.Delete(project);
 	}
 
 	[Fact]

@@ -5,6 +5,7 @@ namespace syvelin.Unity
         UnityEngine.MonoBehaviour   m_mono = null;
         IEveClientController        m_eve = null;
         ResourcesManager            m_resources = new ResourcesManager();
+        syvelinIGui3dMenuProController m_menu = null;
 
         public EveSceneController()
         {
@@ -54,6 +55,8 @@ namespace syvelin.Unity
             try
             {
                 m_resources.DestroyAllResources();
+                if (m_menu != null)
+                    UnityEngine.Object.Destroy(m_menu.item.gameObject);
                 demo();
             }
             catch(System.Exception e)
@@ -94,6 +97,7 @@ namespace syvelin.Unity
                 }
                 float fThickness = oScene.mainBarWidth / (float)oScene.canvas.w;
                 syvelinIGui3dMenuProController oMenu = Factory.CreateMenu(m_mono.transform, false);
+                m_menu = oMenu;
                 oMenu.titleBar.item.isActive = true;
                 oMenu.label = "eVe";
                 oMenu.itemPixelHeight = 150;
