@@ -150,6 +150,9 @@ public class ChartTests
 		graph.meshBarGraph.SetDefaultColors();
 		graph.value = 50;
 		Assert.Equal(5 * 4, graph.meshBarGraph.mesh.colors.Count(c => c.a == 1f));
+		graph.meshBarGraph.isEmpty = true;
+		graph.meshBarGraph.isEmpty = false;
+		Assert.Equal(10 * 4, graph.meshBarGraph.mesh.vertexCount);
 	}
 
 	static void Near(float[] expected, float[] actual)

@@ -50,6 +50,11 @@ public class syvelinGui3dMeshBarGraph : syvelinIGui3dMeshBarGraph
          if (_isEmpty != value)
          {
             _isEmpty = value;
+            if (_isEmpty == false)
+            {
+               Rebuild(_barsCount, _eMode, _eOrientation);
+               SetDefaultColors();
+            }
             update_mesh();
          }
       }
