@@ -87,6 +87,18 @@ public class EveRowTests
 	}
 
 	[Fact]
+	public void AShutterWithNoListenerTakesTheClickedButton()
+	{
+		GuiHarness.Boot<msTest>();
+		var row = msTest.create_rowShutter("shutter");
+		var b = Widgets.Buttons(row); // down, up, stop (the hand)
+		row.SetValue(3);
+		Widgets.Tap(b[0].item);
+		Assert.Equal(1, row.GetValue());
+		Assert.False(b[1].selected);
+	}
+
+	[Fact]
 	public void SliderIsDraggedToAValue()
 	{
 		GuiHarness.Boot<msTest>();

@@ -155,10 +155,10 @@ public class syvelinGui3dEveRowShutterProController : syvelinIGui3dBaseControlle
 			_arrowLeft.onClickedCallback += delegate( syvelinIGui3dButtonProController sender ) 
 			{
 				sender.selected = !sender.selected;
+				SetValue( 1 ); // Sending left and no hand
 
 				if( _onValueChangeCallback != null )
 				{
-					SetValue( 1 ); // Sending left and no hand
 					_onValueChangeCallback( this );
 				}
 			};
@@ -207,10 +207,10 @@ public class syvelinGui3dEveRowShutterProController : syvelinIGui3dBaseControlle
 			_arrowRight.onClickedCallback += delegate( syvelinIGui3dButtonProController sender ) 
 			{
 				sender.selected = !sender.selected;
+				SetValue( 3 );
 
 				if( _onValueChangeCallback != null )
 				{
-					SetValue( 3 );
 					_onValueChangeCallback( this );
 				}
 			};
@@ -253,10 +253,10 @@ public class syvelinGui3dEveRowShutterProController : syvelinIGui3dBaseControlle
 			_hand.onClickedCallback += delegate( syvelinIGui3dButtonProController sender ) 
 			{
 				sender.selected = !sender.selected;
+				SetValue( 2 ); // Only hand, no left, no right
 
 				if( _onValueChangeCallback != null )
 				{
-					SetValue( 2 ); // Only hand, no left, no right
 					_onValueChangeCallback( this );
 				}
 			};
