@@ -103,11 +103,12 @@ public class EveRowTests
 	{
 		GuiHarness.Boot<msTest>();
 		var row = msTest.create_rowSlider("slider");
-		int calls = 0;
+		int calls = 0, valueCalls = 0;
 		row.onSlideChangeCallback += sender => calls++;
+		row.onValueChangeCallback += sender => valueCalls++;
 		var slider = row.slider;
 		GuiHarness.Drag(GuiHarness.ScreenCenter(slider.handler.item), Widgets.At(slider.item, 0.75f));
-		Assert.Equal(1, calls);
+		Assert.Equal((1, 1), (calls, valueCalls));
 		Assert.InRange(slider.value, 0.7f, 0.8f);
 	}
 

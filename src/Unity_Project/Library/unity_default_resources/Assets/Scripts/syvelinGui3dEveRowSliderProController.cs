@@ -120,6 +120,10 @@ public class syvelinGui3dEveRowSliderProController : syvelinIGui3dBaseController
 				{
 					_onSlideChangeCallback( sender );
 				}
+				if( _onValueChangeCallback != null )
+				{
+					_onValueChangeCallback( this );
+				}
 			};
 		}
 				
